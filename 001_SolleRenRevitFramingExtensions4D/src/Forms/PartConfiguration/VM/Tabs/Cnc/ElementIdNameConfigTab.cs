@@ -1,0 +1,26 @@
+using SolleRen.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace SolleRen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
+{
+    /// <summary>
+    /// Element identification tab. It shares its TAG, caption and images with
+    /// ElementNamingConfigTab, and only the settings type given to RefreshTabImages differs.
+    /// </summary>
+    public class ElementIdNameConfigTab : MouseMoveChangeImageTabBase
+    {
+        public ElementIdNameConfigTab()
+        {
+            TAG = "ElementIdNameConfigTab";
+            DisplayName = FramingLocalizationUtils.GetString("globalCaptionElementIdentification","Element Identification");
+            BaseImagePath = "pack://application:,,,/SolleRen.Revit.FramingExtensions4D;component\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\CNC\\";
+            BaseImageName = "CNC_Mark_Tab";
+            // Must follow the image path and name assignments, since the defaults are derived from
+            // them.
+            SetDefaultImages();
+        }
+
+        public void RefreshTabImages(SheathingConfigurationVM settings)
+        {
+        }
+    }
+}

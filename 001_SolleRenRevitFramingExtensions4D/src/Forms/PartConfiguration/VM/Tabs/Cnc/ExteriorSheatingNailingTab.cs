@@ -1,0 +1,27 @@
+using SolleRen.Revit.FramingExtensions4D.Classes.CNC.ExportConfig;
+using SolleRen.Revit.FramingExtensions4D.Classes.Utils;
+
+namespace SolleRen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM.Tabs.Cnc
+{
+    /// <summary>
+    /// Exterior sheathing nailing tab. Captions come from the given localization codes, and the
+    /// default text is used as the fallback.
+    /// </summary>
+    public class ExteriorSheatingNailingTab : MouseMoveChangeImageTabBase
+    {
+        public ExteriorSheatingNailingTab(string displayNameMlCode, string displayNameDefault, string groupBoxNameMlCode, string groupBoxNameDefault)
+        {
+            TAG = "ExteriorSheatingNailingTab";
+            DisplayName = FramingLocalizationUtils.GetString(displayNameMlCode, displayNameDefault);
+            GroupBoxDisplayName = FramingLocalizationUtils.GetString(groupBoxNameMlCode, groupBoxNameDefault);
+            BaseImagePath = "pack://application:,,,/SolleRen.Revit.FramingExtensions4D;component\\Forms\\PartConfiguration\\Resources\\Images\\Tabs\\CNC\\";
+            BaseImageName = "CNC_Nailing_Tab1";
+            // Uses the same CNC_Nailing_Tab1 image set as the interior and general nailing tabs.
+            SetDefaultImages();
+        }
+
+        public void RefreshTabImages(AdvancedConfigVM settings)
+        {
+        }
+    }
+}

@@ -2,7 +2,6 @@ using Ac.WpfControls;
 using SolleRen.DataAnalytics;
 using SolleRen.HelpWindow.ToolTipModlessWindow;
 using SolleRen.Microsoft.Xaml.Behaviors.Media;
-using SolleRen.TreeListViewControl.TreeListViewCustom;
 using SolleRen.Wpf.Common;
 using SolleRen.Wpf.Controls;
 using SolleRen.Wpf.Extensions;

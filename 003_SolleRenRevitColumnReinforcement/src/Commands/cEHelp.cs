@@ -1,5 +1,6 @@
 using Autodesk.Revit.Attributes;
 using Autodesk.Revit.UI;
+using Autodesk.Revit.DB;
 using Ac.Gui.Controls;
 using Ac.AppApi.Controllers.Interfaces;
 using SolleRen.Licensing;

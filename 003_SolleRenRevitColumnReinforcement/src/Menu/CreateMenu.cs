@@ -1,10 +1,8 @@
 namespace SolleRen.Revit.ColumnReinforcement.Menu
 {
     using System.Drawing;
-    using Ac.AppApi.Models.Repository;
     using Ac.Mui;
     using SolleRen.Revit.ColumnReinforcement.Commands;
-    using SolleRen.Utilities.ManifestConfiguration;
     using Autodesk.Revit.UI;
 
     /// <summary>

@@ -7,7 +7,6 @@ namespace SolleRen.Revit.ColumnReinforcement.Menu
     using Ac.Mui;
     using Ac.Mui.Utils;
     using SolleRen.Revit.ColumnReinforcement.Commands;
-    using SolleRen.Utilities.Language;
     using Autodesk.Revit.UI;
 
     /// <summary>
@@ -81,9 +80,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Menu
             // Configuration
             var cfgCommand = new DockableMenuItem(typeof(cColumnReinforcementConfigurator).FullName, Localization.GetString(nameof(cColumnReinforcementConfigurator)), assemblyLocation, typeof(cColumnReinforcementConfigurator).FullName, null)
             {
-                // This tooltip key is a literal and does not come from the class name like the
-                // others, so renaming the class does not change it.
-                ToolTip = Localization.GetString("cWallReinforcementConfiguratorTooltip"),
+                ToolTip = Localization.GetString(nameof(cColumnReinforcementConfigurator) + "Tooltip"),
             };
 
             var wallLink = new DockableMenuItem(typeof(cColumnLink).FullName, Localization.GetString(nameof(cColumnLink)), assemblyLocation, typeof(cColumnLink).FullName, null)

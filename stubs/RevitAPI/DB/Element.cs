@@ -1,5 +1,10 @@
 // Stand-in for Revit's element model: the base types that every part of the Revit stand-in builds on.
+// State rule of the stand-in (so that transactions can roll back, see Document.Journal.cs): an element keeps its
+// state in its own fields, each holding an immutable value (ElementId, XYZ, Curve, string, numbers, enums, ...)
+// or a List/Dictionary/HashSet of such values. Rolling back restores every field of every element.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace Autodesk.Revit.DB
 {
@@ -32,19 +37,170 @@ namespace Autodesk.Revit.DB
 
     public partial class Element : IDisposable
     {
+        private BuiltInCategory _category = BuiltInCategory.INVALID;
+        private ElementId _typeId = ElementId.InvalidElementId;
+        private bool _pinned;
+        /// <summary>The element's parameters by key (see ParameterKey); each value is immutable and replaced on Set.</summary>
+        private Dictionary<string, ParameterSlot> _parameters = new Dictionary<string, ParameterSlot>();
+
         public ElementId Id { get; internal set; } = ElementId.InvalidElementId;
         public Document Document { get; internal set; }
         public virtual string Name { get; set; } = string.Empty;
         public string UniqueId { get; internal set; } = Guid.NewGuid().ToString();
         public bool IsValidObject => Document != null;
         public void Dispose() { }
+
+        /// <summary>The category the element belongs to, or null when it has none.</summary>
+        public virtual Category Category =>
+            Document == null || BuiltInCategoryOfElement == BuiltInCategory.INVALID ? null : Category.GetCategory(Document, BuiltInCategoryOfElement);
+
+        /// <summary>Stand-in: the built-in category this element is in (what Category reports).</summary>
+        internal virtual BuiltInCategory BuiltInCategoryOfElement
+        {
+            get => _category;
+            set => _category = value;
+        }
+
+        public bool Pinned
+        {
+            get => _pinned;
+            set
+            {
+                Document?.EnsureModifiable();
+                _pinned = value;
+            }
+        }
+
+        public ElementId LevelId { get; internal set; } = ElementId.InvalidElementId;
+
+        public ElementId OwnerViewId { get; internal set; } = ElementId.InvalidElementId;
+
+        public bool ViewSpecific => OwnerViewId != ElementId.InvalidElementId;
+
+        public ElementId GetTypeId() => _typeId;
+
+        /// <summary>Stand-in: sets the type without the checks of ChangeTypeId (used when an element is made).</summary>
+        internal void SetTypeIdInternal(ElementId typeId) => _typeId = typeId ?? ElementId.InvalidElementId;
+
+        public ElementId ChangeTypeId(ElementId typeId)
+        {
+            if (typeId == null) throw new ArgumentNullException(nameof(typeId));
+            Document?.EnsureModifiable();
+            var type = Document?.GetElement(typeId) as ElementType;
+            if (type == null)
+                throw new ArgumentException("The id is not the id of an element type.", nameof(typeId));
+            _typeId = typeId;
+            return Id;
+        }
+
+        public bool CanHaveTypeAssigned() => _typeId != ElementId.InvalidElementId;
+
+        #region Parameters
+
+        /// <summary>The built-in parameter of this element, or null when the element has no such parameter.</summary>
+        public Parameter get_Parameter(BuiltInParameter parameterId)
+        {
+            var key = ParameterKey(parameterId);
+            return _parameters.ContainsKey(key) ? new Parameter(this, key) : null;
+        }
+
+        /// <summary>The first parameter whose definition has this name, or null.</summary>
+        public Parameter LookupParameter(string name)
+        {
+            var key = _parameters.FirstOrDefault(p => p.Value.Name == name).Key;
+            return key == null ? null : new Parameter(this, key);
+        }
+
+        public IList<Parameter> GetParameters(string name) =>
+            _parameters.Where(p => p.Value.Name == name).Select(p => new Parameter(this, p.Key)).ToList();
+
+        public ParameterSet Parameters
+        {
+            get
+            {
+                var set = new ParameterSet();
+                foreach (var key in _parameters.Keys) set.Insert(new Parameter(this, key));
+                return set;
+            }
+        }
+
+        public IList<Parameter> GetOrderedParameters() => _parameters.Keys.Select(k => new Parameter(this, k)).ToList();
+
+        internal static string ParameterKey(BuiltInParameter parameterId) => "BIP:" + parameterId;
+        internal static string ParameterKey(string name) => "NAME:" + name;
+
+        internal ParameterSlot GetSlot(string key) => _parameters.TryGetValue(key, out var slot) ? slot : null;
+
+        internal void SetSlot(string key, ParameterSlot slot) => _parameters[key] = slot;
+
+        /// <summary>Stand-in: adds (or replaces) a built-in parameter with its value.</summary>
+        internal void DefineParameter(BuiltInParameter parameterId, StorageType storageType, object value, bool isReadOnly = false)
+        {
+            _parameters[ParameterKey(parameterId)] =
+                new ParameterSlot(BuiltInParameterNames.Get(parameterId), parameterId, storageType, isReadOnly, value, value != null);
+        }
+
+        /// <summary>Stand-in: adds (or replaces) a named (family or shared) parameter with its value.</summary>
+        internal void DefineParameter(string name, StorageType storageType, object value, bool isReadOnly = false)
+        {
+            _parameters[ParameterKey(name)] =
+                new ParameterSlot(name, BuiltInParameter.INVALID, storageType, isReadOnly, value, value != null);
+        }
+
+        /// <summary>Stand-in: sets a parameter value without the read-only and transaction checks.</summary>
+        internal void SetParameterValueInternal(BuiltInParameter parameterId, object value)
+        {
+            var key = ParameterKey(parameterId);
+            var slot = GetSlot(key);
+            if (slot == null) DefineParameter(parameterId, StorageTypeOf(value), value, true);
+            else _parameters[key] = slot.With(value);
+        }
+
+        /// <summary>Stand-in: called after a parameter of the element was set, for elements that derive state from parameters.</summary>
+        internal virtual void OnParameterChanged(string key) { }
+
+        internal static StorageType StorageTypeOf(object value)
+        {
+            switch (value)
+            {
+                case double _: return StorageType.Double;
+                case int _: return StorageType.Integer;
+                case bool _: return StorageType.Integer;
+                case string _: return StorageType.String;
+                case ElementId _: return StorageType.ElementId;
+                default: return StorageType.None;
+            }
+        }
+
+        #endregion
+
+        #region Relations
+
+        /// <summary>
+        /// The ids of the elements that depend on this one (that Revit deletes with it), this element included,
+        /// passing the filter when one is given.
+        /// </summary>
+        public IList<ElementId> GetDependentElements(ElementFilter filter)
+        {
+            if (Document == null) return new List<ElementId>();
+            return Document.CollectDeletionSet(new[] { Id })
+                .Select(id => Document.GetElement(id))
+                .Where(e => e != null && (filter == null || filter.PassesFilter(e)))
+                .Select(e => e.Id)
+                .ToList();
+        }
+
+        /// <summary>Stand-in: the ids of the elements this one cannot exist without (deleting one of them deletes this one).</summary>
+        internal virtual IEnumerable<ElementId> GetOwnerIds()
+        {
+            yield break;
+        }
+
+        #endregion
     }
 
     public partial class ElementType : Element
     {
-    }
-
-    public partial class Document
-    {
+        public virtual string FamilyName => string.Empty;
     }
 }

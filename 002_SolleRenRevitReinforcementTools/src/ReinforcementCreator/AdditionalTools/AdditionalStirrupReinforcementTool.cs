@@ -1,3 +1,4 @@
+using System;
 using Ac.Mui;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -7,17 +8,12 @@ using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools;
 using System.Collections.Generic;
 using System.Linq;
-using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools.BeamTopTools;
-using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.ColumnCornerTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
-using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.EndTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Additional;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Beam;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Beam.Top_Settings;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column.Core_Data;
 using SolleRen.Revit.ReinforcementTools.Services;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.AdditionalTools

@@ -6,7 +6,6 @@ using SolleRen.ElementUtils.PersistanceUtils;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.Forms.Common;
-using SolleRen.Revit.ReinforcementTools.Model;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.SelectionFilters;

@@ -145,11 +145,11 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
 
         #region UniversalMethods
 
-        public static void SetSolidIn3DViewRebar(View view, List<List<Rebar>> rebars)
+        public static void SetSolidIn3DViewRebar(Autodesk.Revit.DB.View view, List<List<Rebar>> rebars)
         {
         }
 
-        public static void SetUnobscuredInViewRebar(View view, List<List<Rebar>> rebars)
+        public static void SetUnobscuredInViewRebar(Autodesk.Revit.DB.View view, List<List<Rebar>> rebars)
         {
             foreach (var rebarGroup in rebars)
             {

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using System.Collections.Generic;
 using System.Linq;
-using FramingExtension.Structure.Bending;
 using SolleRen.GeometryAnalyzer.Analyzers;
 using SolleRen.Geometry;
 using SolleRen.Utilities;

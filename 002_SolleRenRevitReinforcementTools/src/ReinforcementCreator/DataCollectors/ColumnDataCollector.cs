@@ -4,10 +4,8 @@ using SolleRen.GeometryAnalyzer.Analyzers;
 using SolleRen.Utilities;
 using Autodesk.Revit.DB;
 using System.Linq;
-using FramingExtension.Structure.Bending;
 using SolleRen.GeometryAnalyzer.ClipperLib;
 using SolleRen.Geometry;
-using SolleRen.Rebar.Approximations;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 

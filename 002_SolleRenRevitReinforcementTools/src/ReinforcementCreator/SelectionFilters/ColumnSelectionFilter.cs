@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Ac.Mui;
 
 using Autodesk.Revit.DB;
@@ -49,7 +51,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.SelectionFilter
             {
                 // Only concrete or precast families pass, so steel and other column materials stay
                 // unpickable.
-                if ((element as FamilyInstance).Symbol.Family.StructuralMaterialType == Autodesk.Revit.DB.Structure.StructuralMaterialType.Concrete || (element as FamilyInstance).Symbol.Family.StructuralMaterialType == Autodesk.Revit.DB.Structure.StructuralMaterialType.Precast)
+                if ((element as FamilyInstance).Symbol.Family.StructuralMaterialType == Autodesk.Revit.DB.Structure.StructuralMaterialType.Concrete || (element as FamilyInstance).Symbol.Family.StructuralMaterialType == Autodesk.Revit.DB.Structure.StructuralMaterialType.PrecastConcrete)
                 {
                     // A column placed as non-structural is refused even when its material is
                     // concrete.

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.Linq;
 using Ac.Mui;
 
 using Autodesk.Revit.DB;
@@ -63,7 +65,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.SelectionFilter
         /// <returns>
         /// Selected Rebar or FabricArea
         /// </returns>
-        public static (Rebar, FabricArea) SelectRebar(UIApplication uiApp)
+        public static (Rebar Rebar, FabricArea FabricArea) SelectRebar(UIApplication uiApp)
         {
             Reference selectedElementRef;
             ISelectionFilter selectionFilter = new RebarSelectionFilter(uiApp.ActiveUIDocument.Document);
@@ -142,7 +144,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.SelectionFilter
         /// <returns>
         /// Preselected list of Rebars and FabricAreas
         /// </returns>
-        public static (List<Rebar>, List<FabricArea>) GetPreselectedRebars(UIApplication uiApp)
+        public static (List<Rebar> selectedRebars, List<FabricArea> selectedFabricAreas) GetPreselectedRebars(UIApplication uiApp)
         {
             // The ids are copied into a list once, so both queries below read the same snapshot of
             // the selection.

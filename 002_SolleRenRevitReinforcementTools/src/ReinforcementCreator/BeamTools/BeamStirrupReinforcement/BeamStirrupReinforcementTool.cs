@@ -4,7 +4,6 @@ using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Beam;
 using SolleRen.Revit.ReinforcementTools.Services;
-using SolleRen.Revit.ReinforcementTools.Windows.BeamReinforcementCreator.PartialUpdateModel;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using System.Collections.Generic;
@@ -51,9 +50,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools.BeamS
                     return listOfStirrups;
                 }
 
-                // A default layout type means the beam layout was not recognised, so no stirrups
+                // An undefined section means the beam layout was not recognised, so no stirrups
                 // are created.
-                if (beamData.BeamType != default(BeamTypeByLayout))
+                if (beamData.BeamType != SectionShape.Undefined)
                 {
                     //create rebar for each stirrup config item
 

@@ -6,7 +6,6 @@ using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Collectors;
 using SolleRen.CollectionExtensions;
 using static Ac.Mui.Localization;
 using static Autodesk.Revit.DB.Transaction;
@@ -62,7 +61,7 @@ public class BeamSupportReinforcementTool
                 return _rebars;
             }
 
-            if (beamData.BeamType != BeamType.Null)
+            if (beamData.BeamType != SectionShape.Undefined)
             {
                 foreach (SupportItemInConfig supportItemInConfig in rebarConfig.SupportBarConfig.Items)
                 {

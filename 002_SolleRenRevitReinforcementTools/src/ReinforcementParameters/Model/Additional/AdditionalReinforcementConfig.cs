@@ -1,3 +1,4 @@
+using System.IO;
 using SolleRen.Repository.Configuration;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Services;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Additional;
 
 /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Additional;

@@ -1,3 +1,4 @@
+using Mui = Ac.Mui;
 using SolleRen.Revit.ReinforcementTools.Enums;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Additional;

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Mui = Ac.Mui;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 using SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;

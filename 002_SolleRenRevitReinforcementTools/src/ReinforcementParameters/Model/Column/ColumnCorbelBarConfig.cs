@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Mui = Ac.Mui;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Beam;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using SolleRen.Revit.ReinforcementTools.Enums;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;

@@ -1,3 +1,5 @@
+using Mui = Ac.Mui;
+
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 
 /// <summary>

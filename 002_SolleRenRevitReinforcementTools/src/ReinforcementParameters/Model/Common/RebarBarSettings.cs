@@ -1,3 +1,4 @@
+using Mui = Ac.Mui;
 using Autodesk.Revit.DB.Structure;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;

@@ -1,0 +1,9 @@
+namespace SolleRen.Revit.ReinforcementTools.Enums;
+
+/// <summary>
+/// Reference a layout is measured from.
+/// </summary>
+public enum LayoutReference
+{
+    DoorEdge
+}

@@ -1,0 +1,10 @@
+namespace SolleRen.Revit.ReinforcementTools.Enums;
+
+/// <summary>
+/// Kind of opening reinforcement.
+/// </summary>
+public enum ReinforcementType
+{
+    Edge,
+    UStirrup
+}

@@ -1,0 +1,8 @@
+namespace SolleRen.Wpf.Styles;
+
+/// <summary>
+/// The resources shared by every theme.
+/// </summary>
+public class CommonTheme : IThemeResources
+{
+}

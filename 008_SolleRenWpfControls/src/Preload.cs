@@ -1,0 +1,9 @@
+namespace SolleRen.Wpf.Controls
+{
+    /// <summary>
+    /// Creating one makes the runtime load this assembly (see SolleRen.Wpf.Preload.Preloader).
+    /// </summary>
+    public class Preload
+    {
+    }
+}

@@ -1,0 +1,215 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Autodesk.Revit.DB;
+using SolleRen.Utilities;
+
+namespace SolleRen.Geometry
+{
+    /// <summary>
+    /// Curves: made from points, lengthened, measured and compared.
+    /// </summary>
+    public static partial class CurveUtils
+    {
+        public static XYZ GetEndPoint(Curve curve, int index)
+        {
+            return curve.GetEndPoint(index);
+        }
+
+        /// <summary>
+        /// The curve lengthened by startExtension before its start and by endExtension after its
+        /// end, along the curve (a line stays on its line, an arc on its circle). Negative values
+        /// shorten it.
+        /// </summary>
+        public static Curve LenthenCurve(this Curve curve, double startExtension, double endExtension)
+        {
+            var start = curve.GetEndPoint(0);
+            var end = curve.GetEndPoint(1);
+            if (curve is Arc arc)
+            {
+                var startRotation = Transform.CreateRotationAtPoint(arc.Normal, -startExtension / arc.Radius, arc.Center);
+                var endRotation = Transform.CreateRotationAtPoint(arc.Normal, endExtension / arc.Radius, arc.Center);
+                var midRotation = Transform.CreateRotationAtPoint(arc.Normal, (endExtension - startExtension) / (2 * arc.Radius), arc.Center);
+                return Arc.Create(startRotation.OfPoint(start), endRotation.OfPoint(end), midRotation.OfPoint(GetMiddlePointOfCurve(arc)));
+            }
+            var direction = (end - start).Normalize();
+            return Line.CreateBound(start - direction * startExtension, end + direction * endExtension);
+        }
+
+        /// <summary>
+        /// A line of the given length starting at point and running along direction.
+        /// </summary>
+        public static Curve GetCurveFromPointByDirection(this XYZ point, double length, XYZ direction)
+        {
+            return Line.CreateBound(point, point.OffsetPoint(length, direction));
+        }
+
+        /// <summary>
+        /// A line of the given length along direction with point at its middle.
+        /// </summary>
+        public static Curve GetCurveFromMidPointByDirection(this XYZ point, double length, XYZ direction)
+        {
+            return Line.CreateBound(point.OffsetPoint(length / 2, direction.Negate()), point.OffsetPoint(length / 2, direction));
+        }
+
+        /// <summary>
+        /// The distance between two parallel lines: from the start of the second to the first one
+        /// taken as endless.
+        /// </summary>
+        public static double GetDistanceBetweenParallelLines(this Curve curve1, Curve curve2)
+        {
+            var point = curve2.GetEndPoint(0);
+            return point.DistanceTo(GetFootOnLine(curve1, point));
+        }
+
+        /// <summary>
+        /// The unit vector across two parallel lines, from the first to the second.
+        /// </summary>
+        public static XYZ GetTranslateVectorBetweenParallelLines(Curve curve1, Curve curve2)
+        {
+            var point = curve2.GetEndPoint(0);
+            return (point - GetFootOnLine(curve1, point)).Normalize();
+        }
+
+        public static XYZ GetMiddlePointOfCurve(this Curve curve)
+        {
+            if (curve is Line)
+            {
+                return (curve.GetEndPoint(0) + curve.GetEndPoint(1)) / 2;
+            }
+            return curve.Evaluate(0.5, true);
+        }
+
+        /// <summary>
+        /// An arc of the circle around the plane's origin, from startAngle to endAngle measured from
+        /// the plane's X axis towards its Y axis.
+        /// </summary>
+        public static Arc NewArc(Plane plane, double radius, double startAngle, double endAngle)
+        {
+            return Arc.Create(plane, radius, startAngle, endAngle);
+        }
+
+        public static bool IsHorizontal(this Curve curve)
+        {
+            return curve.GetEndPoint(0).Z.IsDoublesEqual(curve.GetEndPoint(1).Z);
+        }
+
+        /// <summary>
+        /// The loop offset by distance in its plane (the sign picks the side, as CurveLoop.CreateViaOffset
+        /// does); when the offset cannot be made, the loop itself.
+        /// </summary>
+        public static CurveLoop GetCurveLoopOffset(this CurveLoop curveLoop, double distance, XYZ normal)
+        {
+            try
+            {
+                return CurveLoop.CreateViaOffset(curveLoop, distance, normal);
+            }
+            catch (Exception)
+            {
+                return curveLoop;
+            }
+        }
+
+        public static CurveArray GetCurveArray(this IEnumerable<Curve> curves)
+        {
+            var curveArray = new CurveArray();
+            foreach (var curve in curves)
+            {
+                curveArray.Append(curve);
+            }
+            return curveArray;
+        }
+
+        /// <summary>
+        /// True when every curve ends where the next one starts and the last ends at the start of the first.
+        /// </summary>
+        public static bool IsClosedLoop(this IEnumerable<Curve> curves)
+        {
+            var list = curves.ToList();
+            if (list.Count == 0) return false;
+            for (var i = 0; i < list.Count; i++)
+            {
+                if (!list[i].GetEndPoint(1).IsTwoPointsEqual(list[(i + 1) % list.Count].GetEndPoint(0))) return false;
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Same end points (in either order) and same length.
+        /// </summary>
+        public static bool IsCurvesEqualAnyDirection(this Curve curve1, Curve curve2)
+        {
+            var start1 = curve1.GetEndPoint(0);
+            var end1 = curve1.GetEndPoint(1);
+            var start2 = curve2.GetEndPoint(0);
+            var end2 = curve2.GetEndPoint(1);
+            return curve1.Length.IsDoublesEqual(curve2.Length)
+                && ((start1.IsTwoPointsEqual(start2) && end1.IsTwoPointsEqual(end2))
+                    || (start1.IsTwoPointsEqual(end2) && end1.IsTwoPointsEqual(start2)));
+        }
+
+        /// <summary>
+        /// True when the curve equals one of the curves, in either direction.
+        /// </summary>
+        public static bool IsCurvesEqualAnyDirection(this Curve curve, List<Curve> curves)
+        {
+            return curves.Exists(x => IsCurvesEqualAnyDirection(curve, x));
+        }
+
+        public static bool IsPointOnCurve(this Curve curve, XYZ point)
+        {
+            return ProjectionUtils.GetPointProjected(curve, point).IsTwoPointsEqual(point);
+        }
+
+        /// <summary>
+        /// The end point the two curves share; null when they share none.
+        /// </summary>
+        public static XYZ GetConnectionPoint(this Curve curve1, Curve curve2)
+        {
+            for (var i = 0; i < 2; i++)
+            {
+                for (var j = 0; j < 2; j++)
+                {
+                    if (curve1.GetEndPoint(i).IsTwoPointsEqual(curve2.GetEndPoint(j))) return curve1.GetEndPoint(i);
+                }
+            }
+            return null;
+        }
+
+        public static bool AreConnected(this Curve curve1, Curve curve2)
+        {
+            return GetConnectionPoint(curve1, curve2) != null;
+        }
+
+        /// <summary>
+        /// The points where the curve meets the face.
+        /// </summary>
+        public static List<XYZ> GetIntersections(this Curve curve, Face face)
+        {
+            var points = new List<XYZ>();
+            if (face.Intersect(curve, out var results) == SetComparisonResult.Overlap && results != null)
+            {
+                foreach (IntersectionResult result in results)
+                {
+                    points.Add(result.XYZPoint);
+                }
+            }
+            return points;
+        }
+
+        /// <summary>
+        /// The first point where the two curves meet; null when they do not.
+        /// </summary>
+        public static XYZ GetIntersectPointFirst(this Curve curve1, Curve curve2)
+        {
+            return IntersectionUtils.GetCurvesIntersectionPoint(curve1, curve2);
+        }
+
+        private static XYZ GetFootOnLine(Curve line, XYZ point)
+        {
+            var origin = line.GetEndPoint(0);
+            var direction = (line.GetEndPoint(1) - origin).Normalize();
+            return origin + direction * (point - origin).DotProduct(direction);
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using Autodesk.Revit.DB;
+
+namespace SolleRen.ElementUtils
+{
+    public static partial class CategoryUtils
+    {
+        public static bool IsElementOfCategory(this Element element, BuiltInCategory category)
+        {
+            return element?.Category != null && element.Category.Id.Value == (long)category;
+        }
+    }
+}

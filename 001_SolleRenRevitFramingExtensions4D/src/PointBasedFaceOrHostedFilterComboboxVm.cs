@@ -1,5 +1,6 @@
 using System.Windows;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using SolleRen.Common.Model;
 using SolleRen.CommonControls.UI.DisplayModel;
 using SolleRen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;

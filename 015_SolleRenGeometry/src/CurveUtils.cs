@@ -18,22 +18,40 @@ namespace SolleRen.Geometry
 
         /// <summary>
         /// The curve lengthened by startExtension before its start and by endExtension after its
-        /// end, along the curve (a line stays on its line, an arc on its circle). Negative values
-        /// shorten it.
+        /// end; negative values shorten it. A line stays on its line, an arc on its circle.
         /// </summary>
         public static Curve LenthenCurve(this Curve curve, double startExtension, double endExtension)
         {
+            if (curve is Arc)
+            {
+                return LenthenCurveArc(curve, startExtension, endExtension);
+            }
             var start = curve.GetEndPoint(0);
             var end = curve.GetEndPoint(1);
-            if (curve is Arc arc)
-            {
-                var startRotation = Transform.CreateRotationAtPoint(arc.Normal, -startExtension / arc.Radius, arc.Center);
-                var endRotation = Transform.CreateRotationAtPoint(arc.Normal, endExtension / arc.Radius, arc.Center);
-                var midRotation = Transform.CreateRotationAtPoint(arc.Normal, (endExtension - startExtension) / (2 * arc.Radius), arc.Center);
-                return Arc.Create(startRotation.OfPoint(start), endRotation.OfPoint(end), midRotation.OfPoint(GetMiddlePointOfCurve(arc)));
-            }
             var direction = (end - start).Normalize();
             return Line.CreateBound(start - direction * startExtension, end + direction * endExtension);
+        }
+
+        /// <summary>
+        /// The arc lengthened along its circle by the given arc lengths before its start and after
+        /// its end; negative values shorten it. Other curves are lengthened as LenthenCurve does.
+        /// </summary>
+        public static Curve LenthenCurveArc(this Curve curve, double startExtension, double endExtension)
+        {
+            if (!(curve is Arc arc))
+            {
+                return LenthenCurve(curve, startExtension, endExtension);
+            }
+            var startRotation = Transform.CreateRotationAtPoint(arc.Normal, -startExtension / arc.Radius, arc.Center);
+            var endRotation = Transform.CreateRotationAtPoint(arc.Normal, endExtension / arc.Radius, arc.Center);
+            var midRotation = Transform.CreateRotationAtPoint(arc.Normal, (endExtension - startExtension) / (2 * arc.Radius), arc.Center);
+            return Arc.Create(startRotation.OfPoint(arc.GetEndPoint(0)), endRotation.OfPoint(arc.GetEndPoint(1)),
+                midRotation.OfPoint(GetMiddlePointOfCurve(arc)));
+        }
+
+        public static bool IsLengthOfCurvesEqual(this Curve curve1, Curve curve2)
+        {
+            return curve1.Length.IsDoublesEqual(curve2.Length);
         }
 
         /// <summary>
@@ -154,6 +172,28 @@ namespace SolleRen.Geometry
         public static bool IsCurvesEqualAnyDirection(this Curve curve, List<Curve> curves)
         {
             return curves.Exists(x => IsCurvesEqualAnyDirection(curve, x));
+        }
+
+        /// <summary>
+        /// True when the curves have the same end points, in either order, to within tolerance.
+        /// </summary>
+        public static bool AreEqualInAnyDirection(this Curve curve1, Curve curve2, double tolerance)
+        {
+            var start1 = curve1.GetEndPoint(0);
+            var end1 = curve1.GetEndPoint(1);
+            var start2 = curve2.GetEndPoint(0);
+            var end2 = curve2.GetEndPoint(1);
+            return (start1.DistanceTo(start2) <= tolerance && end1.DistanceTo(end2) <= tolerance)
+                || (start1.DistanceTo(end2) <= tolerance && end1.DistanceTo(start2) <= tolerance);
+        }
+
+        /// <summary>
+        /// True when the second line goes on where the first ends, in the same direction, so that
+        /// the two make one straight line.
+        /// </summary>
+        public static bool IsLinesConnected(this Line line1, Line line2)
+        {
+            return line1.GetEndPoint(1).IsTwoPointsEqual(line2.GetEndPoint(0)) && line1.Direction.IsVectorsEqual(line2.Direction);
         }
 
         public static bool IsPointOnCurve(this Curve curve, XYZ point)

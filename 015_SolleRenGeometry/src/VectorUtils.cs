@@ -40,9 +40,10 @@ namespace SolleRen.Geometry
         }
 
         /// <summary>
-        /// Same direction or opposite directions.
+        /// Same direction or opposite directions. A plain static method, as callers import this class
+        /// with using static; XYZExtensions gives the extension form.
         /// </summary>
-        public static bool IsVectorsEqualAnySide(this XYZ vector1, XYZ vector2)
+        public static bool IsVectorsEqualAnySide(XYZ vector1, XYZ vector2)
         {
             return IsVectorsEqual(vector1, vector2) || IsVectorsEqual(vector1, vector2.Negate());
         }

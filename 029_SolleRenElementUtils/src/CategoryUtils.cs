@@ -4,7 +4,7 @@ namespace SolleRen.ElementUtils
 {
     public static partial class CategoryUtils
     {
-        public static bool IsElementOfCategory(this Element element, BuiltInCategory category)
+        public static bool IsElementOfCategory(Element element, BuiltInCategory category)
         {
             return element?.Category != null && element.Category.Id.Value == (long)category;
         }

@@ -4,8 +4,22 @@ using Autodesk.Revit.DB;
 
 namespace SolleRen.ElementUtils
 {
+    /// <summary>
+    /// Element helpers in extension form. Those of CategoryUtils and ElementSelectionManager are
+    /// plain static methods there, as callers import those classes with using static.
+    /// </summary>
     public static partial class ElementExtensions
     {
+        public static bool IsElementOfCategory(this Element element, BuiltInCategory category)
+        {
+            return CategoryUtils.IsElementOfCategory(element, category);
+        }
+
+        public static List<Element> GetHostedElements(this Element host)
+        {
+            return ElementSelectionManager.GetHostedElements(host);
+        }
+
         public static void DeleteElement(this Element element)
         {
             element.Document.Delete(element.Id);

@@ -10,7 +10,7 @@ namespace SolleRen.ElementUtils
         /// The family instances hosted by the element (doors and windows of a wall, corbels and
         /// connections of a column).
         /// </summary>
-        public static List<Element> GetHostedElements(this Element host)
+        public static List<Element> GetHostedElements(Element host)
         {
             return new FilteredElementCollector(host.Document).OfClass(typeof(FamilyInstance)).Cast<FamilyInstance>()
                 .Where(x => x.Host != null && x.Host.Id == host.Id).Cast<Element>().ToList();

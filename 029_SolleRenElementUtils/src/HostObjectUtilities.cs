@@ -6,9 +6,10 @@ namespace SolleRen.ElementUtils
     public static partial class HostObjectUtilities
     {
         /// <summary>
-        /// The element a part was cut from (through parts of parts); any other element is its own parent.
+        /// The host object (a wall, a floor) a part was cut from, through parts of parts; a host
+        /// object is its own parent. Null for other elements.
         /// </summary>
-        public static Element GetParentHostObject(this Element element)
+        public static HostObject GetParentHostObject(this Element element)
         {
             while (element is Part part)
             {
@@ -16,7 +17,7 @@ namespace SolleRen.ElementUtils
                 if (sourceId == null) break;
                 element = element.Document.GetElement(sourceId.HostElementId);
             }
-            return element;
+            return element as HostObject;
         }
     }
 }

@@ -12,13 +12,13 @@ namespace SolleRen.ElementUtils
         {
             if (!ownTransaction)
             {
-                ElementTransformUtils.MoveElement(element.Document, element.Id, translation);
+                element.Location.Move(translation);
                 return;
             }
             using (var transaction = new Transaction(element.Document, "Move element"))
             {
                 transaction.Start();
-                ElementTransformUtils.MoveElement(element.Document, element.Id, translation);
+                element.Location.Move(translation);
                 transaction.Commit();
             }
         }

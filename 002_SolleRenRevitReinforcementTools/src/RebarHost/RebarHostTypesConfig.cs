@@ -1,4 +1,3 @@
-using SolleRen.Revit.ReinforcementTools.Configuration;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.RebarHost.Model;
 using SolleRen.Revit.ReinforcementTools.RebarHost.ViewModel;

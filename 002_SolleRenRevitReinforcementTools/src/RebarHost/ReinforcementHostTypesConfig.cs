@@ -12,7 +12,6 @@ using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModelHybrid;
 using SolleRen.Revit.ReinforcementTools.RebarHost.ViewModelHybrid;
 using SolleRen.Utilities.Extensions;
 using Autodesk.Revit.DB;
-using SolleRen.Revit.ReinforcementTools.Forms.Utils;
 using System;
 using System.Collections.Generic;
 using System.Linq;

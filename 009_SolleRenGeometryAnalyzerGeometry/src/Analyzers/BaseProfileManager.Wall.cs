@@ -56,7 +56,7 @@ namespace SolleRen.GeometryAnalyzer.Analyzers
         /// <summary>
         /// The inserts (doors, windows, openings, embedded walls) of a host object; none for other elements.
         /// </summary>
-        public static List<ElementId> GetHostObjectInserts(Element element, bool includeOpenings)
+        public static List<ElementId> GetHostObjectInserts(this Element element, bool includeOpenings)
         {
             return (element as HostObject)?.FindInserts(includeOpenings, false, true, false).ToList() ?? new List<ElementId>();
         }

@@ -13,7 +13,7 @@ namespace SolleRen.GeometryAnalyzer.ValueObjects
         public XYZ BottomToTop { get; }
         public XYZ LeftToRight { get; }
 
-        public FrameVectorBase(HostObject hostObject)
+        public FrameVectorBase(Element hostObject)
         {
             if (hostObject is Wall wall)
             {

@@ -1,6 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Windows.Input;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using SolleRen.Wpf.Extensions.Base;
 
 namespace SolleRen.CommonControls.LoadFamilies;

@@ -1,5 +1,5 @@
 using System.Windows;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace SolleRen.CommonControls.LoadFamilies;
 

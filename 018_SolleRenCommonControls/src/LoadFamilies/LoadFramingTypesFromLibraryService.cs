@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows;
 using System.Windows.Media.Imaging;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 

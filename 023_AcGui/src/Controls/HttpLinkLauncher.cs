@@ -19,7 +19,11 @@ namespace Ac.Gui.Controls
 
             try
             {
-                Process.Start(new ProcessStartInfo(uri.AbsoluteUri) { UseShellExecute = true });
+                // Windows opens links through the shell; elsewhere xdg-open hands them to the browser.
+                var start = Environment.OSVersion.Platform == PlatformID.Win32NT
+                    ? new ProcessStartInfo(uri.AbsoluteUri) { UseShellExecute = true }
+                    : new ProcessStartInfo("xdg-open", "\"" + uri.AbsoluteUri + "\"") { UseShellExecute = false };
+                Process.Start(start);
                 return true;
             }
             catch (Exception ex) when (ex is System.ComponentModel.Win32Exception || ex is InvalidOperationException)

@@ -3,9 +3,9 @@
 // every element (all its fields; List/Dictionary/HashSet fields are copied, other values are immutable by the rule
 // in Element.cs). Rolling back puts that snapshot back; committing drops it (an enclosing scope still has its own).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 
 namespace Autodesk.Revit.DB
@@ -83,7 +83,7 @@ namespace Autodesk.Revit.DB
 
         private sealed class DocumentSnapshot
         {
-            private static readonly Dictionary<Type, FieldInfo[]> FieldsByType = new Dictionary<Type, FieldInfo[]>();
+            private static readonly Dictionary<Type, FieldAccess[]> FieldsByType = new Dictionary<Type, FieldAccess[]>();
 
             private readonly List<KeyValuePair<long, Element>> _table;
             private readonly List<ElementState> _states;
@@ -109,16 +109,17 @@ namespace Autodesk.Revit.DB
                 // Ids are not given again (as in Revit): _nextId keeps counting.
             }
 
-            internal static FieldInfo[] FieldsOf(Type type)
+            private static FieldAccess[] FieldsOf(Type type)
             {
                 lock (FieldsByType)
                 {
                     if (!FieldsByType.TryGetValue(type, out var fields))
                     {
-                        var list = new List<FieldInfo>();
+                        var list = new List<FieldAccess>();
                         for (var t = type; t != null && t != typeof(object); t = t.BaseType)
                         {
-                            list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly));
+                            list.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                                .Select(f => new FieldAccess(f)));
                         }
                         fields = list.ToArray();
                         FieldsByType.Add(type, fields);
@@ -127,17 +128,72 @@ namespace Autodesk.Revit.DB
                 }
             }
 
-            private static bool IsCollection(Type type) =>
-                type.IsGenericType && (type.GetGenericTypeDefinition() == typeof(List<>)
-                                       || type.GetGenericTypeDefinition() == typeof(Dictionary<,>)
-                                       || type.GetGenericTypeDefinition() == typeof(HashSet<>)
-                                       || type.GetGenericTypeDefinition() == typeof(SortedDictionary<,>));
+            /// <summary>Reads and writes one field; copies and refills the contents of a List, Dictionary or HashSet field.</summary>
+            private sealed class FieldAccess
+            {
+                private readonly FieldInfo _field;
+                private readonly Func<object, object> _get;
+
+                public FieldAccess(FieldInfo field)
+                {
+                    _field = field;
+                    var instance = Expression.Parameter(typeof(object));
+                    _get = Expression.Lambda<Func<object, object>>(
+                        Expression.Convert(Expression.Field(Expression.Convert(instance, field.DeclaringType), field), typeof(object)),
+                        instance).Compile();
+                    var type = field.FieldType;
+                    if (type.IsGenericType)
+                    {
+                        var definition = type.GetGenericTypeDefinition();
+                        if (definition == typeof(List<>) || definition == typeof(HashSet<>))
+                            SetCopier(nameof(Collections.CopyItems), nameof(Collections.RefillItems), type.GetGenericArguments());
+                        else if (definition == typeof(Dictionary<,>))
+                            SetCopier(nameof(Collections.CopyPairs), nameof(Collections.RefillPairs), type.GetGenericArguments());
+                    }
+                }
+
+                public Func<object, object> CopyContents { get; private set; }
+                public Action<object, object> RefillContents { get; private set; }
+
+                public object Get(object element) => _get(element);
+
+                public void Set(object element, object value) => _field.SetValue(element, value);
+
+                private void SetCopier(string copy, string refill, Type[] arguments)
+                {
+                    var copyMethod = typeof(Collections).GetMethod(copy).MakeGenericMethod(arguments);
+                    var refillMethod = typeof(Collections).GetMethod(refill).MakeGenericMethod(arguments);
+                    CopyContents = (Func<object, object>)Delegate.CreateDelegate(typeof(Func<object, object>), copyMethod);
+                    RefillContents = (Action<object, object>)Delegate.CreateDelegate(typeof(Action<object, object>), refillMethod);
+                }
+            }
+
+            private static class Collections
+            {
+                public static object CopyItems<T>(object collection) => ((ICollection<T>)collection).ToArray();
+
+                public static void RefillItems<T>(object collection, object contents)
+                {
+                    var target = (ICollection<T>)collection;
+                    target.Clear();
+                    foreach (var item in (T[])contents) target.Add(item);
+                }
+
+                public static object CopyPairs<TKey, TValue>(object dictionary) => ((IDictionary<TKey, TValue>)dictionary).ToArray();
+
+                public static void RefillPairs<TKey, TValue>(object dictionary, object contents)
+                {
+                    var target = (IDictionary<TKey, TValue>)dictionary;
+                    target.Clear();
+                    foreach (var pair in (KeyValuePair<TKey, TValue>[])contents) target.Add(pair.Key, pair.Value);
+                }
+            }
 
             /// <summary>The state of one element: each field's value, and a copy of the contents of each collection field.</summary>
             private sealed class ElementState
             {
                 private readonly Element _element;
-                private readonly FieldInfo[] _fields;
+                private readonly FieldAccess[] _fields;
                 private readonly object[] _values;
                 private readonly object[] _contents;
 
@@ -149,9 +205,9 @@ namespace Autodesk.Revit.DB
                     _contents = new object[_fields.Length];
                     for (var i = 0; i < _fields.Length; i++)
                     {
-                        var value = _fields[i].GetValue(element);
+                        var value = _fields[i].Get(element);
                         _values[i] = value;
-                        if (value != null && IsCollection(value.GetType())) _contents[i] = CopyContents(value);
+                        if (value != null && _fields[i].CopyContents != null) _contents[i] = _fields[i].CopyContents(value);
                     }
                 }
 
@@ -160,41 +216,8 @@ namespace Autodesk.Revit.DB
                     for (var i = 0; i < _fields.Length; i++)
                     {
                         var value = _values[i];
-                        if (_contents[i] != null) RefillContents(value, _contents[i]);
-                        if (!ReferenceEquals(_fields[i].GetValue(_element), value)) _fields[i].SetValue(_element, value);
-                    }
-                }
-
-                private static object CopyContents(object collection)
-                {
-                    if (collection is IDictionary dictionary)
-                    {
-                        var entries = new List<DictionaryEntry>();
-                        foreach (DictionaryEntry entry in dictionary) entries.Add(entry);
-                        return entries;
-                    }
-                    return ((IEnumerable)collection).Cast<object>().ToList();
-                }
-
-                private static void RefillContents(object collection, object contents)
-                {
-                    switch (collection)
-                    {
-                        case IDictionary dictionary:
-                            dictionary.Clear();
-                            foreach (var entry in (List<DictionaryEntry>)contents) dictionary.Add(entry.Key, entry.Value);
-                            break;
-                        case IList list:
-                            list.Clear();
-                            foreach (var item in (List<object>)contents) list.Add(item);
-                            break;
-                        default:
-                            // HashSet<T>: Clear() and Add(T) through reflection.
-                            var type = collection.GetType();
-                            type.GetMethod("Clear").Invoke(collection, null);
-                            var add = type.GetMethod("Add");
-                            foreach (var item in (List<object>)contents) add.Invoke(collection, new[] { item });
-                            break;
+                        if (_contents[i] != null) _fields[i].RefillContents(value, _contents[i]);
+                        if (!ReferenceEquals(_fields[i].Get(_element), value)) _fields[i].Set(_element, value);
                     }
                 }
             }

@@ -174,7 +174,23 @@ namespace Autodesk.Revit.DB
 
         #endregion
 
-        #region Relations
+        #region Geometry and relations
+
+        /// <summary>The element's geometry, or null when it has none.</summary>
+        public GeometryElement get_Geometry(Options options) => BuildGeometry(options ?? new Options());
+
+        /// <summary>Stand-in: computes the geometry; element classes with geometry override it.</summary>
+        internal virtual GeometryElement BuildGeometry(Options options) => null;
+
+        /// <summary>The geometry object the reference points at (the stand-in's references carry it).</summary>
+        public GeometryObject GetGeometryObjectFromReference(Reference reference)
+        {
+            if (reference == null) throw new ArgumentNullException(nameof(reference));
+            return reference.GeometryObject;
+        }
+
+        /// <summary>The box around the element's geometry (the stand-in has no view-specific geometry), or null.</summary>
+        public BoundingBoxXYZ get_BoundingBox(View view) => get_Geometry(new Options())?.GetBoundingBox();
 
         /// <summary>
         /// The ids of the elements that depend on this one (that Revit deletes with it), this element included,

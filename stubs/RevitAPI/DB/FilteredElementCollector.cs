@@ -165,8 +165,12 @@ namespace Autodesk.Revit.DB
 
         public void Dispose() { }
 
+        /// <summary>As in Revit, a collector must have a filter applied before elements are taken from it.</summary>
         private IEnumerable<Element> Collect()
         {
+            if (!_filters.Any(f => !(f is IdSetFilter)))
+                throw new InvalidOperationException(
+                    "The collector does not have a filter applied. Extraction or iteration of elements is not permitted without a filter.");
             var elements = _document.Elements.ToList();
             if (_viewId != null)
             {

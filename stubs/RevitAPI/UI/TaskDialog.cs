@@ -98,7 +98,7 @@ namespace Autodesk.Revit.UI
                 : CommonButtons;
             var lines = new List<string>
             {
-                "TaskDialog: " + (TitleAutoPrefix ? "Revit - " : string.Empty) + Title + " / " + MainInstruction + " / " + MainContent
+                "TaskDialog: " + Title + " / " + MainInstruction + " / " + MainContent
             };
             foreach (var link in _commandLinks) lines.Add("  [" + link.Key + "] " + link.Value);
             if (buttons != TaskDialogCommonButtons.None) lines.Add("  buttons: " + buttons);

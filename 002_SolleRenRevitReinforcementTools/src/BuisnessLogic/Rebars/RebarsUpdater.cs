@@ -74,7 +74,7 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
             {
                 return Result.Cancelled;
             }
-            View view = doc.ActiveView;
+            Autodesk.Revit.DB.View view = doc.ActiveView;
             List<ElementId> others = new FilteredElementCollector(doc, view.Id)
                 .Where(x => !ids.Contains(x.Id) && x.CanBeHidden(view))
                 .Select(x => x.Id)

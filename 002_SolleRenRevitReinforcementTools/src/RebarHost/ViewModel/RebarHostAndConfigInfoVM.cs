@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using Autodesk.Revit.DB;
 using System.Xml.Serialization;
-using SolleRen.Revit.ReinforcementTools.Forms.Utils;
 
 namespace SolleRen.Revit.ReinforcementTools.RebarHost.ViewModel
 {

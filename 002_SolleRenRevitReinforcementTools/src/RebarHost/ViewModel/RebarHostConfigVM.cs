@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Text;
-using SolleRen.Revit.ReinforcementTools.Forms.Utils;
 
 namespace SolleRen.Revit.ReinforcementTools.RebarHost.ViewModel
 {

@@ -3,6 +3,7 @@ using Ac.Mui;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
+using SolleRen.ElementUtils;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools;

@@ -1,7 +1,6 @@
 using Autodesk.Revit.DB;
 using SolleRen.GeometryAnalyzer.Analyzers;
 using SolleRen.Revit.ReinforcementTools.Enums;
-using SolleRen.Revit.FramingExtensions4D.I4DGeometry;
 using SolleRen.Geometry;
 using SolleRen.Utilities;
 using System;

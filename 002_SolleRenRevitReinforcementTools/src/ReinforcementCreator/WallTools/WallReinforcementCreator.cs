@@ -10,7 +10,6 @@ using SolleRen.ElementUtils;
 using SolleRen.ElementUtils.PersistanceUtils;
 using SolleRen.Repository.Common;
 using SolleRen.Repository.Configuration;
-using SolleRen.Revit.FramingExtensions4D.FrameHost.HostObjAttributes;
 using SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;

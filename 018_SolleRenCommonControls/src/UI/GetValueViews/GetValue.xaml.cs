@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Windows;
 using System.Windows.Input;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace SolleRen.CommonControls.UI.GetValueViews
 {

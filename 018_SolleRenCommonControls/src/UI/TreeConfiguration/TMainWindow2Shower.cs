@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using Autodesk.Revit.UI;
 using SolleRen.Common.UI;
 using SolleRen.CommonControls.UI.GetValueViews;
@@ -58,7 +58,18 @@ namespace SolleRen.CommonControls.UI.TreeConfiguration
         /// </summary>
         private static TMainWindow2Shower<TVm> CreateShower()
         {
-            var showerType = typeof(TVm).Assembly.GetTypes()
+            Type[] types;
+            try
+            {
+                types = typeof(TVm).Assembly.GetTypes();
+            }
+            catch (System.Reflection.ReflectionTypeLoadException e)
+            {
+                // Types whose dependencies cannot be loaded are left out.
+                types = e.Types.Where(t => t != null).ToArray();
+            }
+
+            var showerType = types
                 .FirstOrDefault(t => !t.IsAbstract && typeof(TMainWindow2Shower<TVm>).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null);
             if (showerType == null)
             {

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using SolleRen.CommonControls.UI.TreeConfiguration.Classes;
 
 namespace SolleRen.CommonControls.UI.TreeConfiguration

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
 using SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.VM.Rules;
-using SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
+using Location = SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 using SolleRen.Revit.InsertExtensions.Model.Base;
 using SolleRen.Revit.InsertExtensions.Model.DataObjects;
 using SolleRen.Revit.InsertExtensions.Model.Detailers;

@@ -1,5 +1,5 @@
 using Autodesk.Revit.DB;
-using SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
+using Location = SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop.Location;
 
 namespace SolleRen.Revit.InsertExtensions.Model.DataObjects
 {

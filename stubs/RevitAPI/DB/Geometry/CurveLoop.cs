@@ -111,6 +111,7 @@ namespace Autodesk.Revit.DB
         public int Size => _items.Count;
         public bool IsEmpty => _items.Count == 0;
 
+        [System.Runtime.CompilerServices.IndexerName("Element")]
         public Curve this[int index]
         {
             get => _items[index];
@@ -135,6 +136,7 @@ namespace Autodesk.Revit.DB
         public int Size => _items.Count;
         public bool IsEmpty => _items.Count == 0;
 
+        [System.Runtime.CompilerServices.IndexerName("Element")]
         public CurveArray this[int index]
         {
             get => _items[index];

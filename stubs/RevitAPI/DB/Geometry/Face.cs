@@ -20,7 +20,7 @@ namespace Autodesk.Revit.DB
 
         public abstract double Area { get; }
 
-        public abstract XYZ Evaluate(UV params);
+        public abstract XYZ Evaluate(UV @params);
 
         /// <summary>The outward unit normal at a point given by its UV parameters.</summary>
         public abstract XYZ ComputeNormal(UV point);
@@ -71,12 +71,15 @@ namespace Autodesk.Revit.DB
         /// <summary>Whether a UV point lies inside the face (away from its boundary).</summary>
         internal abstract bool InsideByCrossings(UV point);
 
+        /// <summary>The directions along which the UV parameters run straight (where arcs reach their UV extremes).</summary>
+        internal virtual XYZ[] BoxDirections => new XYZ[0];
+
         public BoundingBoxUV GetBoundingBox()
         {
             double minU = double.MaxValue, minV = double.MaxValue, maxU = double.MinValue, maxV = double.MinValue;
             foreach (var loop in Loops)
                 foreach (var curve in loop)
-                    foreach (var p in GeometryKernel.ExtremeCandidates(curve))
+                    foreach (var p in GeometryKernel.ExtremeCandidates(curve, BoxDirections))
                     {
                         var uv = ToUV(p);
                         minU = Math.Min(minU, uv.U);
@@ -117,14 +120,16 @@ namespace Autodesk.Revit.DB
             results = new IntersectionResultArray();
             if (curve.IsBound && curve.Tessellate().All(p => Project(p)?.Distance <= InsideTolerance))
                 return SetComparisonResult.Subset;
+            var found = new List<IntersectionResult>();
             foreach (var t in CrossingParameters(curve))
             {
                 var p = curve.PointAt(t);
                 var hit = Project(p);
                 if (hit == null || hit.Distance > InsideTolerance) continue;
-                if (Enumerable.Range(0, results.Size).Any(i => results.get_Item(i).XYZPoint.DistanceTo(p) <= InsideTolerance)) continue;
-                results.Append(new IntersectionResult { XYZPoint = p, UVPoint = hit.UVPoint, Parameter = t, Distance = 0.0 });
+                if (found.Any(r => r.XYZPoint.DistanceTo(p) <= InsideTolerance)) continue;
+                found.Add(new IntersectionResult { XYZPoint = p, UVPoint = hit.UVPoint, Parameter = t, Distance = 0.0 });
             }
+            foreach (var r in found) results.Append(r);
             return results.Size > 0 ? SetComparisonResult.Overlap : SetComparisonResult.Disjoint;
         }
 
@@ -150,9 +155,11 @@ namespace Autodesk.Revit.DB
 
         public override double Area => Loops.Sum(l => GeometryKernel.SignedArea(l, FaceNormal));
 
-        public override XYZ Evaluate(UV params) => Origin + XVector * params.U + YVector * params.V;
+        public override XYZ Evaluate(UV @params) => Origin + XVector * @params.U + YVector * @params.V;
 
         public override XYZ ComputeNormal(UV point) => FaceNormal;
+
+        internal override XYZ[] BoxDirections => new[] { XVector, YVector };
 
         public override Transform ComputeDerivatives(UV point)
         {
@@ -222,7 +229,7 @@ namespace Autodesk.Revit.DB
 
         public override double Area => _arc.Length * _height;
 
-        public override XYZ Evaluate(UV params) => _arc.PointAt(params.U) + Axis * params.V;
+        public override XYZ Evaluate(UV @params) => _arc.PointAt(@params.U) + Axis * @params.V;
 
         public override XYZ ComputeNormal(UV point) => (_arc.XDirection * Math.Cos(point.U) + _arc.YDirection * Math.Sin(point.U)) * _side;
 
@@ -314,6 +321,7 @@ namespace Autodesk.Revit.DB
 
         public int Size => _items.Count;
         public bool IsEmpty => _items.Count == 0;
+        [System.Runtime.CompilerServices.IndexerName("Element")]
         public Face this[int index] => _items[index];
         public Face get_Item(int index) => _items[index];
         public void Append(Face item) => _items.Add(item);
@@ -330,6 +338,7 @@ namespace Autodesk.Revit.DB
 
         public int Size => _items.Count;
         public bool IsEmpty => _items.Count == 0;
+        [System.Runtime.CompilerServices.IndexerName("Element")]
         public Edge this[int index] => _items[index];
         public Edge get_Item(int index) => _items[index];
         public void Append(Edge item) => _items.Add(item);
@@ -346,6 +355,7 @@ namespace Autodesk.Revit.DB
 
         public int Size => _items.Count;
         public bool IsEmpty => _items.Count == 0;
+        [System.Runtime.CompilerServices.IndexerName("Element")]
         public EdgeArray this[int index] => _items[index];
         public EdgeArray get_Item(int index) => _items[index];
         public void Append(EdgeArray item) => _items.Add(item);

@@ -104,6 +104,7 @@ namespace Autodesk.Revit.DB
 
         public int Size => _items.Count;
         public bool IsEmpty => _items.Count == 0;
+        [System.Runtime.CompilerServices.IndexerName("Element")]
         public IntersectionResult this[int index] => _items[index];
         public IntersectionResult get_Item(int index) => _items[index];
         public void Append(IntersectionResult item) => _items.Add(item);

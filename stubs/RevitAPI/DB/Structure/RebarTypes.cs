@@ -123,7 +123,7 @@ namespace Autodesk.Revit.DB.Structure
         internal RebarShape(string name, RebarStyle rebarStyle, string signature)
         {
             Name = name;
-            BuiltInCategoryOfElement = BuiltInCategory.OST_Rebar;
+            BuiltInCategoryOfElement = BuiltInCategory.OST_RebarShape;
             _rebarStyle = rebarStyle;
             _signature = signature;
         }

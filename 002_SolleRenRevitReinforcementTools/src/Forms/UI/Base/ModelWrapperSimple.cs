@@ -1,10 +1,10 @@
-using SolleRen.Revit.ReinforcementTools.Forms.UI.Attributes;
 using SolleRen.Revit.ReinforcementTools.Forms.UI.Tracking;
 using SolleRen.Wpf.Extensions.Base;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.ComponentModel;
+using IRevertibleChangeTracking = SolleRen.Revit.ReinforcementTools.Forms.UI.Tracking.IRevertibleChangeTracking;
 
 namespace SolleRen.Revit.ReinforcementTools.Forms.UI.Base
 {

@@ -2,7 +2,6 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure; 
 using Autodesk.Revit.UI;
 using SolleRen.Geometry; 
-using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.ColumnAdditionalRebar; 
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools; 
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors; 
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column; 

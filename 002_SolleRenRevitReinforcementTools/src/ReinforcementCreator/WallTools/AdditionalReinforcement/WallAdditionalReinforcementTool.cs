@@ -7,7 +7,6 @@ using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Additional;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModelExc.Wall.Model;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModelHybrid;
 using SolleRen.Revit.ReinforcementTools.Services;
 using SolleRen.Utilities;
@@ -391,11 +390,12 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.Addit
                             RebarCreator.SetLayoutNumberWithSpacing(
                                 singleRebar,
                                 groupCounts[curveSetNr],
-                                aboveRebarDistance[curveSetNr]);
+                                aboveRebarDistance[curveSetNr],
+                                true);
 
                             if (useFixedNumber)
                             {
-                                RebarCreator.ChangeLayoutNrWithSpToFixedNumber(singleRebar);
+                                RebarCreator.ChangeLayoutNrWithSpToFixedNumber(singleRebar, true);
                             }
                         }
 

@@ -6,7 +6,6 @@ using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Connections;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Connections.Item;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModelHybrid;
 using SolleRen.Revit.ReinforcementTools.Services;
 using Autodesk.Revit.DB;
@@ -109,8 +108,8 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.Conne
                         sub.Start();
 
                         var sideName = owner == OwnerProperty.LOuter || owner == OwnerProperty.BOuter || owner == OwnerProperty.TConnection
-                            ? LayerSideName.Exterior
-                            : LayerSideName.Interior;
+                            ? LayerSideName.External
+                            : LayerSideName.Internal;
                         
                         var wallDataCollector = new WallDataCollector(_wall, _layerInfo, sideName, commonSettings.RemoveInserts);
                         _verDirection = wallDataCollector.VerticalDirection;

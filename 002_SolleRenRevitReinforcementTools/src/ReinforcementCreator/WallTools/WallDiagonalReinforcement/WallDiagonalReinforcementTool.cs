@@ -531,7 +531,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallD
                 rebarIds.Add(rebars[i].Id);
                 // The layout is set after creation and after ownership is recorded. Each bar then
                 // becomes a set of count bars spaced over its own array length.
-                RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count, arrayLengths[i]);
+                RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count, arrayLengths[i], false);
             }
 
             return rebars;

@@ -1,6 +1,5 @@
 using Autodesk.Revit.DB.Structure;
 using SolleRen.Revit.ReinforcementTools.Enums;
-using SolleRen.Revit.ReinforcementTools.Extentions;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;

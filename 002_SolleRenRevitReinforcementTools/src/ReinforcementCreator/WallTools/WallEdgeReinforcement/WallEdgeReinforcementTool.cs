@@ -1,7 +1,6 @@
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
-using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.DataCollectors;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Common;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Edge;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModelHybrid;
@@ -998,7 +997,7 @@ public class WallEdgeReinforcementTool
             rebarIds.Add(rebars[i].Id);
             // The spacing is taken from the array length, so the count bars span that length.
             // Layout is always non-diagonal here.
-            RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count, arrayLengths[i], isDiagonalLayout: false);
+            RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count, arrayLengths[i], false);
         }
         return rebars;
     }

@@ -13,6 +13,7 @@ using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using System.Linq;
 using System.Collections.Generic;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Beam
 {

@@ -9,6 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Beam
 {

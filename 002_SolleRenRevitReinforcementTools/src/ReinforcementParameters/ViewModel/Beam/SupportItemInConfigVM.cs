@@ -6,8 +6,6 @@ using SolleRen.Common.Model;
 using SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.Forms.UI.Base;
-using SolleRen.Revit.ReinforcementTools.Reinforcement.GraphicRepresentation;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Base;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Beam;
 using SolleRen.Revit.ReinforcementTools.Services;
 

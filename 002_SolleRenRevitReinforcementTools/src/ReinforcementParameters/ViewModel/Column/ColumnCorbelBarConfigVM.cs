@@ -1,4 +1,3 @@
-using SolleRen.Common.Extensions;
 using SolleRen.Common.Model;
 using SolleRen.Revit.FramingExtensions4D.Classes.Utils;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
@@ -10,7 +9,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Windows.Input;
-using static SolleRen.Revit.ReinforcementTools.Enums;
+using SolleRen.Revit.ReinforcementTools.Enums;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Column
 {

@@ -1,4 +1,3 @@
-using SolleRen.Common.Extensions;
 using SolleRen.Common.Model;
 using SolleRen.Revit.FramingExtensions4D.Classes.Utils;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
@@ -9,7 +8,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows;
-using static SolleRen.Revit.ReinforcementTools.Enums;
+using SolleRen.Revit.ReinforcementTools.Enums;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Column
 {

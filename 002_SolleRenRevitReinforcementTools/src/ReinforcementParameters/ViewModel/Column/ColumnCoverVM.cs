@@ -7,6 +7,7 @@ using SolleRen.Revit.ReinforcementTools.Events;
 using SolleRen.Revit.ReinforcementTools.Services;
 using SolleRen.Wpf.Extensions.Base;
 using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Column

@@ -1,5 +1,4 @@
 using System.Windows;
-using SolleRen.Revit.InsertExtensions.ReinforcementConfigurations;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.Forms.UI.Base;

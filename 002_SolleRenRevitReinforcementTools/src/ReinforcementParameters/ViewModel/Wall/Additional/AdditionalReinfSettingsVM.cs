@@ -3,21 +3,16 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using SolleRen.Revit.InsertExtensions;
-using SolleRen.Revit.InsertExtensions.ReinforcementConfigurations;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.Forms.UI.Base;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Additional;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Common;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Common;
-using SolleRen.Revit.ReinforcementTools.Utility.Storages;
-using SolleRen.Revit.ReinforcementTools.Utility.Storages.Persist;
-using SolleRen.Revit.ReinforcementTools.Utility.Storages.Persist.Manager;
 using SolleRen.Revit.UnitUtilities;
 using SolleRen.Utilities;
 using SolleRen.Wpf.Extensions.Base;
 using SolleRen.Wpf.Extensions.ObservableCollections;
-using SolleRen.Wpf.Styles.InputControls.TwoStateButton;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Wall.Additional
 {

@@ -1,9 +1,6 @@
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
-using SolleRen.Revit.ReinforcementTools.Extentions;
 using SolleRen.Revit.ReinforcementTools.Forms.UI.Base;
-using SolleRen.Revit.ReinforcementTools.Forms.ViewModel.Wall.Common;
-using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Base;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Common;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Edge;
 using SolleRen.Wpf.Extensions.Base;

@@ -1,6 +1,5 @@
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.Forms.UI.Base;
-using SolleRen.Revit.ReinforcementTools.Forms.ViewModel.Wall.Common;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Wall.Edge;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Wall.Edge

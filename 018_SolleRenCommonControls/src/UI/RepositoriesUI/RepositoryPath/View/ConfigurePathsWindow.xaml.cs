@@ -1,7 +1,7 @@
 using System;
 using System.IO;
 using System.Windows;
-using Ac.Mui;
+using Localization = Ac.Mui.Localization;
 using SolleRen.CommonControls.UI.RepositoriesUI.RepositoryPath.Model;
 
 namespace SolleRen.CommonControls.UI.RepositoriesUI.RepositoryPath.View

@@ -157,13 +157,7 @@ namespace SolleRen.Geometry
         /// </summary>
         public static bool IsCurvesEqualAnyDirection(this Curve curve1, Curve curve2)
         {
-            var start1 = curve1.GetEndPoint(0);
-            var end1 = curve1.GetEndPoint(1);
-            var start2 = curve2.GetEndPoint(0);
-            var end2 = curve2.GetEndPoint(1);
-            return curve1.Length.IsDoublesEqual(curve2.Length)
-                && ((start1.IsTwoPointsEqual(start2) && end1.IsTwoPointsEqual(end2))
-                    || (start1.IsTwoPointsEqual(end2) && end1.IsTwoPointsEqual(start2)));
+            return IsLengthOfCurvesEqual(curve1, curve2) && AreEqualInAnyDirection(curve1, curve2, DoubleUtilities.Tolerance);
         }
 
         /// <summary>

@@ -197,7 +197,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
         /// A failed transform returns the input curve unmoved rather than throwing. Callers
         /// therefore cannot tell a failed offset from a zero offset.
         /// </summary>
-        public static Curve OffsetCurveByDirection (Curve curve, XYZ direction, double offsetDistance)
+        public static Curve OffsetCurveByDirection (this Curve curve, XYZ direction, double offsetDistance)
         {
             Transform transform = Transform.CreateTranslation(direction * offsetDistance);
             try
@@ -1197,7 +1197,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
             return curves;
            
         }
-        public static List<Curve> GetCutCurvesBySolid(Curve originalCurve, Solid cutSolid)
+        public static List<Curve> GetCutCurvesBySolid(this Curve originalCurve, Solid cutSolid)
         {
 
             try

@@ -722,7 +722,7 @@ public class ColumnStirrupCurvesCreator
 
         // pailginu līnijas, lai iegūtu vajadzīgos stūru šķērsošanas punktus (pie lieciem)
         list[0] = list.First().LenthenCurveArc(_rebarType.StirrupTieBendDiameter, 0);
-        list[^1] = list.Last().LenthenCurveArc(0, _rebarType.StirrupTieBendDiameter);
+        list[list.Count - 1] = list.Last().LenthenCurveArc(0, _rebarType.StirrupTieBendDiameter);
 
         return list;
     }

@@ -1,6 +1,6 @@
 using SolleRen.Revit.FramingExtensions4D;
 using SolleRen.Revit.FramingExtensions4D.Classes.BeamItems;
-using SolleRen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
+using static SolleRen.Revit.FramingExtensions4D.Classes.DataClasses.DefaultConfig.Config;
 using SolleRen.Revit.FramingExtensions4D.Classes.Framing.CustomJoins;
 using SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.View;

@@ -1830,7 +1830,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
         /// Returns, for each group, its bar count and the spacing between its first two bars,
         /// rounded to 7 decimals. The spacing is 0 for a group with a single bar.
         /// </summary>
-        public static (List<int>, List<double>) GetCurvesGroupData(List<List<List<Curve>>> curvesGroups)
+        public static (List<int> barAmountList, List<double> barSpacingArray) GetCurvesGroupData(List<List<List<Curve>>> curvesGroups)
         {
             var curvesGroupCounts = new List<int>();
             var curvesGroupDistance = new List<double>();
@@ -2356,7 +2356,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
         /// extension past the face, and on hooks. For an I-shape, the second value is the spacing
         /// between bars: bar plus stirrup when there is no hook, otherwise 2 * bendRad + stirrup.
         /// </summary>
-        public static (double,double) GetVerticalOffsetDistsForStirrupsColumnOrBeam(BarShape barShape, RowPosition refBars,
+        public static (double vertOffset, double vertOffsetTop) GetVerticalOffsetDistsForStirrupsColumnOrBeam(BarShape barShape, RowPosition refBars,
             double elementHeight, double topCover, double botCover,
             double verDist, double mainBarDiam, double stirrupBarDiam, double bendRad, double uShapeLength, double @extension = 0, bool noHook = false)
         {

@@ -102,6 +102,18 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel
             }
         }
 
+        public double StartOffset
+        {
+            get => Model.StartOffset;
+            set => SetProperty(ref Model.StartOffset, value);
+        }
+
+        public double EndOffset
+        {
+            get => Model.EndOffset;
+            set => SetProperty(ref Model.EndOffset, value);
+        }
+
         /// <summary>
         /// Negative input is flipped rather than rejected, e.g. -25 becomes 25.
         /// </summary>

@@ -89,7 +89,7 @@ public partial class WallLinkData
         var comboBox = sender as ComboBox;
         if (comboBox != null &&
             comboBox.DataContext is ReinforcementParameters.ViewModelHybrid.HostObjectLayerConfigVM &&
-            comboBox.SelectedItem is Common.Model.DisplayModel selectedConfig)
+            comboBox.SelectedItem is SolleRen.Common.Model.DisplayModel selectedConfig)
         {
             var args = new RebarConfigurationSelectedEventArgs(ConfigurationSelectedEvent, this,
                 selectedConfig.Name);

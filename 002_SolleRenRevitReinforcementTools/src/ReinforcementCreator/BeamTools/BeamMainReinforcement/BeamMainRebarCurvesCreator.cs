@@ -648,7 +648,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools.BeamM
                         .GetColumnCurvesGroupByLength(
                             CurveShapeGenerator
                                 .GetCurvesGroupByCoord(
-                                    GetBarShapeCurves(allCurves), bound: true), clear: false), 0);
+                                    GetBarShapeCurves(allCurves), hor: true), orderByZ: false), 0);
 
             return (curvesData, step, posFromRight, isPosW, _horPos);
         }

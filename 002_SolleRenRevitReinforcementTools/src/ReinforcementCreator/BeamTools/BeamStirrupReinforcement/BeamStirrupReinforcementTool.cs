@@ -52,7 +52,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools.BeamS
 
                 // An undefined section means the beam layout was not recognised, so no stirrups
                 // are created.
-                if (beamData.BeamType != SectionShape.Undefined)
+                if (beamData.BeamType != Enums.SectionShape.Undefined)
                 {
                     //create rebar for each stirrup config item
 

@@ -3,6 +3,7 @@ using Autodesk.Revit.Attributes;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
+using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using Autodesk.Revit.UI;
 using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
 using SolleRen.Revit.ReinforcementTools.Services;

@@ -1,0 +1,42 @@
+using System.ComponentModel;
+using SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+
+namespace SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel
+{
+    /// <summary>
+    /// Definition of one item of a custom join: how many of it and where it sits. Serialized with
+    /// XmlSerializer as part of the configurations.
+    /// </summary>
+    public class ItemInJoinVm : INotifyPropertyChanged
+    {
+        private int _count = 1;
+        private JoinItemRotatedPositionType _rotatedPosition = JoinItemRotatedPositionType.None;
+
+        public int Count
+        {
+            get { return _count; }
+            set
+            {
+                _count = value;
+                OnPropertyChanged(nameof(Count));
+            }
+        }
+
+        public JoinItemRotatedPositionType RotatedPosition
+        {
+            get { return _rotatedPosition; }
+            set
+            {
+                _rotatedPosition = value;
+                OnPropertyChanged(nameof(RotatedPosition));
+            }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        protected void OnPropertyChanged(string name)
+        {
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
+        }
+    }
+}

@@ -12,23 +12,15 @@ namespace SolleRen.Utilities.AppDomainUtils
     public static class ApplicationData
     {
         /// <summary>
-        /// Product folder under %AppData%. ConfigAppDomain.InitAppDomain sets it; empty until then.
-        /// </summary>
-        public static string ProductFolderName { get; set; } = string.Empty;
-
-        /// <summary>
-        /// Folder of the running tool under the product folder. ConfigAppDomain.InitAppDomain sets
-        /// it; empty until then.
-        /// </summary>
-        public static string SubProductFolderName { get; set; } = string.Empty;
-
-        /// <summary>
-        /// %AppData%\&lt;product&gt;\&lt;sub product&gt;, with empty names left out. The folder is not created here.
+        /// %AppData%\&lt;product&gt;\&lt;sub product&gt;, the names that ConfigAppDomain.InitAppDomain put in
+        /// the application domain (SolleRen.Product, SolleRen.SubProduct); a name not set is left
+        /// out. The folder is not created here.
         /// </summary>
         public static string GetApplicationDataPath()
         {
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData),
-                ProductFolderName ?? string.Empty, SubProductFolderName ?? string.Empty);
+                AppDomain.CurrentDomain.GetData("SolleRen.Product") as string ?? string.Empty,
+                AppDomain.CurrentDomain.GetData("SolleRen.SubProduct") as string ?? string.Empty);
         }
 
         /// <summary>

@@ -126,7 +126,8 @@ namespace RevitHost
             var kind = item is PulldownButton ? "pulldown" : "button";
             var image = (item.LargeImage ?? item.Image) != null ? "image loaded" : "no image";
             var visible = item.Visible ? string.Empty : " (hidden)";
-            return kind + " " + item.Name + ": \"" + item.ItemText + "\" | tooltip: \"" + item.ToolTip + "\" | " + image + visible;
+            var toolTip = (item.ToolTip ?? string.Empty).Replace(Environment.NewLine, " ").Replace("\n", " ");
+            return kind + " " + item.Name + ": \"" + item.ItemText + "\" | tooltip: \"" + toolTip + "\" | " + image + visible;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using SolleRen.Common.Excecutors.AppDomainBasedStatic;
+using SolleRen.Revit.ReinforcementTools.Services;
 
 namespace SolleRen.Revit.ColumnReinforcement.Core
 {
@@ -12,11 +13,13 @@ namespace SolleRen.Revit.ColumnReinforcement.Core
         public const string ModelessTaskExecutorName = "SolleRen.Revit.Extentions.Modeless_Task_Executor";
 
         /// <summary>
-        /// The command's windows are modal and run inside the command, where the model may be edited,
-        /// so their work runs at once.
+        /// Hands the tools the command's application and document, and the executor of their
+        /// windows' model edits: the windows are modal and run inside the command, where the model
+        /// may be edited, so their work runs at once.
         /// </summary>
         private void SetExecutor()
         {
+            GlobalToolHelper.DocContainer = new DocumentContainer(UiApp);
             TaskExecutor.SetModellesTaskExecutor(ModelessTaskExecutorName, work => work());
         }
     }

@@ -18,10 +18,16 @@ namespace SolleRen.Geometry
 
         /// <summary>
         /// The curve lengthened by startExtension before its start and by endExtension after its
-        /// end; negative values shorten it. A line stays on its line, an arc on its circle.
+        /// end; negative values shorten it. A line stays on its line, an arc on its circle. No curve
+        /// (null) gives null: the column stirrups lengthen the curves of a second loop that a
+        /// rectangle does not have, and drop the loop afterwards.
         /// </summary>
         public static Curve LenthenCurve(this Curve curve, double startExtension, double endExtension)
         {
+            if (curve == null)
+            {
+                return null;
+            }
             if (curve is Arc)
             {
                 return LenthenCurveArc(curve, startExtension, endExtension);

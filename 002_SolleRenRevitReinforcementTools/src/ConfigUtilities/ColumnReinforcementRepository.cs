@@ -1,3 +1,4 @@
+using SolleRen.CommonControls.UI.RepositoriesUI.RepositoryPath.Model;
 using System.IO;
 using Autodesk.Revit.DB;
 using SolleRen.Repository.Repositories.Implementations;
@@ -29,6 +30,6 @@ public class ColumnReinforcementRepository : XmlFolderConfigurationRepository<Co
 
     public static string GetPathToConfigs()
     {
-        return Path.Combine(ApplicationData.GetApplicationDataPath(), ConfigsFolderName);
+        return Path.Combine(RepositoryPathSettings.GetRepositoryPath(), ConfigsFolderName);
     }
 }

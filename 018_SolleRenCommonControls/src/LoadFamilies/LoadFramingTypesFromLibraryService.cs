@@ -79,14 +79,9 @@ public class LoadFramingTypesFromLibraryService
             return Result.Cancelled;
         }
 
-        if (!loadAll)
+        if (!loadAll && ShowWindow(viewModel, title) != true)
         {
-            var window = new LoadFamiliesWindow(viewModel) { Title = title };
-            SetIcon(window);
-            if (window.ShowDialog() != true)
-            {
-                return Result.Cancelled;
-            }
+            return Result.Cancelled;
         }
 
         var document = _uiApp.ActiveUIDocument.Document;
@@ -106,6 +101,17 @@ public class LoadFramingTypesFromLibraryService
         }
 
         return loaded > 0 ? Result.Succeeded : Result.Cancelled;
+    }
+
+    /// <summary>
+    /// The window is opened from here only, so that the rest of the service runs where WPF
+    /// cannot (Mono).
+    /// </summary>
+    private bool? ShowWindow(LoadFamiliesVM viewModel, string title)
+    {
+        var window = new LoadFamiliesWindow(viewModel) { Title = title };
+        SetIcon(window);
+        return window.ShowDialog();
     }
 
     private string GetDisplayName(string file)

@@ -10,6 +10,16 @@ namespace Autodesk.Revit.ApplicationServices
 
         internal Application() { }
 
+        /// <summary>
+        /// Revit runs WPF, which registers the pack: URI scheme that add-ins name their WPF resources
+        /// with; the stand-in registers it too, since WPF does not load here.
+        /// </summary>
+        static Application()
+        {
+            if (!System.UriParser.IsKnownScheme("pack"))
+                System.UriParser.Register(new System.GenericUriParser(System.GenericUriParserOptions.GenericAuthority), "pack", -1);
+        }
+
         /// <summary>The session's application (the stand-in runs one Revit).</summary>
         internal static Application Session { get; } = new Application();
 

@@ -32,7 +32,13 @@ namespace SolleRen.CommonControls.UI.TreeConfiguration
 
         public ConfigurationManagerBase ConfigManager { get; protected set; }
 
-        public TreeConfigMainWindow Form { get; protected set; }
+        /// <summary>
+        /// The window, kept in an object field so that the shower's type loads where WPF cannot
+        /// (Mono): a command then reaches ShowForm before any window type is needed.
+        /// </summary>
+        public TreeConfigMainWindow Form { get => (TreeConfigMainWindow)_form; protected set => _form = value; }
+
+        private object _form;
 
         /// <summary>
         /// The view model of the configuration shown now.

@@ -17,10 +17,10 @@ public class PartialUpdateVM : ModelWrapperSimple<PartialUpdateModel>
     /// does not affect this property, unlike the per-tool visibility getters below, which
     /// re-evaluate on each read.
     /// </summary>
-    public Visibility BeamColumnRebarVisibility { get; } = GlobalToolHelper.ToolType == ToolType.BeamReinforcement
-        || GlobalToolHelper.ToolType == ToolType.ColumnReinforcement
-        ? Visibility.Visible
-        : Visibility.Collapsed;
+    public Visibility BeamColumnRebarVisibility => _beamColumnRebarVisible ? Visibility.Visible : Visibility.Collapsed;
+    // Kept as a bool: a field of a WPF type would stop the class from loading where WPF is absent.
+    private readonly bool _beamColumnRebarVisible = GlobalToolHelper.ToolType == ToolType.BeamReinforcement
+        || GlobalToolHelper.ToolType == ToolType.ColumnReinforcement;
 
     public PartialUpdateVM(PartialUpdateModel model) : base(model)
     {

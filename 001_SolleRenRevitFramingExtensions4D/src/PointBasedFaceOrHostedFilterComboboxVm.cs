@@ -2,7 +2,6 @@ using System.Windows;
 using Ac.Mui;
 using Localization = Ac.Mui.Localization;
 using SolleRen.Common.Model;
-using SolleRen.CommonControls.UI.DisplayModel;
 using SolleRen.Revit.FramingDimensioning.BusinessLogic.Model.Rule;
 
 namespace SolleRen.Revit.FramingExtensions4D;

@@ -260,7 +260,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
                     // belongs to.
                     owner = info.RebarTypeAndIds.Find(x => x.Key == _selectedRebar.Id.IntOrLong()).Value;
                     var repositoryConfig = ColumnReinforcementRepositoryModifyInstance.GetRepository(_columnReinforcementData);
-                    if (ColumnReinforcementView.ShowForm(_uiApp, Ac.Mui.Localization.GetString("titleModifyColumnReinforcementConfiguration", "Modify Column Reinforcement Configuration"), repositoryConfig, false, true, owner) == true)
+                    if (ShowModifyForm(repositoryConfig, owner) == true)
                     {
                         // A SubTransaction can only start inside an open Transaction, so the
                         // caller must already have one running on _doc.
@@ -289,6 +289,15 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
                 }
             }
             return Result.Cancelled;
+        }
+
+        /// <summary>
+        /// The modify window (WPF), in a method of its own: the command runs up to it where WPF
+        /// cannot load, and what follows its answer runs without it.
+        /// </summary>
+        protected virtual bool? ShowModifyForm(ColumnReinforcementRepositoryModifyInstance repositoryConfig, OwnerProperty owner)
+        {
+            return ColumnReinforcementView.ShowForm(_uiApp, Ac.Mui.Localization.GetString("titleModifyColumnReinforcementConfiguration", "Modify Column Reinforcement Configuration"), repositoryConfig, false, true, owner);
         }
         #endregion
 
@@ -360,9 +369,18 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
             {
                 PartialUpdateVM = new PartialUpdateVM(_partialUpdateModel);
             }
-            PartialUpdateView.GetInstance(PartialUpdateVM).ShowDialog();
+            ShowPartialUpdateForm();
 
             return UpdateByColumnLinkReinforcement(partialUpdate: true);
+        }
+
+        /// <summary>
+        /// The partial update window (WPF), in a method of its own for the same reason as
+        /// ShowModifyForm. The choices are left in PartialUpdateVM.
+        /// </summary>
+        protected virtual void ShowPartialUpdateForm()
+        {
+            PartialUpdateView.GetInstance(PartialUpdateVM).ShowDialog();
         }
         #endregion
 

@@ -701,7 +701,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
         }
 
         /// <summary>
-        /// Example: with main bars and stirrups ticked and support rebar unticked, ids tagged
+        /// Example: with main bars and stirrups ticked and corbel rebar unticked, ids tagged
         /// ColumnMainBar or ColumnStirrup are collected. Ids not found in RebarsToUpdateInHost are
         /// then dropped. RebarsToUpdateInHost must be filled by GetRebarDataInHost before this
         /// runs.
@@ -722,7 +722,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
             {
                 ownerProperties.Add(OwnerProperty.ColumnStirrup);
             }
-            if (PartialUpdateVM.UpdateSupportRebar)
+            if (PartialUpdateVM.UpdateCorbelRebar)
             {
                 ownerProperties.Add(OwnerProperty.ColumnCorbel);
             }

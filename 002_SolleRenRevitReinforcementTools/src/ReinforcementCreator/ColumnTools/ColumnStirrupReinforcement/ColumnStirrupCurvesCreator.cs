@@ -1193,6 +1193,9 @@ public class ColumnStirrupCurvesCreator
         var outerList2 = new List<List<List<Curve>>>();
         foreach (var stlist in stirrupList)
         {
+            // Each loop (the web and the flange loop of an L or T) starts from the normal again:
+            // the zones of the previous loop have turned the side.
+            currentStirrupSide = _normal;
             var newStirrupPtList = new List<List<Curve>>();
 
             for (var i = 0; i < distanceList.Count; i++)

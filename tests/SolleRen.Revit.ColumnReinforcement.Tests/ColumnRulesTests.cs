@@ -1,0 +1,89 @@
+using System;
+using System.Linq;
+using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
+using Autodesk.Revit.UI;
+using SolleRen.Revit.ColumnReinforcement.Commands;
+using SolleRen.Revit.ReinforcementTools.Enums;
+using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
+using Xunit;
+
+namespace SolleRen.Revit.ColumnReinforcement.Tests
+{
+    /// <summary>The rules the column commands rest on: sections, bar geometry, warnings.</summary>
+    public class ColumnRulesTests
+    {
+        private const double Mm = StandInProject.Mm;
+
+        /// <summary>
+        /// Covers: 20 mm, stirrups 10M (bend 40 mm), main bars 16M. Main bars sit 20 + 10 + 40/2 mm in from the sides
+        /// and 20 + 10 + 16/2 mm in from top and bottom; stirrup centerlines 20 + 10/2 mm in, their first and last
+        /// legs 5 mm longer; stirrups from 50 mm above the base every 200 mm, and one 50 mm below the top.
+        /// </summary>
+        [Theory]
+        [InlineData("400 x 400", "Rect 400 400", "-150 -162|-150 162|150 -162|150 162", "1410 1410")]
+        [InlineData("T 600 x 600, web 300, flange 200", "TSym 600 600", "-100 -262|-250 262|100 -262|250 262", "1410 1410 1610 1610")]
+        public void MainBarsAndStirrupsSitInsideTheSectionWithTheCover(string section, string collected, string mainBars, string stirrupLengths)
+        {
+            var uiApp = StandInProject.Open();
+            var column = uiApp.Column();
+            if (section.StartsWith("T"))
+            {
+                StandIn.SetProfile(column.Symbol, StandIn.PolygonProfile(P(-150, -300), P(150, -300), P(150, 100), P(300, 100),
+                    P(300, 300), P(-300, 300), P(-300, 100), P(-150, 100)));
+            }
+            var data = new ColumnDataCollector(column);
+            Assert.Equal(collected, $"{data.SectionType} {data.Width / Mm:0} {data.Height / Mm:0}");
+            var config = ColumnJobs.Config();
+            config.BType = data.SectionType;
+            ColumnJobs.Link(column.Symbol, config);
+
+            ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out _, column);
+
+            Assert.Equal(mainBars, string.Join("|", uiApp.Group(OwnerProperty.ColumnMainBar).SelectMany(r => r.BarPoints())
+                .Select(p => $"{p.X:0} {p.Y:0}").OrderBy(p => p, StringComparer.Ordinal)));
+            var stirrups = uiApp.Group(OwnerProperty.ColumnStirrup);
+            Assert.Equal(stirrupLengths, string.Join(" ", stirrups.Select(r => Math.Round(r.BarLength / Mm)).OrderBy(x => x)));
+            foreach (var loop in stirrups.GroupBy(r => Math.Round(r.BarLength / Mm)))
+            {
+                var heights = loop.SelectMany(r => r.BarPoints()).Select(p => p.Z).OrderBy(z => z).ToList();
+                Assert.Equal(16, heights.Count);
+                Assert.InRange(heights.First(), 50 - 1e-6, 70 + 1e-6);
+                Assert.Equal(200.0, heights[1] - heights[0], 3);
+                Assert.InRange(heights.Last(), 2930 - 1e-6, 2950 + 1e-6);
+            }
+        }
+
+        [Fact]
+        public void ADiamondStirrupInANonSquareSectionAsksFirstAndNoBuildsNothing()
+        {
+            var config = ColumnJobs.Config();
+            config.StirrupBarConfig.Items[0].BarShape = BarShape.OShape45;
+            var uiApp = StandInProject.Open();
+            StandIn.SetProfile(uiApp.Column().Symbol, StandIn.RectangleProfile(400 * Mm, 600 * Mm));
+            ColumnJobs.Link(uiApp.Column().Symbol, config);
+            TaskDialog.QueueAnswer(TaskDialogResult.No);
+
+            var shown = ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out var result, uiApp.Column());
+
+            Assert.Equal(1, ColumnCommandsTests.Dialogs(shown));
+            Assert.Equal(Result.Failed, result);
+            Assert.Empty(uiApp.Rebars());
+        }
+
+        [Fact]
+        public void AWarningRollsTheColumnBackAndNothingOfItRemains()
+        {
+            // The stirrups name a bar type the project lacks: the main bars are made first, then the warning.
+            var uiApp = ColumnJobs.Linked(ColumnJobs.Config(stirrupBar: "12M"));
+
+            var shown = ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out _, uiApp.Column());
+
+            Assert.Equal(1, ColumnCommandsTests.Dialogs(shown));
+            Assert.Empty(uiApp.Rebars());
+            Assert.Empty(uiApp.Column().Recorded());
+        }
+
+        private static XYZ P(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
+    }
+}

@@ -111,5 +111,29 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             Assert.Equal(new[] { nameof(cColumnLink), nameof(cConfigurePaths) }, menu.MenuGroups[1].MenuItems.Skip(1).Select(i => i.Text == null ? null : i.ClassName.Split('.').Last()));
             Assert.All(menu.MenuGroups.SelectMany(g => g.MenuItems), i => Assert.Equal(typeof(StartUp).Assembly.Location, i.AssemblyPath));
         }
+
+        [Fact]
+        public void ACancelledRunRollsBackTheTransactionAndItsGroup()
+        {
+            // The first column matches the configuration and gets its bars inside the command's
+            // transaction; Cancel on the second column's section warning ends the run Cancelled.
+            var config = ColumnJobs.Config();
+            var uiApp = ColumnJobs.Linked(config);
+            var first = uiApp.Column();
+            XYZ P(double x, double y) => new XYZ(x * StandInProject.Mm, y * StandInProject.Mm, 0);
+            var tType = StandIn.AddFamilySymbol(first.Symbol.Family, "T 600 x 600", StandIn.PolygonProfile(P(-150, -300), P(150, -300),
+                P(150, 100), P(300, 100), P(300, 300), P(-300, 300), P(-300, 100), P(-150, 100)));
+            ColumnJobs.Link(tType, config);
+            var second = StandIn.AddColumn(tType, new XYZ(3000 * StandInProject.Mm, 0, 0), 3000 * StandInProject.Mm, (Level)first.Document.GetElement(first.LevelId));
+            TaskDialog.QueueAnswer(TaskDialogResult.Cancel);
+
+            var shown = ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out var result, first, second);
+
+            Assert.Contains("TaskDialog", shown);
+            Assert.Equal(Result.Cancelled, result);
+            Assert.Empty(uiApp.Rebars());
+            Assert.Empty(first.Recorded());
+            Assert.False(first.Document.IsModifiable);
+        }
     }
 }

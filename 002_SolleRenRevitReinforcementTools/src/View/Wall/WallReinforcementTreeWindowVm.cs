@@ -7,7 +7,6 @@ using SolleRen.CommonControls.UI.Message;
 using SolleRen.CommonControls.UI.TreeConfiguration.Classes;
 using SolleRen.CommonControls.UI.TreeConfiguration.Classes.Interfaces;
 using SolleRen.Repository.Files;
-using SolleRen.Repository.Revit;
 using SolleRen.Repository.SettingsRepository;
 using SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;

@@ -32,6 +32,11 @@ namespace SolleRen.Revit.ReinforcementTools.View.Beam
         {
         }
 
+        protected override void SetTemplateDictionaries(TreeConfigMainWindow form)
+        {
+            TreeConfigWindowHelperRebar.SetBeamTemplateDictionaries(form);
+        }
+
         /// <summary>
         /// Besides filtering the configurations, this records the chosen shape as the analytics
         /// owner info.

@@ -19,10 +19,15 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
         /// Covers: 20 mm, stirrups 10M (bend 40 mm), main bars 16M. Main bars sit 20 + 10 + 40/2 mm in from the sides
         /// and 20 + 10 + 16/2 mm in from top and bottom; stirrup centerlines 20 + 10/2 mm in, their first and last
         /// legs 5 mm longer; stirrups from 50 mm above the base every 200 mm, and one 50 mm below the top.
+        /// L 600 x 500 (LLeft): the flange is the full width, 250 high at the bottom (y -250..0), the web 300 wide on
+        /// the right (x 0..300) up to the top; the top left corner is cut. Bottom bars x ±(300 - 50) = ±250,
+        /// y -250 + 38 = -212; top bars in the web x 0 + 50 = 50 and 300 - 50 = 250, y 212. Web loop x 25..275,
+        /// y -225..225: 2 × (250 + 450) + 10 = 1410; flange loop x -275..275, y -225..-25: 2 × (550 + 200) + 10 = 1510.
         /// </summary>
         [Theory]
         [InlineData("400 x 400", "Rect 400 400", "-150 -162|-150 162|150 -162|150 162", "1410 1410")]
         [InlineData("T 600 x 600, web 300, flange 200", "TSym 600 600", "-100 -262|-250 262|100 -262|250 262", "1410 1410 1610 1610")]
+        [InlineData("L 600 x 500, web 300, flange 250", "LLeft 600 500", "-250 -212|250 -212|250 212|50 212", "1410 1410 1510 1510")]
         public void MainBarsAndStirrupsSitInsideTheSectionWithTheCover(string section, string collected, string mainBars, string stirrupLengths)
         {
             var uiApp = StandInProject.Open();
@@ -31,6 +36,11 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             {
                 StandIn.SetProfile(column.Symbol, StandIn.PolygonProfile(P(-150, -300), P(150, -300), P(150, 100), P(300, 100),
                     P(300, 300), P(-300, 300), P(-300, 100), P(-150, 100)));
+            }
+            else if (section.StartsWith("L"))
+            {
+                StandIn.SetProfile(column.Symbol, StandIn.PolygonProfile(P(-300, -250), P(300, -250), P(300, 250), P(0, 250),
+                    P(0, 0), P(-300, 0)));
             }
             var data = new ColumnDataCollector(column);
             Assert.Equal(collected, $"{data.SectionType} {data.Width / Mm:0} {data.Height / Mm:0}");

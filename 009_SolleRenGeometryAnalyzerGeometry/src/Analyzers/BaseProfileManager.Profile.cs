@@ -7,12 +7,16 @@ namespace SolleRen.GeometryAnalyzer.Analyzers
     public static partial class BaseProfileManager
     {
         /// <summary>
-        /// The outer boundary of the face as its curves, in the order and direction of the face's
-        /// edge loop. The outer loop is the one that spans the most, as it holds every hole.
+        /// The outer boundary of the face as its curves, wound clockwise about the face's normal:
+        /// the face's edge loop (counterclockwise about the normal) reversed. The section collectors
+        /// read flange and web sizes by edge index and tell L sections apart on a clockwise loop, as
+        /// the column instance section is turned by GetClockwiseLoopByPlanView. The outer loop is
+        /// the one that spans the most, as it holds every hole.
         /// </summary>
         public static CurveArray CalculateProfileFromFace(Face face)
         {
             var outerLoop = face.GetEdgesAsCurveLoops().OrderByDescending(GetLoopSpan).First();
+            outerLoop.Flip();
             var profile = new CurveArray();
             foreach (var curve in outerLoop)
             {

@@ -26,13 +26,7 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
         /// </summary>
         public static Result HideReinforcements(Document doc, IList<Element> elements)
         {
-            List<ElementId> ids = GetIds(elements);
-            if (ids.Count == 0)
-            {
-                return Result.Cancelled;
-            }
-            doc.ActiveView.HideElements(ids);
-            return Result.Succeeded;
+            return InActiveView(doc, elements, (view, ids) => view.HideElements(ids));
         }
 
         /// <summary>
@@ -40,13 +34,7 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
         /// </summary>
         public static Result HideTemporaryReinforcements(Document doc, IList<Element> elements)
         {
-            List<ElementId> ids = GetIds(elements);
-            if (ids.Count == 0)
-            {
-                return Result.Cancelled;
-            }
-            doc.ActiveView.HideElementsTemporary(ids);
-            return Result.Succeeded;
+            return InActiveView(doc, elements, (view, ids) => view.HideElementsTemporary(ids));
         }
 
         /// <summary>
@@ -54,13 +42,7 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
         /// </summary>
         public static Result IsolateTemporaryReinforcements(Document doc, IList<Element> elements)
         {
-            List<ElementId> ids = GetIds(elements);
-            if (ids.Count == 0)
-            {
-                return Result.Cancelled;
-            }
-            doc.ActiveView.IsolateElementsTemporary(ids);
-            return Result.Succeeded;
+            return InActiveView(doc, elements, (view, ids) => view.IsolateElementsTemporary(ids));
         }
 
         /// <summary>
@@ -69,21 +51,17 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
         /// </summary>
         public static Result IsolateReinforcements(Document doc, IList<Element> elements)
         {
-            List<ElementId> ids = GetIds(elements);
-            if (ids.Count == 0)
+            return InActiveView(doc, elements, (view, ids) =>
             {
-                return Result.Cancelled;
-            }
-            Autodesk.Revit.DB.View view = doc.ActiveView;
-            List<ElementId> others = new FilteredElementCollector(doc, view.Id)
-                .Where(x => !ids.Contains(x.Id) && x.CanBeHidden(view))
-                .Select(x => x.Id)
-                .ToList();
-            if (others.Count != 0)
-            {
-                view.HideElements(others);
-            }
-            return Result.Succeeded;
+                List<ElementId> others = new FilteredElementCollector(doc, view.Id)
+                    .Where(x => !ids.Contains(x.Id) && x.CanBeHidden(view))
+                    .Select(x => x.Id)
+                    .ToList();
+                if (others.Count != 0)
+                {
+                    view.HideElements(others);
+                }
+            });
         }
 
         /// <summary>
@@ -100,6 +78,20 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
             {
                 rebar.SetSolidInView(view, solid);
             }
+            return Result.Succeeded;
+        }
+
+        /// <summary>
+        /// Applies the change to the active view for the elements' ids; Cancelled when there is none.
+        /// </summary>
+        private static Result InActiveView(Document doc, IList<Element> elements, System.Action<Autodesk.Revit.DB.View, List<ElementId>> change)
+        {
+            List<ElementId> ids = GetIds(elements);
+            if (ids.Count == 0)
+            {
+                return Result.Cancelled;
+            }
+            change(doc.ActiveView, ids);
             return Result.Succeeded;
         }
 

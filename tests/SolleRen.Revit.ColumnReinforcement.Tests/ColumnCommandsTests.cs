@@ -5,6 +5,7 @@ using Autodesk.Revit.DB;
 using Autodesk.Revit.UI;
 using SolleRen.Revit.ColumnReinforcement.Commands;
 using SolleRen.Revit.ReinforcementTools.Enums;
+using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
 using Xunit;
 
 namespace SolleRen.Revit.ColumnReinforcement.Tests
@@ -172,6 +173,45 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             Assert.NotEqual(Ids(before, OwnerProperty.ColumnStirrup), Ids(after, OwnerProperty.ColumnStirrup));
             Assert.Equal(150.0, uiApp.Group(OwnerProperty.ColumnStirrup).Max(r => r.MaxSpacing) / Mm, 3);
             Assert.Equal(uiApp.Rebars().Select(r => r.Id.Value).OrderBy(x => x), after.Keys.OrderBy(x => x));
+        }
+
+        /// <summary>
+        /// A 400 mm round column (two half arcs), cover 20 mm: six 20M bars around the axis, as the window leaves a
+        /// Round item (FromCenter, Center), 20 + 10 + 20/2 mm in from the face; stirrups 10M every 150 mm from 50 mm
+        /// above the base and one 50 mm below the top, their centerline 20 + 10/2 mm in.
+        /// </summary>
+        [Fact]
+        public void CreateOnARoundColumnPlacesTheMainBarsAroundTheAxisAndTheStirrupsInsideTheCover()
+        {
+            var uiApp = StandInProject.Open();
+            var column = uiApp.Column();
+            StandIn.AddRebarBarType(column.Document, "20M", 20 * Mm, 120 * Mm, 80 * Mm);
+            StandIn.SetProfile(column.Symbol, CurveLoop.Create(new List<Curve>
+            {
+                Arc.Create(XYZ.Zero, 200 * Mm, 0, Math.PI, XYZ.BasisX, XYZ.BasisY),
+                Arc.Create(XYZ.Zero, 200 * Mm, Math.PI, 2 * Math.PI, XYZ.BasisX, XYZ.BasisY),
+            }));
+            var config = ColumnJobs.Config(stepMm: 150);
+            config.BType = SectionShape.Round;
+            config.MainBarConfig.Items.Clear();
+            config.MainBarConfig.Items.Add(new ColumnMainItemInConfig
+            {
+                RowPos = RowPosition.Center, HorPos = HorizontalPosition.FromCenter, VerPos = VerticalPosition.Center,
+                Count = 6, RebarBarType = ColumnJobs.Bar("20M"),
+            });
+            ColumnJobs.Link(column.Symbol, config);
+
+            var shown = ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out var result, column);
+
+            Assert.Equal(Result.Succeeded, result);
+            Assert.Empty(shown);
+            var main = uiApp.Group(OwnerProperty.ColumnMainBar).SelectMany(r => r.BarPoints()).ToList();
+            Assert.Equal(6, main.Count);
+            Assert.All(main, p => Assert.Equal(160.0, Math.Sqrt(p.X * p.X + p.Y * p.Y), 3));
+            Assert.Equal(6, main.Select(p => Math.Round(Math.Atan2(p.Y, p.X) * 180 / Math.PI)).Distinct().Count());
+            var stirrups = uiApp.Group(OwnerProperty.ColumnStirrup).SelectMany(r => r.BarPoints()).ToList();
+            Assert.All(stirrups, p => Assert.Equal(175.0, Math.Sqrt(p.X * p.X + p.Y * p.Y), 3));
+            Assert.Equal(Enumerable.Range(0, 20).Select(i => 50.0 + 150 * i).Append(2950), stirrups.Select(p => Math.Round(p.Z)).OrderBy(z => z));
         }
 
         internal static int Dialogs(string shown) => shown.Split('\n').Count(line => line.StartsWith("TaskDialog"));

@@ -152,7 +152,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             }
         }
 
-        private static PersistModel Bar(string name) => new PersistModel { Id = "-1", Name = name };
+        public static PersistModel Bar(string name) => new PersistModel { Id = "-1", Name = name };
 
         private class AnsweredWindows : ColumnReinforcementCreator
         {

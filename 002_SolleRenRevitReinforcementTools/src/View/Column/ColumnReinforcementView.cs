@@ -1,8 +1,14 @@
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
 using Autodesk.Revit.UI;
 using SolleRen.CommonControls.UI.TreeConfiguration;
 using SolleRen.CommonControls.UI.TreeConfiguration.Classes;
+using SolleRen.Repository.Repositories.Implementations;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
+using SolleRen.Revit.ReinforcementTools.Forms.ColumnReinforcement;
+using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
 
 namespace SolleRen.Revit.ReinforcementTools.View.Column
 {
@@ -25,7 +31,38 @@ namespace SolleRen.Revit.ReinforcementTools.View.Column
                 repository = ColumnReinforcementRepository.GetRepository(uiApp.ActiveUIDocument.Document);
             }
 
-            return base.CreateConfigManager(uiApp, repository);
+            return new ColumnReinforcementConfigurationManager((ConfigurationRepository<ColumnReinforcementConfig>)repository);
+        }
+
+        /// <summary>
+        /// The configurator's section shape buttons in the window's first row, one for each shape the
+        /// link window offers columns: the one checked shows only the configurations of its shape (the
+        /// tree follows the shape of the one selected), and a new configuration takes it. The window
+        /// opens on the shape of its default configuration.
+        /// </summary>
+        protected override void OnFormCreated(UIApplication uiApp, TreeConfigMainWindow form)
+        {
+            if (!ConfigManager.IsFileBased)
+            {
+                return;
+            }
+
+            var manager = (ColumnReinforcementConfigurationManager)ConfigManager;
+            var shown = (manager.DefaultConfiguration as ColumnReinforcementConfig)?.BType ?? SectionShape.Rect;
+            var buttons = new StackPanel { Orientation = Orientation.Horizontal, Margin = new Thickness(0, 0, 0, 5) };
+            foreach (var shape in new[] { SectionShape.Rect, SectionShape.Round })
+            {
+                var button = new RadioButton { Content = shape.ToString(), GroupName = "ColumnSection", Padding = new Thickness(8, 2, 8, 2), Margin = new Thickness(0, 0, 5, 0) };
+                button.Checked += (s, e) =>
+                {
+                    manager.SetFilter(shape);
+                    form.cbConfigsA.SelectedItem = manager.VisibleConfigurations.Cast<object>().FirstOrDefault();
+                };
+                button.IsChecked = shape == shown;
+                buttons.Children.Add(button);
+            }
+
+            form.FirstRowDockPlaceholder.Children.Add(buttons);
         }
 
         protected override void SetTemplateDictionaries(TreeConfigMainWindow form)

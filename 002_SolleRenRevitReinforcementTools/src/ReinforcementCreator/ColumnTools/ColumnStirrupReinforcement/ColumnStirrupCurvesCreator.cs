@@ -706,7 +706,9 @@ public class ColumnStirrupCurvesCreator
         // The offset uses the top cover for all sides, because the round section has a single
         // cover.
         var offsetDist = _topCover + _barDiam / 2;
-        var list = CurveUtils.GetCurveLoopOffset(startCurveList, -offsetDist, _normal).ToList();
+        // The section is wound clockwise about the normal, as the data collector reads it, so a
+        // negative offset about the reversed normal moves it inward.
+        var list = CurveUtils.GetCurveLoopOffset(startCurveList, -offsetDist, _normal.Negate()).ToList();
         list = CurveShapeGenerator.GetCurvesOffsetByDirection(list, _columnLengthLong / 2, _normal.Negate());
         // The signed angle from the facing axis to the arc start is measured so the rotation below
         // can bring the loop's start to a fixed direction before applying the main bar rotation in

@@ -1,9 +1,12 @@
 using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using SolleRen.Revit.ColumnReinforcement.Commands;
+using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
 using Xunit;
@@ -92,6 +95,24 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             Assert.Equal(1, ColumnCommandsTests.Dialogs(shown));
             Assert.Empty(uiApp.Rebars());
             Assert.Empty(uiApp.Column().Recorded());
+        }
+
+        /// <summary>Core sets the UI culture from the package's language; French and Japanese name the settings images by ResourcesFr and ResourcesJa.</summary>
+        [Theory]
+        [InlineData("fr")]
+        [InlineData("ja")]
+        public void UnderFrenchAndJapaneseTheSettingsImagesAreNamedByTheirResources(string culture)
+        {
+            var uiCulture = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo(culture);
+            try
+            {
+                Assert.Equal("BR_Rect main bar settings_970x320.png", LocalizedResourcePathProvider.GetLocalizedFileName("BR_Rect main bar settings_970x320.png"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = uiCulture;
+            }
         }
 
         private static XYZ P(double x, double y) => new XYZ(x * Mm, y * Mm, 0);

@@ -24,13 +24,10 @@ namespace Autodesk.Revit.ApplicationServices
         internal static Application Session { get; } = new Application();
 
         public string VersionNumber => "2024";
-        public string VersionName => "Autodesk Revit 2024";
-        public string VersionBuild => "24.0.0.0";
         public string Language => "English_USA";
 
         /// <summary>The user signed in to Autodesk (the stand-in reports the operating system user).</summary>
         public string LoginUserId => System.Environment.UserName;
-        public string Username => System.Environment.UserName;
 
         /// <summary>Documents open in the session, the most recently opened (the active one) last.</summary>
         internal IList<Document> OpenDocuments => _documents;

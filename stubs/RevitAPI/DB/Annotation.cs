@@ -19,15 +19,10 @@ namespace Autodesk.Revit.DB
 
     public partial class IndependentTag : Element
     {
-        private ElementId _taggedElementId;
-
-        internal IndependentTag(View view, ElementId taggedElementId)
+        internal IndependentTag(View view)
         {
             OwnerViewId = view.Id;
-            _taggedElementId = taggedElementId;
         }
-
-        public ICollection<ElementId> GetTaggedLocalElementIds() => new List<ElementId> { _taggedElementId };
     }
 
     public partial class ReferenceArray : APIObject, IEnumerable

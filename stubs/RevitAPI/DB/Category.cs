@@ -28,7 +28,6 @@ namespace Autodesk.Revit.DB
         public BuiltInCategory BuiltInCategory { get; }
         public CategoryType CategoryType => BuiltInCategory == BuiltInCategory.OST_Views ? CategoryType.Internal : CategoryType.Model;
         public Category Parent => null;
-        public bool AllowsBoundParameters => true;
 
         public static Category GetCategory(Document document, BuiltInCategory categoryId)
         {

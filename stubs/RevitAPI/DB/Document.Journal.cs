@@ -20,8 +20,6 @@ namespace Autodesk.Revit.DB
         /// <summary>Failures posted since the open transaction started (handled when it commits).</summary>
         internal List<FailureMessage> PendingFailures { get; } = new List<FailureMessage>();
 
-        internal bool HasOpenScope(Type ownerType) => _scopes.Any(s => ownerType.IsInstanceOfType(s.Owner));
-
         internal object InnermostScopeOwner => _scopes.Count == 0 ? null : _scopes[_scopes.Count - 1].Owner;
 
         internal bool IsScopeOpen(object owner) => _scopes.Any(s => s.Owner == owner);

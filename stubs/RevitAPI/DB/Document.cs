@@ -28,8 +28,6 @@ namespace Autodesk.Revit.DB
 
         public Application Application { get; }
         public string Title { get; internal set; }
-        public string PathName { get; internal set; } = string.Empty;
-        public bool IsFamilyDocument { get; internal set; }
         public bool IsReadOnly => false;
         public bool IsModified { get; internal set; }
         public bool IsValidObject => true;

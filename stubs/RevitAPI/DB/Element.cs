@@ -24,7 +24,6 @@ namespace Autodesk.Revit.DB
         public ElementId(BuiltInParameter parameter) : this((long)parameter) { }
 
         public long Value { get; }
-        public int IntegerValue => (int)Value;
 
         public bool Equals(ElementId other) => !(other is null) && other.Value == Value;
         public int CompareTo(ElementId other) => Value.CompareTo(other.Value);
@@ -93,8 +92,6 @@ namespace Autodesk.Revit.DB
             return Id;
         }
 
-        public bool CanHaveTypeAssigned() => _typeId != ElementId.InvalidElementId;
-
         #region Parameters
 
         /// <summary>The built-in parameter of this element, or null when the element has no such parameter.</summary>
@@ -111,9 +108,6 @@ namespace Autodesk.Revit.DB
             return key == null ? null : new Parameter(this, key);
         }
 
-        public IList<Parameter> GetParameters(string name) =>
-            _parameters.Where(p => p.Value.Name == name).Select(p => new Parameter(this, p.Key)).ToList();
-
         public ParameterSet Parameters
         {
             get
@@ -123,8 +117,6 @@ namespace Autodesk.Revit.DB
                 return set;
             }
         }
-
-        public IList<Parameter> GetOrderedParameters() => _parameters.Keys.Select(k => new Parameter(this, k)).ToList();
 
         internal static string ParameterKey(BuiltInParameter parameterId) => "BIP:" + parameterId;
         internal static string ParameterKey(string name) => "NAME:" + name;
@@ -188,9 +180,6 @@ namespace Autodesk.Revit.DB
             if (reference == null) throw new ArgumentNullException(nameof(reference));
             return reference.GeometryObject;
         }
-
-        /// <summary>The box around the element's geometry (the stand-in has no view-specific geometry), or null.</summary>
-        public BoundingBoxXYZ get_BoundingBox(View view) => get_Geometry(new Options())?.GetBoundingBox();
 
         /// <summary>
         /// The ids of the elements that depend on this one (that Revit deletes with it), this element included,

@@ -37,27 +37,18 @@ namespace Autodesk.Revit.DB
                 DefineParameter(BuiltInParameter.STRUCTURAL_FRAMING_CUT_BEHAVIOR_PARAM, StorageType.Integer, 0);
         }
 
-        /// <summary>The category of the family's types and instances.</summary>
-        public Category FamilyCategory => Document == null ? null : Category.GetCategory(Document, _familyCategory);
-
         internal BuiltInCategory FamilyBuiltInCategory => _familyCategory;
 
         public StructuralMaterialType StructuralMaterialType =>
             (StructuralMaterialType)(get_Parameter(BuiltInParameter.FAMILY_STRUCT_MATERIAL_TYPE)?.AsInteger() ?? 0);
 
-        public bool IsInPlace => false;
         public bool IsEditable => true;
-
-        public ISet<ElementId> GetFamilySymbolIds() =>
-            new HashSet<ElementId>(Document?.Elements.OfType<FamilySymbol>().Where(s => s.FamilyId == Id).Select(s => s.Id)
-                                   ?? Enumerable.Empty<ElementId>());
     }
 
     public partial class FamilySymbol : ElementType
     {
         private ElementId _familyId;
         private CurveLoop _profile;
-        private bool _isActive = true;
 
         internal FamilySymbol(Family family, string name, CurveLoop profile)
         {
@@ -67,8 +58,6 @@ namespace Autodesk.Revit.DB
             BuiltInCategoryOfElement = family.FamilyBuiltInCategory;
             DefineParameter(BuiltInParameter.SYMBOL_NAME_PARAM, StorageType.String, name, true);
         }
-
-        internal ElementId FamilyId => _familyId;
 
         public Family Family => Document?.GetElement(_familyId) as Family;
 
@@ -81,12 +70,9 @@ namespace Autodesk.Revit.DB
             set => _profile = value;
         }
 
-        public bool IsActive => _isActive;
-
         public void Activate()
         {
             Document?.EnsureModifiable();
-            _isActive = true;
         }
 
         internal override IEnumerable<ElementId> GetOwnerIds()
@@ -134,17 +120,6 @@ namespace Autodesk.Revit.DB
             _location = new LocationPoint(this);
         }
 
-        /// <summary>Stand-in: a beam (or brace) along the line; it is as long as the line.</summary>
-        internal FamilyInstance(FamilySymbol symbol, Line line, StructuralType structuralType)
-        {
-            SetTypeIdInternal(symbol.Id);
-            BuiltInCategoryOfElement = symbol.Family.FamilyBuiltInCategory;
-            _structuralType = structuralType;
-            _location = new LocationCurve(this, line);
-            _origin = line.GetEndPoint(0);
-            SetFrameFromLine(line);
-        }
-
         public FamilySymbol Symbol => Document?.GetElement(GetTypeId()) as FamilySymbol;
 
         public StructuralType StructuralType => _structuralType;
@@ -159,18 +134,11 @@ namespace Autodesk.Revit.DB
             set => _hostId = value ?? ElementId.InvalidElementId;
         }
 
-        public Element SuperComponent => null;
-
-        public ICollection<ElementId> GetSubComponentIds() => new List<ElementId>();
-
         public XYZ HandOrientation => _handOrientation;
         public XYZ FacingOrientation => _facingOrientation;
         public bool HandFlipped => false;
         public bool FacingFlipped => false;
         public bool Mirrored => false;
-        public bool CanFlipHand => false;
-        public bool CanFlipFacing => false;
-        public bool CanRotate => true;
 
         /// <summary>Where the instance stands: the base point of a column, the start of a beam.</summary>
         internal XYZ Origin => _origin;
@@ -185,8 +153,6 @@ namespace Autodesk.Revit.DB
             transform.BasisZ = _handOrientation.CrossProduct(_facingOrientation);
             return transform;
         }
-
-        public Transform GetTotalTransform() => GetTransform();
 
         /// <summary>The length of the extrusion: the column's height, or the beam's length.</summary>
         internal double ExtrusionLength =>

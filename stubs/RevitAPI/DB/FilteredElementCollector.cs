@@ -140,24 +140,7 @@ namespace Autodesk.Revit.DB
 
         public FilteredElementCollector WhereElementIsNotElementType() => WherePasses(new ElementIsElementTypeFilter(true));
 
-        public FilteredElementCollector Excluding(ICollection<ElementId> idsToExclude)
-        {
-            var ids = new HashSet<ElementId>(idsToExclude ?? throw new ArgumentNullException(nameof(idsToExclude)));
-            _filters.Add(new IdSetFilter(ids, true));
-            return this;
-        }
-
         public IList<Element> ToElements() => Collect().ToList();
-
-        public ICollection<ElementId> ToElementIds() => Collect().Select(e => e.Id).ToList();
-
-        public Element FirstElement() => Collect().FirstOrDefault();
-
-        public ElementId FirstElementId() => FirstElement()?.Id ?? ElementId.InvalidElementId;
-
-        public int GetElementCount() => Collect().Count();
-
-        public FilteredElementIdIterator GetElementIdIterator() => new FilteredElementIdIterator(ToElementIds());
 
         public IEnumerator<Element> GetEnumerator() => Collect().GetEnumerator();
 
@@ -184,22 +167,9 @@ namespace Autodesk.Revit.DB
         {
             private readonly HashSet<ElementId> _ids;
 
-            public IdSetFilter(HashSet<ElementId> ids, bool inverted = false) : base(inverted) { _ids = ids; }
+            public IdSetFilter(HashSet<ElementId> ids) { _ids = ids; }
 
             internal override bool Matches(Element element) => _ids.Contains(element.Id);
         }
-    }
-
-    public partial class FilteredElementIdIterator : IEnumerator<ElementId>
-    {
-        private readonly IEnumerator<ElementId> _inner;
-
-        internal FilteredElementIdIterator(IEnumerable<ElementId> ids) { _inner = ids.GetEnumerator(); }
-
-        public ElementId Current => _inner.Current;
-        object IEnumerator.Current => Current;
-        public bool MoveNext() => _inner.MoveNext();
-        public void Reset() => _inner.Reset();
-        public void Dispose() => _inner.Dispose();
     }
 }

@@ -2,7 +2,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace Autodesk.Revit.DB
 {
@@ -72,8 +71,6 @@ namespace Autodesk.Revit.DB
         public StorageType StorageType => Slot.StorageType;
         public bool HasValue => Slot.HasValue;
         public override bool IsReadOnly => Slot.IsReadOnly;
-        public bool IsShared => false;
-        public bool UserModifiable => !Slot.IsReadOnly;
 
         public double AsDouble() => Slot.StorageType == StorageType.Double && Slot.Value is double d ? d : 0.0;
 
@@ -93,22 +90,6 @@ namespace Autodesk.Revit.DB
 
         public ElementId AsElementId() =>
             Slot.StorageType == StorageType.ElementId ? (Slot.Value as ElementId ?? ElementId.InvalidElementId) : ElementId.InvalidElementId;
-
-        /// <summary>The value as text (numbers in internal units, ids as the name of the element).</summary>
-        public string AsValueString()
-        {
-            if (!Slot.HasValue) return null;
-            switch (Slot.StorageType)
-            {
-                case StorageType.Double: return AsDouble().ToString(CultureInfo.InvariantCulture);
-                case StorageType.Integer: return AsInteger().ToString(CultureInfo.InvariantCulture);
-                case StorageType.String: return AsString();
-                case StorageType.ElementId:
-                    var id = AsElementId();
-                    return Element.Document?.GetElement(id)?.Name ?? id.ToString();
-                default: return null;
-            }
-        }
 
         public bool Set(double value) => SetValue(StorageType.Double, value);
         public bool Set(int value) => SetValue(StorageType.Integer, value);

@@ -1,7 +1,6 @@
 // Stand-in for Revit's API: references to elements and to geometry (faces, edges) of elements.
-// The stand-in's reference to a piece of geometry carries that geometry object itself.
+// The stand-in makes references to whole elements only.
 using System;
-using System.Globalization;
 
 namespace Autodesk.Revit.DB
 {
@@ -27,16 +26,6 @@ namespace Autodesk.Revit.DB
             ElementReferenceType = ElementReferenceType.REFERENCE_TYPE_NONE;
         }
 
-        /// <summary>Stand-in: a reference to a face or edge of the element, picked at a point.</summary>
-        internal Reference(Element element, GeometryObject geometryObject, XYZ globalPoint) : this(element)
-        {
-            GeometryObject = geometryObject;
-            GlobalPoint = globalPoint;
-            ElementReferenceType = geometryObject is Face ? ElementReferenceType.REFERENCE_TYPE_SURFACE
-                : geometryObject is Edge || geometryObject is Curve ? ElementReferenceType.REFERENCE_TYPE_LINEAR
-                : ElementReferenceType.REFERENCE_TYPE_NONE;
-        }
-
         public ElementId ElementId { get; }
         public ElementId LinkedElementId => ElementId.InvalidElementId;
         public ElementReferenceType ElementReferenceType { get; }
@@ -48,21 +37,6 @@ namespace Autodesk.Revit.DB
 
         /// <summary>Stand-in: the geometry the reference points at (null for a reference to the whole element).</summary>
         internal GeometryObject GeometryObject { get; }
-
-        public string ConvertToStableRepresentation(Document document)
-        {
-            var element = document.GetElement(ElementId);
-            return element == null ? ElementId.ToString() : element.UniqueId;
-        }
-
-        public static Reference ParseFromStableRepresentation(Document document, string representation)
-        {
-            var element = document.GetElement(representation);
-            if (element == null && long.TryParse(representation, NumberStyles.Integer, CultureInfo.InvariantCulture, out var id))
-                element = document.GetElement(new ElementId(id));
-            if (element == null) throw new ArgumentException("The representation does not name an element of the document.", nameof(representation));
-            return new Reference(element);
-        }
     }
 
     public partial class Document

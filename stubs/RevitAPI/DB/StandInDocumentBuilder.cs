@@ -1,5 +1,5 @@
 // Not Revit's API: the stand-in's own API for the host example and the tests to open a stand-in document and put
-// elements in it (levels, families and types with their sections, columns, beams, rebar types, ...), without a
+// elements in it (levels, families and types with their sections, columns, rebar types, ...), without a
 // transaction. Lengths are in feet and angles in radians unless a name says otherwise (Revit's internal units).
 using System;
 using System.Collections.Generic;
@@ -50,12 +50,6 @@ namespace Autodesk.Revit.DB
 
         public static Level AddLevel(Document document, string name, double elevation) =>
             document.Setup(() => document.AddElement(new Level(name, elevation)));
-
-        public static View3D AddView3D(Document document, string name) =>
-            document.Setup(() => document.AddElement(new View3D(name)));
-
-        public static ViewPlan AddFloorPlan(Document document, Level level, string name) =>
-            document.Setup(() => document.AddElement(new ViewPlan(ViewType.FloorPlan, name, level.Id)));
 
         /// <summary>
         /// A loaded family of the category (e.g. OST_StructuralColumns, OST_StructuralFraming) and structural material.
@@ -111,21 +105,6 @@ namespace Autodesk.Revit.DB
             });
         }
 
-        /// <summary>A beam of the type along the line from start to end (the section's origin on the line), on the level if given.</summary>
-        public static FamilyInstance AddBeam(FamilySymbol symbol, XYZ start, XYZ end, Level level = null)
-        {
-            var document = symbol.Document;
-            return document.Setup(() =>
-            {
-                var line = Line.CreateBound(start, end);
-                var beam = new FamilyInstance(symbol, line, StructuralType.Beam) { LevelId = level?.Id ?? ElementId.InvalidElementId };
-                beam.DefineParameter(BuiltInParameter.INSTANCE_REFERENCE_LEVEL_PARAM, StorageType.ElementId, level?.Id ?? ElementId.InvalidElementId);
-                beam.DefineParameter(BuiltInParameter.INSTANCE_LENGTH_PARAM, StorageType.Double, line.Length, true);
-                AddCommonInstanceParameters(document, beam);
-                return document.AddElement(beam);
-            });
-        }
-
         /// <summary>
         /// Any other instance of the type (e.g. a corbel of category OST_StructConnections hosted by a column): its
         /// section extruded upward from the origin by height, hosted by host if given.
@@ -147,16 +126,14 @@ namespace Autodesk.Revit.DB
             });
         }
 
-        /// <summary>A bar type: its diameter and bend diameters (the hook bend diameter defaults to the standard bend diameter).</summary>
+        /// <summary>A bar type: its diameter and bend diameters.</summary>
         public static RebarBarType AddRebarBarType(Document document, string name, double diameter, double standardBendDiameter,
-            double stirrupTieBendDiameter, double? standardHookBendDiameter = null) =>
-            document.Setup(() => document.AddElement(new RebarBarType(name, diameter, standardBendDiameter,
-                standardHookBendDiameter ?? standardBendDiameter, stirrupTieBendDiameter)));
+            double stirrupTieBendDiameter) =>
+            document.Setup(() => document.AddElement(new RebarBarType(name, diameter, standardBendDiameter, stirrupTieBendDiameter)));
 
-        /// <summary>A hook type: its bend angle in degrees, the bars it is for, and its straight extension in bar diameters.</summary>
-        public static RebarHookType AddRebarHookType(Document document, string name, double hookAngleDegrees, RebarStyle style,
-            double straightLineMultiplier = 12.0) =>
-            document.Setup(() => document.AddElement(new RebarHookType(name, hookAngleDegrees * Math.PI / 180.0, style, straightLineMultiplier)));
+        /// <summary>A hook type for the bars of the style (its bend angle in degrees is not kept: nothing reads it).</summary>
+        public static RebarHookType AddRebarHookType(Document document, string name, double hookAngleDegrees, RebarStyle style) =>
+            document.Setup(() => document.AddElement(new RebarHookType(name, style)));
 
         /// <summary>A loaded rebar shape (its form unknown to the stand-in: bars made from curves get shapes of their own form).</summary>
         public static RebarShape AddRebarShape(Document document, string name, RebarStyle style) =>
@@ -164,25 +141,6 @@ namespace Autodesk.Revit.DB
 
         public static RebarCoverType AddRebarCoverType(Document document, string name, double coverDistance) =>
             document.Setup(() => document.AddElement(new RebarCoverType(name, coverDistance)));
-
-        public static EndTreatmentType AddEndTreatmentType(Document document, string name) =>
-            document.Setup(() => document.AddElement(new EndTreatmentType(name, name)));
-
-        /// <summary>A coupler type: a type of a family of the category Structural Rebar Couplers.</summary>
-        public static FamilySymbol AddCouplerType(Document document, string familyName, string typeName)
-        {
-            var family = AddFamily(document, familyName, BuiltInCategory.OST_Coupler, StructuralMaterialType.Steel);
-            return AddFamilySymbol(family, typeName, null);
-        }
-
-        public static FabricAreaType AddFabricAreaType(Document document, string name) =>
-            document.Setup(() => document.AddElement(new FabricAreaType(name)));
-
-        public static FabricWireType AddFabricWireType(Document document, string name, double wireDiameter) =>
-            document.Setup(() => document.AddElement(new FabricWireType(name, wireDiameter)));
-
-        public static FabricSheetType AddFabricSheetType(Document document, string name, FabricWireType majorWire, FabricWireType minorWire) =>
-            document.Setup(() => document.AddElement(new FabricSheetType(name, majorWire?.Id, minorWire?.Id)));
 
         /// <summary>Adds an element made elsewhere (e.g. by another part of the stand-in) to the document.</summary>
         public static T AddElement<T>(Document document, T element) where T : Element =>
@@ -208,9 +166,6 @@ namespace Autodesk.Revit.DB
                 return element;
             });
 
-        /// <summary>Sets the document's display units.</summary>
-        public static void SetDisplayUnits(Document document, DisplayUnit displayUnits) => document.DisplayUnitSystem = displayUnits;
-
         /// <summary>A b × h rectangle centred on the origin (b along X, h along Y), counterclockwise.</summary>
         public static CurveLoop RectangleProfile(double b, double h) =>
             PolygonProfile(new XYZ(-b / 2, -h / 2, 0), new XYZ(b / 2, -h / 2, 0), new XYZ(b / 2, h / 2, 0), new XYZ(-b / 2, h / 2, 0));
@@ -224,9 +179,6 @@ namespace Autodesk.Revit.DB
             for (var i = 0; i < flat.Count; i++) loop.Append(Line.CreateBound(flat[i], flat[(i + 1) % flat.Count]));
             return loop;
         }
-
-        /// <summary>A reference to a face of the element (for queued face picks), picked at the point if given.</summary>
-        public static Reference FaceReference(Element element, Face face, XYZ point = null) => new Reference(element, face, point);
 
         private static void AddCommonInstanceParameters(Document document, FamilyInstance instance)
         {

@@ -32,8 +32,6 @@ namespace Autodesk.Revit.DB
 
         public bool IsValidObject => true;
 
-        public string GetName() => _name ?? string.Empty;
-
         public void SetName(string name) => _name = name;
 
         public TransactionStatus GetStatus() => _status;
@@ -70,7 +68,7 @@ namespace Autodesk.Revit.DB
                 throw new InvalidOperationException("A sub-transaction is still open inside this transaction.");
             if (_document.PendingFailures.Count > 0)
             {
-                var accessor = new FailuresAccessor(_document, GetName(), _document.PendingFailures);
+                var accessor = new FailuresAccessor(_document, _document.PendingFailures);
                 var preprocessor = _failureHandlingOptions.GetFailuresPreprocessor();
                 var result = preprocessor?.PreprocessFailures(accessor) ?? FailureProcessingResult.Continue;
                 if (result == FailureProcessingResult.ProceedWithRollBack || accessor.GetSeverity() >= FailureSeverity.Error)

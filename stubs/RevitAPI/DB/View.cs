@@ -45,8 +45,6 @@ namespace Autodesk.Revit.DB
 
         public ViewType ViewType => _viewType;
 
-        public bool IsTemplate => false;
-
         public string Title => Name;
 
         public int Scale
@@ -73,19 +71,5 @@ namespace Autodesk.Revit.DB
     public partial class View3D : View
     {
         internal View3D(string name) : base(ViewType.ThreeD, name) { }
-
-        public bool IsPerspective => false;
-    }
-
-    public partial class ViewPlan : View
-    {
-        internal ViewPlan(ViewType viewType, string name, ElementId levelId) : base(viewType, name)
-        {
-            GenLevelId = levelId;
-        }
-
-        internal ElementId GenLevelId { get; }
-
-        public Level GenLevel => Document?.GetElement(GenLevelId) as Level;
     }
 }

@@ -29,8 +29,6 @@ namespace Autodesk.Revit.UI
             _handler = handler;
         }
 
-        public bool IsPending => false;
-
         public static ExternalEvent Create(IExternalEventHandler handler)
         {
             if (handler == null) throw new ArgumentNullException(nameof(handler));

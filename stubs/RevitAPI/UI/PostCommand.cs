@@ -24,16 +24,9 @@ namespace Autodesk.Revit.UI
 
         public string Name { get; }
         public int Id { get; }
-        public bool HasBinding => false;
-        public bool CanHaveBinding => false;
 
         public static RevitCommandId LookupPostableCommandId(PostableCommand postableCommand) =>
             new RevitCommandId("ID_" + postableCommand, 30000 + (int)postableCommand);
-
-        public static RevitCommandId LookupCommandId(string name) =>
-            Enum.TryParse(name?.StartsWith("ID_") == true ? name.Substring(3) : name, out PostableCommand command)
-                ? LookupPostableCommandId(command)
-                : null;
 
         public override string ToString() => Name;
     }
@@ -44,8 +37,6 @@ namespace Autodesk.Revit.UI
 
         /// <summary>Stand-in: the commands posted so far (Revit would run each after the command that posted it).</summary>
         public static IList<RevitCommandId> PostedCommands => Posted;
-
-        public bool CanPostCommand(RevitCommandId commandId) => commandId != null;
 
         public void PostCommand(RevitCommandId commandId)
         {

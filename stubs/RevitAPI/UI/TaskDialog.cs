@@ -65,14 +65,10 @@ namespace Autodesk.Revit.UI
         }
 
         public string Title { get; set; }
-        public bool TitleAutoPrefix { get; set; } = true;
         public string MainInstruction { get; set; }
         public string MainContent { get; set; }
-        public string ExpandedContent { get; set; }
         public string VerificationText { get; set; }
-        public string ExtraCheckBoxText { get; set; }
         public string FooterText { get; set; }
-        public bool AllowCancellation { get; set; } = true;
         public TaskDialogCommonButtons CommonButtons { get; set; } = TaskDialogCommonButtons.None;
         public TaskDialogResult DefaultButton { get; set; } = TaskDialogResult.None;
         public TaskDialogIcon MainIcon { get; set; } = TaskDialogIcon.TaskDialogIconNone;
@@ -87,8 +83,6 @@ namespace Autodesk.Revit.UI
         }
 
         public bool WasVerificationChecked() => _verificationChecked;
-
-        public bool WasExtraCheckBoxChecked() => false;
 
         /// <summary>Prints the dialog and returns the queued answer, or the dialog's cancel (or close) answer when none is queued.</summary>
         public TaskDialogResult Show()
@@ -148,12 +142,6 @@ namespace Autodesk.Revit.UI
         public static void QueueAnswer(TaskDialogResult answer, bool verificationChecked = false)
         {
             lock (Answers) Answers.Enqueue(new KeyValuePair<TaskDialogResult, bool>(answer, verificationChecked));
-        }
-
-        /// <summary>Stand-in: the number of queued answers not yet taken by a dialog.</summary>
-        public static int QueuedAnswerCount
-        {
-            get { lock (Answers) return Answers.Count; }
         }
 
         /// <summary>Stand-in: forgets the queued answers.</summary>

@@ -53,8 +53,6 @@ namespace Autodesk.Revit.UI
             }
         }
 
-        public View ActiveGraphicalView => Document.ActiveView;
-
         public void RefreshActiveView() { }
 
         public void ShowElements(ElementId elementId) => ShowElements(new List<ElementId> { elementId });

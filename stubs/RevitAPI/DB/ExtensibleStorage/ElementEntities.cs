@@ -39,11 +39,6 @@ namespace Autodesk.Revit.DB
             return _entities.Remove(schema.GUID);
         }
 
-        public IList<Guid> GetEntitySchemaGuids()
-        {
-            return _entities.Keys.ToList();
-        }
-
         /// <summary>Stand-in: removes the entity of the schema without the transaction check (erasing a schema).</summary>
         internal void RemoveEntityInternal(Guid schemaGuid) => _entities.Remove(schemaGuid);
     }

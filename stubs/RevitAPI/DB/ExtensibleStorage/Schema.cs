@@ -43,19 +43,9 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return _schemas.TryGetValue(guid, out var schema) ? schema : null;
         }
 
-        public static IList<Schema> ListSchemas()
-        {
-            return _schemas.Values.ToList();
-        }
-
         public Field GetField(string fieldName)
         {
             return _fields.FirstOrDefault(f => f.FieldName == fieldName);
-        }
-
-        public IList<Field> ListFields()
-        {
-            return _fields.ToList();
         }
 
         internal void AddField(Field field)

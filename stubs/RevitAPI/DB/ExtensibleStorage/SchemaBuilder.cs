@@ -10,7 +10,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         private string _schemaName;
         private AccessLevel _readAccessLevel = AccessLevel.Public;
         private AccessLevel _writeAccessLevel = AccessLevel.Public;
-        private string _vendorId = string.Empty;
         private readonly List<FieldBuilder> _fields = new List<FieldBuilder>();
         private bool _finished;
 
@@ -37,12 +36,6 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
             return this;
         }
 
-        public SchemaBuilder SetVendorId(string vendorId)
-        {
-            _vendorId = vendorId;
-            return this;
-        }
-
         public FieldBuilder AddSimpleField(string fieldName, Type fieldType)
         {
             if (string.IsNullOrEmpty(fieldName)) throw new ArgumentException("The field name is empty.", nameof(fieldName));
@@ -62,7 +55,7 @@ namespace Autodesk.Revit.DB.ExtensibleStorage
         {
             if (_finished) throw new InvalidOperationException("The schema has already been built.");
             if (string.IsNullOrEmpty(_schemaName)) throw new InvalidOperationException("The schema has no name.");
-            var schema = new Schema(_guid, _schemaName, _readAccessLevel, _writeAccessLevel, _vendorId);
+            var schema = new Schema(_guid, _schemaName, _readAccessLevel, _writeAccessLevel, string.Empty);
             foreach (var f in _fields)
                 schema.AddField(new Field(schema, f.FieldName, f.FieldType));
             Schema.Register(schema);

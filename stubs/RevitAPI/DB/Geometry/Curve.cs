@@ -1,7 +1,6 @@
 // Stand-in for Revit's API: Curve, the parametric curve that Line and Arc derive from.
 using System;
 using System.Collections.Generic;
-using Autodesk.Revit.Exceptions;
 
 namespace Autodesk.Revit.DB
 {
@@ -57,12 +56,6 @@ namespace Autodesk.Revit.DB
 
         public double ApproximateLength => Length;
 
-        public double ComputeNormalizedParameter(double rawParameter)
-        {
-            if (!Bound) throw new InvalidOperationException("The curve is unbound.");
-            return (rawParameter - StartParameter) / (EndParameter - StartParameter);
-        }
-
         public double ComputeRawParameter(double normalizedParameter)
         {
             if (!Bound) throw new InvalidOperationException("The curve is unbound.");
@@ -108,14 +101,6 @@ namespace Autodesk.Revit.DB
         public Curve CreateTransformed(Transform transform) => TransformedCopy(transform);
 
         public Curve Clone() => Copy();
-
-        public void MakeBound(double startParameter, double endParameter)
-        {
-            if (endParameter <= startParameter) throw new ArgumentsInconsistentException("The end parameter must be greater than the start parameter.");
-            StartParameter = startParameter;
-            EndParameter = endParameter;
-            Bound = true;
-        }
 
         public void MakeUnbound() => Bound = false;
 

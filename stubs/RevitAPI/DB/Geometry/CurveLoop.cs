@@ -89,12 +89,6 @@ namespace Autodesk.Revit.DB
             return Plane.CreateByOriginAndBasis(first.GetEndPoint(0), x, normal.CrossProduct(x));
         }
 
-        public bool IsCounterclockwise(XYZ normal)
-        {
-            var n = GeometryKernel.NewellNormal(_curves);
-            return n.DotProduct(normal) > 0;
-        }
-
         public IEnumerator<Curve> GetEnumerator() => _curves.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -13,11 +13,6 @@ namespace Autodesk.Revit.DB
         /// <summary>The boundary: the outer loop first, each loop counterclockwise about the outward normal (holes clockwise).</summary>
         internal List<List<Curve>> Loops;
 
-        /// <summary>The solid whose edges this face's loops use (null for a face on its own).</summary>
-        internal Solid Owner;
-
-        internal List<List<Edge>> EdgeLoopList;
-
         public abstract double Area { get; }
 
         public abstract XYZ Evaluate(UV @params);
@@ -34,12 +29,6 @@ namespace Autodesk.Revit.DB
         internal abstract Face TransformedCopy(Transform transform);
 
         public abstract Surface GetSurface();
-
-        public bool IsTwoSided => false;
-
-        public bool OrientationMatchesSurfaceOrientation => true;
-
-        public ElementId MaterialElementId { get; internal set; } = ElementId.InvalidElementId;
 
         /// <summary>The closest point of the face, or null when the closest point of its surface lies outside the face.</summary>
         public IntersectionResult Project(XYZ point)
@@ -88,26 +77,6 @@ namespace Autodesk.Revit.DB
                         maxV = Math.Max(maxV, uv.V);
                     }
             return new BoundingBoxUV(minU, minV, maxU, maxV);
-        }
-
-        public EdgeArrayArray EdgeLoops
-        {
-            get
-            {
-                if (EdgeLoopList == null)
-                {
-                    if (Owner != null) Owner.BuildEdges();
-                    else EdgeLoopList = Loops.Select(l => l.Select(c => new Edge(c, this)).ToList()).ToList();
-                }
-                var result = new EdgeArrayArray();
-                foreach (var loop in EdgeLoopList)
-                {
-                    var edges = new EdgeArray();
-                    foreach (var edge in loop) edges.Append(edge);
-                    result.Append(edges);
-                }
-                return result;
-            }
         }
 
         public IList<CurveLoop> GetEdgesAsCurveLoops() => Loops.Select(l => CurveLoop.Create(l.Select(c => c.Clone()).ToList())).ToList();
@@ -225,8 +194,6 @@ namespace Autodesk.Revit.DB
         public XYZ Axis { get; }
         public XYZ Origin => _arc.Center;
 
-        public XYZ get_Radius(int index) => (index == 0 ? _arc.XDirection : _arc.YDirection) * _arc.Radius;
-
         public override double Area => _arc.Length * _height;
 
         public override XYZ Evaluate(UV @params) => _arc.PointAt(@params.U) + Axis * @params.V;
@@ -301,9 +268,6 @@ namespace Autodesk.Revit.DB
 
         public Curve AsCurve() => _curve.Clone();
 
-        /// <summary>The edge's curve running the way the given face's loop runs.</summary>
-        public Curve AsCurveFollowingFace(Face faceForDir) => faceForDir == _face1 ? _curve.CreateReversed() : _curve.Clone();
-
         public Face GetFace(int index) => index == 0 ? _face0 : index == 1 ? _face1 : throw new ArgumentOutOfRangeException(nameof(index));
 
         public double ApproximateLength => _curve.Length;
@@ -342,23 +306,6 @@ namespace Autodesk.Revit.DB
         public Edge this[int index] => _items[index];
         public Edge get_Item(int index) => _items[index];
         public void Append(Edge item) => _items.Add(item);
-        public void Clear() => _items.Clear();
-
-        public IEnumerator GetEnumerator() => _items.GetEnumerator();
-    }
-
-    public partial class EdgeArrayArray : APIObject, IEnumerable
-    {
-        private readonly List<EdgeArray> _items = new List<EdgeArray>();
-
-        public EdgeArrayArray() { }
-
-        public int Size => _items.Count;
-        public bool IsEmpty => _items.Count == 0;
-        [System.Runtime.CompilerServices.IndexerName("Element")]
-        public EdgeArray this[int index] => _items[index];
-        public EdgeArray get_Item(int index) => _items[index];
-        public void Append(EdgeArray item) => _items.Add(item);
         public void Clear() => _items.Clear();
 
         public IEnumerator GetEnumerator() => _items.GetEnumerator();

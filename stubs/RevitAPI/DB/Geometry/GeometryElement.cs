@@ -8,10 +8,6 @@ namespace Autodesk.Revit.DB
 {
     public partial class GeometryObject : APIObject
     {
-        public ElementId GraphicsStyleId { get; internal set; } = ElementId.InvalidElementId;
-
-        public bool IsElementGeometry { get; internal set; }
-
         /// <summary>A copy of this object moved by transform.</summary>
         internal virtual GeometryObject TransformedBy(Transform transform) =>
             throw new NotSupportedException(GetType().Name + " cannot be transformed.");
@@ -109,8 +105,6 @@ namespace Autodesk.Revit.DB
     {
         public Options() { }
 
-        public bool ComputeReferences { get; set; }
-        public bool IncludeNonVisibleObjects { get; set; }
         public ViewDetailLevel DetailLevel { get; set; } = ViewDetailLevel.Undefined;
     }
 }

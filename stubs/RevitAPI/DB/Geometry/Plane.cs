@@ -43,23 +43,12 @@ namespace Autodesk.Revit.DB
             return new Plane(origin, x, n.CrossProduct(x));
         }
 
-        public static Plane CreateByThreePoints(XYZ point1, XYZ point2, XYZ point3)
-        {
-            var n = (point2 - point1).CrossProduct(point3 - point1);
-            if (n.GetLength() < 1.0e-12) throw new ArgumentException("The points are collinear.");
-            var x = (point2 - point1).Normalize();
-            return new Plane(point1, x, n.Normalize().CrossProduct(x));
-        }
-
         public override void Project(XYZ point, out UV uv, out double distance)
         {
             var v = point - Origin;
             uv = new UV(v.DotProduct(XVec), v.DotProduct(YVec));
             distance = Math.Abs(v.DotProduct(Normal));
         }
-
-        /// <summary>The signed distance of point from the plane (positive on the side the normal points to).</summary>
-        internal double SignedDistanceTo(XYZ point) => (point - Origin).DotProduct(Normal);
     }
 
     public partial class BoundingBoxUV : APIObject
@@ -92,8 +81,6 @@ namespace Autodesk.Revit.DB
         public UV UVPoint { get; internal set; }
         public double Parameter { get; internal set; }
         public double Distance { get; internal set; }
-        public Edge EdgeObject { get; internal set; }
-        public double EdgeParameter { get; internal set; }
     }
 
     public partial class IntersectionResultArray : APIObject, IEnumerable

@@ -36,18 +36,8 @@ namespace Autodesk.Revit.DB
             {
                 if (_faces != null) return _faces;
                 _faces = _extrusion != null ? _extrusion.BuildFaces() : CellFaceBuilder.Build(Cells);
-                foreach (var face in _faces) face.Owner = this;
                 return _faces;
             }
-        }
-
-        /// <summary>Takes over the insides of another solid (for the operations that modify their input).</summary>
-        internal void ReplaceWith(Solid other)
-        {
-            _extrusion = other?._extrusion;
-            _cells = other == null ? new List<Cell>() : other._cells;
-            _faces = null;
-            _edges = null;
         }
 
         public FaceArray Faces
@@ -72,8 +62,6 @@ namespace Autodesk.Revit.DB
         }
 
         public double Volume => _extrusion != null ? _extrusion.Volume : Cells.Sum(c => c.Volume);
-
-        public double SurfaceArea => FaceList.Sum(f => f.Area);
 
         public XYZ ComputeCentroid()
         {
@@ -144,10 +132,8 @@ namespace Autodesk.Revit.DB
             var edges = new List<Edge>();
             foreach (var face in FaceList)
             {
-                face.EdgeLoopList = new List<List<Edge>>();
                 foreach (var loop in face.Loops)
                 {
-                    var list = new List<Edge>();
                     foreach (var curve in loop)
                     {
                         var a = curve.GetEndPoint(0);
@@ -157,14 +143,8 @@ namespace Autodesk.Revit.DB
                             && e.Curve.GetEndPoint(1).DistanceTo(a) < 1.0e-7 && e.Curve.GetEndPoint(0).DistanceTo(b) < 1.0e-7
                             && e.Curve.Evaluate(0.5, true).DistanceTo(m) < 1.0e-7);
                         if (match != null) match.SetSecondFace(face);
-                        else
-                        {
-                            match = new Edge(curve, face);
-                            edges.Add(match);
-                        }
-                        list.Add(match);
+                        else edges.Add(new Edge(curve, face));
                     }
-                    face.EdgeLoopList.Add(list);
                 }
             }
             _edges = edges;
@@ -183,18 +163,6 @@ namespace Autodesk.Revit.DB
         public SolidCurveIntersectionMode ResultType { get; set; } = SolidCurveIntersectionMode.CurveSegmentsInside;
     }
 
-    public partial class CurveExtents : APIObject
-    {
-        internal CurveExtents(double startParameter, double endParameter)
-        {
-            StartParameter = startParameter;
-            EndParameter = endParameter;
-        }
-
-        public double StartParameter { get; }
-        public double EndParameter { get; }
-    }
-
     public partial class SolidCurveIntersection : APIObject, IEnumerable<Curve>
     {
         private readonly List<Curve> _segments;
@@ -208,11 +176,6 @@ namespace Autodesk.Revit.DB
         public SolidCurveIntersectionMode ResultType { get; }
 
         public int SegmentCount => _segments.Count;
-
-        public Curve GetCurveSegment(int index) => _segments[index].Clone();
-
-        public CurveExtents GetCurveSegmentExtents(int index) =>
-            new CurveExtents(_segments[index].GetEndParameter(0), _segments[index].GetEndParameter(1));
 
         public IEnumerator<Curve> GetEnumerator() => _segments.GetEnumerator();
 
@@ -242,8 +205,6 @@ namespace Autodesk.Revit.DB
             return cells.Count == 0 ? null : new Solid(cells);
         }
 
-        public static void CutWithHalfSpaceModifyingOriginalSolid(Solid solid, Plane plane) => solid.ReplaceWith(CutWithHalfSpace(solid, plane));
-
         public static Solid ExecuteBooleanOperation(Solid solid1, Solid solid2, BooleanOperationsType booleanType)
         {
             if (solid1 == null || solid2 == null) throw new ArgumentNullException(solid1 == null ? nameof(solid1) : nameof(solid2));
@@ -260,9 +221,6 @@ namespace Autodesk.Revit.DB
                     throw new ArgumentOutOfRangeException(nameof(booleanType));
             }
         }
-
-        public static void ExecuteBooleanOperationModifyingOriginalSolid(Solid solid1, Solid solid2, BooleanOperationsType booleanType) =>
-            solid1.ReplaceWith(ExecuteBooleanOperation(solid1, solid2, booleanType));
 
         private static Cell Intersect(Cell a, Cell b)
         {

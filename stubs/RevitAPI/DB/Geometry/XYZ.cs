@@ -43,7 +43,6 @@ namespace Autodesk.Revit.DB
         public double DotProduct(XYZ source) => X * source.X + Y * source.Y + Z * source.Z;
         public XYZ CrossProduct(XYZ source) =>
             new XYZ(Y * source.Z - Z * source.Y, Z * source.X - X * source.Z, X * source.Y - Y * source.X);
-        public double TripleProduct(XYZ middle, XYZ right) => DotProduct(middle.CrossProduct(right));
         public double DistanceTo(XYZ source) => (this - source).GetLength();
 
         /// <summary>The unit vector of this one; a zero-length vector stays zero.</summary>
@@ -75,8 +74,6 @@ namespace Autodesk.Revit.DB
             return angle >= 2 * Math.PI ? 0.0 : angle;
         }
 
-        public bool IsAlmostEqualTo(XYZ source) => IsAlmostEqualTo(source, 1.0e-9);
-
         public bool IsAlmostEqualTo(XYZ source, double tolerance) =>
             Math.Abs(X - source.X) <= tolerance && Math.Abs(Y - source.Y) <= tolerance && Math.Abs(Z - source.Z) <= tolerance;
 
@@ -94,8 +91,6 @@ namespace Autodesk.Revit.DB
         }
 
         public static UV Zero => new UV(0, 0);
-        public static UV BasisU => new UV(1, 0);
-        public static UV BasisV => new UV(0, 1);
 
         public double U { get; }
         public double V { get; }

@@ -73,14 +73,6 @@ namespace Autodesk.Revit.DB.Structure
         private ElementId _majorDirectionWireType;
         private ElementId _minorDirectionWireType;
 
-        internal FabricSheetType(string name, ElementId majorDirectionWireType, ElementId minorDirectionWireType)
-        {
-            Name = name;
-            BuiltInCategoryOfElement = BuiltInCategory.OST_FabricReinforcement;
-            _majorDirectionWireType = majorDirectionWireType ?? ElementId.InvalidElementId;
-            _minorDirectionWireType = minorDirectionWireType ?? ElementId.InvalidElementId;
-        }
-
         public ElementId MajorDirectionWireType
         {
             get => _majorDirectionWireType;
@@ -105,12 +97,6 @@ namespace Autodesk.Revit.DB.Structure
     public partial class FabricWireType : ElementType
     {
         private double _wireDiameter;
-
-        internal FabricWireType(string name, double wireDiameter)
-        {
-            Name = name;
-            _wireDiameter = wireDiameter;
-        }
 
         public double WireDiameter
         {

@@ -31,10 +31,6 @@ namespace Autodesk.Revit.DB.Structure
             Name = "Numbering Schema";
         }
 
-        public ElementId NumberingSchemaType => _schemaType;
-
-        public ElementId NumberingParameterId => new ElementId(BuiltInParameter.REBAR_NUMBER);
-
         /// <summary>The document's numbering schema of the type (one per type and document).</summary>
         public static NumberingSchema GetNumberingSchema(Document document, ElementId schemaType)
         {

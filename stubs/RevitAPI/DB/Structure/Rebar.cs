@@ -22,10 +22,6 @@ namespace Autodesk.Revit.DB.Structure
         private ElementId _endHookTypeId;
         private RebarHookOrientation _startHookOrientation;
         private RebarHookOrientation _endHookOrientation;
-        private double _startHookRotation;
-        private double _endHookRotation;
-        private ElementId _startEndTreatmentTypeId;
-        private ElementId _endEndTreatmentTypeId;
         private XYZ _normal;
         private List<Curve> _curves;
         private RebarLayoutRule _layoutRule = RebarLayoutRule.Single;
@@ -36,9 +32,7 @@ namespace Autodesk.Revit.DB.Structure
         private bool _barsOnNormalSide = true;
         private bool _includeFirstBar = true;
         private bool _includeLastBar = true;
-        private HashSet<ElementId> _unobscuredViewIds = new HashSet<ElementId>();
         private HashSet<ElementId> _solidViewIds = new HashSet<ElementId>();
-        private Dictionary<string, RebarConstraint> _preferredConstraints = new Dictionary<string, RebarConstraint>();
 
         private Rebar() { }
 
@@ -93,10 +87,6 @@ namespace Autodesk.Revit.DB.Structure
                 _endHookTypeId = endHook?.Id ?? ElementId.InvalidElementId,
                 _startHookOrientation = startHookOrient,
                 _endHookOrientation = endHookOrient,
-                _startHookRotation = rotationAngleOfStartHook,
-                _endHookRotation = rotationAngleOfEndHook,
-                _startEndTreatmentTypeId = endTreatmentTypeIdAtStart ?? ElementId.InvalidElementId,
-                _endEndTreatmentTypeId = endTreatmentTypeIdAtEnd ?? ElementId.InvalidElementId,
                 _normal = normal,
                 _curves = curves.ToList(),
             };
@@ -129,14 +119,6 @@ namespace Autodesk.Revit.DB.Structure
 
         public RebarHookOrientation GetHookOrientation(int end) => CheckEnd(end) == 0 ? _startHookOrientation : _endHookOrientation;
 
-        public double GetHookRotationAngle(int end) => CheckEnd(end) == 0 ? _startHookRotation : _endHookRotation;
-
-        public ElementId GetEndTreatmentTypeId(int end) => CheckEnd(end) == 0 ? _startEndTreatmentTypeId : _endEndTreatmentTypeId;
-
-        public bool IsRebarShapeDriven() => true;
-
-        public bool IsRebarFreeForm() => false;
-
         /// <summary>Stand-in: the style the bar was made with.</summary>
         internal RebarStyle Style => _style;
 
@@ -160,12 +142,6 @@ namespace Autodesk.Revit.DB.Structure
 
         public double ArrayLength => _arrayLength;
 
-        public bool BarsOnNormalSide => _barsOnNormalSide;
-
-        public bool IncludeFirstBar => _includeFirstBar;
-
-        public bool IncludeLastBar => _includeLastBar;
-
         /// <summary>The length of one bar (its centerline).</summary>
         public double BarLength => _curves.Sum(c => c.Length);
 
@@ -178,11 +154,6 @@ namespace Autodesk.Revit.DB.Structure
                 throw new ArgumentOutOfRangeException(nameof(barPositionIndex));
             return Transform.CreateTranslation(_normal * ((_barsOnNormalSide ? 1 : -1) * _spacing * barPositionIndex));
         }
-
-        public bool DoesBarExistAtPosition(int barPosition) =>
-            barPosition >= 0 && barPosition < _numberOfBarPositions
-            && (barPosition != 0 || _includeFirstBar)
-            && (barPosition != _numberOfBarPositions - 1 || _includeLastBar || _numberOfBarPositions == 1);
 
         /// <summary>The centerline of the bar at the position (hooks and bend radii are not modelled: see the file's comment).</summary>
         public IList<Curve> GetCenterlineCurves(bool adjustForSelfIntersection, bool suppressHooks, bool suppressBendRadius,
@@ -229,11 +200,7 @@ namespace Autodesk.Revit.DB.Structure
         {
             if (view == null) throw new ArgumentNullException(nameof(view));
             Document?.EnsureModifiable();
-            if (unobscured) _unobscuredViewIds.Add(view.Id);
-            else _unobscuredViewIds.Remove(view.Id);
         }
-
-        public bool IsUnobscuredInView(View view) => view != null && _unobscuredViewIds.Contains(view.Id);
 
         public void SetSolidInView(View3D view, bool solid)
         {
@@ -250,15 +217,6 @@ namespace Autodesk.Revit.DB.Structure
         public RebarConstraintsManager GetRebarConstraintsManager() => new RebarConstraintsManager(this);
 
         internal int SegmentCount => _curves.Count;
-
-        internal RebarConstraint GetPreferredConstraint(string handleKey) =>
-            _preferredConstraints.TryGetValue(handleKey, out var constraint) ? constraint : null;
-
-        internal void SetPreferredConstraint(string handleKey, RebarConstraint constraint)
-        {
-            Document?.EnsureModifiable();
-            _preferredConstraints[handleKey] = constraint;
-        }
 
         #endregion
 
@@ -339,9 +297,6 @@ namespace Autodesk.Revit.DB.Structure
 
         public XYZ Normal => _rebar.Normal;
 
-        public void SetLayoutAsSingle() =>
-            _rebar.SetLayout(RebarLayoutRule.Single, 1, 0.0, 0.0, 0.0, true, true, true);
-
         /// <summary>numberOfBarPositions bars spread evenly over arrayLength.</summary>
         public void SetLayoutAsFixedNumber(int numberOfBarPositions, double arrayLength, bool barsOnNormalSide, bool includeFirstBar, bool includeLastBar)
         {
@@ -382,9 +337,9 @@ namespace Autodesk.Revit.DB.Structure
         /// <summary>The bar's plane, each of its segments (edges), and the extent of the set when it has several bars.</summary>
         public IList<RebarConstrainedHandle> GetAllHandles()
         {
-            var handles = new List<RebarConstrainedHandle> { new RebarConstrainedHandle(RebarHandleType.RebarPlane, -1) };
-            for (var i = 0; i < _rebar.SegmentCount; i++) handles.Add(new RebarConstrainedHandle(RebarHandleType.Edge, i));
-            if (_rebar.NumberOfBarPositions > 1) handles.Add(new RebarConstrainedHandle(RebarHandleType.OutOfPlaneExtent, -1));
+            var handles = new List<RebarConstrainedHandle> { new RebarConstrainedHandle(RebarHandleType.RebarPlane) };
+            for (var i = 0; i < _rebar.SegmentCount; i++) handles.Add(new RebarConstrainedHandle(RebarHandleType.Edge));
+            if (_rebar.NumberOfBarPositions > 1) handles.Add(new RebarConstrainedHandle(RebarHandleType.OutOfPlaneExtent));
             return handles;
         }
 
@@ -395,35 +350,23 @@ namespace Autodesk.Revit.DB.Structure
             return new List<RebarConstraint>();
         }
 
-        public RebarConstraint GetPreferredConstraintOnHandle(RebarConstrainedHandle handle) => _rebar.GetPreferredConstraint(handle.Key);
-
-        public RebarConstraint GetCurrentConstraintOnHandle(RebarConstrainedHandle handle) => _rebar.GetPreferredConstraint(handle.Key);
-
         public void SetPreferredConstraint(RebarConstraint constraint)
         {
             if (constraint == null) throw new ArgumentNullException(nameof(constraint));
-            _rebar.SetPreferredConstraint(constraint.Handle.Key, constraint);
+            _rebar.Document?.EnsureModifiable();
         }
-
-        public void ClearHandleConstraintPairPreference(RebarConstrainedHandle handle) => _rebar.SetPreferredConstraint(handle.Key, null);
     }
 
     public partial class RebarConstrainedHandle : APIObject
     {
         private readonly RebarHandleType _handleType;
-        private readonly int _edgeNumber;
 
-        internal RebarConstrainedHandle(RebarHandleType handleType, int edgeNumber)
+        internal RebarConstrainedHandle(RebarHandleType handleType)
         {
             _handleType = handleType;
-            _edgeNumber = edgeNumber;
         }
 
-        internal string Key => _handleType + ":" + _edgeNumber.ToString(CultureInfo.InvariantCulture);
-
         public RebarHandleType GetHandleType() => _handleType;
-
-        public int GetEdgeNumber() => _edgeNumber;
 
         public bool IsValid() => true;
     }
@@ -433,14 +376,11 @@ namespace Autodesk.Revit.DB.Structure
         private readonly RebarConstraintType _constraintType;
         private readonly double _distanceToTargetHostFace;
 
-        internal RebarConstraint(RebarConstrainedHandle handle, RebarConstraintType constraintType, double distanceToTargetHostFace)
+        internal RebarConstraint(RebarConstraintType constraintType, double distanceToTargetHostFace)
         {
-            Handle = handle;
             _constraintType = constraintType;
             _distanceToTargetHostFace = distanceToTargetHostFace;
         }
-
-        internal RebarConstrainedHandle Handle { get; }
 
         public RebarConstraintType GetConstraintType() => _constraintType;
 

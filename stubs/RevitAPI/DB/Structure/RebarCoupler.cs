@@ -23,19 +23,12 @@ namespace Autodesk.Revit.DB.Structure
             if (end != 0 && end != 1) throw new ArgumentOutOfRangeException(nameof(end), "The end is 0 (start) or 1 (end).");
             return new RebarReinforcementData(rebarId, end);
         }
-
-        public ElementId GetId() => RebarId;
-
-        public int GetEnd() => End;
     }
 
     public partial class RebarCoupler : Element
     {
         private ElementId _firstRebarId;
-        private int _firstEnd;
         private ElementId _secondRebarId = ElementId.InvalidElementId;
-        private int _secondEnd;
-        private XYZ _point;
 
         private RebarCoupler() { }
 
@@ -77,10 +70,7 @@ namespace Autodesk.Revit.DB.Structure
             var coupler = new RebarCoupler
             {
                 _firstRebarId = first.Id,
-                _firstEnd = pFirstData.End,
                 _secondRebarId = second?.Id ?? ElementId.InvalidElementId,
-                _secondEnd = pSecondData?.End ?? 0,
-                _point = firstPoint,
             };
             coupler.BuiltInCategoryOfElement = BuiltInCategory.OST_Coupler;
             coupler.SetTypeIdInternal(typeId);
@@ -88,19 +78,6 @@ namespace Autodesk.Revit.DB.Structure
             error = RebarCouplerError.ValidationSuccessfuly;
             return coupler;
         }
-
-        public RebarReinforcementData GetCoupledReinforcementData()
-        {
-            return RebarReinforcementData.Create(_firstRebarId, _firstEnd);
-        }
-
-        public RebarReinforcementData GetCoupledReinforcementDataOfSecondBar() =>
-            _secondRebarId == ElementId.InvalidElementId ? null : RebarReinforcementData.Create(_secondRebarId, _secondEnd);
-
-        /// <summary>The bar end the coupler sits on.</summary>
-        public IList<XYZ> GetPointsForPlacement() => new List<XYZ> { _point };
-
-        public int CouplerQuantity => 1;
 
         internal override IEnumerable<ElementId> GetOwnerIds()
         {

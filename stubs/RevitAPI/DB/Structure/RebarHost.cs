@@ -42,14 +42,6 @@ namespace Autodesk.Revit.DB.Structure
 
         public IList<FabricArea> GetFabricAreasInHost() => Hosted<FabricArea>(f => f.HostId);
 
-        public IList<FabricSheet> GetFabricSheetsInHost() => Hosted<FabricSheet>(f => f.HostId);
-
-        public IList<AreaReinforcement> GetAreaReinforcementsInHost() => Hosted<AreaReinforcement>(a => a.GetHostId());
-
-        public IList<PathReinforcement> GetPathReinforcementsInHost() => Hosted<PathReinforcement>(p => p.GetHostId());
-
-        public IList<RebarInSystem> GetRebarsInSystemInHost() => Hosted<RebarInSystem>(r => r.GetHostId());
-
         private IList<T> Hosted<T>(Func<T, ElementId> hostOf) where T : Element =>
             _host.Document?.Elements.OfType<T>().Where(e => hostOf(e) == _host.Id).ToList() ?? new List<T>();
     }
@@ -88,8 +80,6 @@ namespace Autodesk.Revit.DB.Structure
             BuiltInCategoryOfElement = BuiltInCategory.OST_AreaRein;
         }
 
-        public ElementId GetHostId() => _hostId;
-
         public IList<ElementId> GetRebarInSystemIds() =>
             Document?.Elements.OfType<RebarInSystem>().Where(r => r.SystemId == Id).Select(r => r.Id).ToList() ?? new List<ElementId>();
 
@@ -108,8 +98,6 @@ namespace Autodesk.Revit.DB.Structure
             _hostId = host.Id;
             BuiltInCategoryOfElement = BuiltInCategory.OST_PathRein;
         }
-
-        public ElementId GetHostId() => _hostId;
 
         public IList<ElementId> GetRebarInSystemIds() =>
             Document?.Elements.OfType<RebarInSystem>().Where(r => r.SystemId == Id).Select(r => r.Id).ToList() ?? new List<ElementId>();

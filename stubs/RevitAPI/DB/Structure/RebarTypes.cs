@@ -7,19 +7,15 @@ namespace Autodesk.Revit.DB.Structure
     public partial class RebarBarType : ElementType
     {
         private double _barModelDiameter;
-        private double _barNominalDiameter;
         private double _standardBendDiameter;
-        private double _standardHookBendDiameter;
         private double _stirrupTieBendDiameter;
 
-        internal RebarBarType(string name, double diameter, double standardBendDiameter, double standardHookBendDiameter, double stirrupTieBendDiameter)
+        internal RebarBarType(string name, double diameter, double standardBendDiameter, double stirrupTieBendDiameter)
         {
             Name = name;
             BuiltInCategoryOfElement = BuiltInCategory.OST_Rebar;
             _barModelDiameter = diameter;
-            _barNominalDiameter = diameter;
             _standardBendDiameter = standardBendDiameter;
-            _standardHookBendDiameter = standardHookBendDiameter;
             _stirrupTieBendDiameter = stirrupTieBendDiameter;
         }
 
@@ -30,22 +26,10 @@ namespace Autodesk.Revit.DB.Structure
             set => Change(ref _barModelDiameter, value);
         }
 
-        public double BarNominalDiameter
-        {
-            get => _barNominalDiameter;
-            set => Change(ref _barNominalDiameter, value);
-        }
-
         public double StandardBendDiameter
         {
             get => _standardBendDiameter;
             set => Change(ref _standardBendDiameter, value);
-        }
-
-        public double StandardHookBendDiameter
-        {
-            get => _standardHookBendDiameter;
-            set => Change(ref _standardHookBendDiameter, value);
         }
 
         public double StirrupTieBendDiameter
@@ -64,28 +48,13 @@ namespace Autodesk.Revit.DB.Structure
 
     public partial class RebarHookType : ElementType
     {
-        private double _hookAngle;
         private RebarStyle _style;
-        private double _straightLineMultiplier;
 
-        internal RebarHookType(string name, double hookAngle, RebarStyle style, double straightLineMultiplier)
+        internal RebarHookType(string name, RebarStyle style)
         {
             Name = name;
             BuiltInCategoryOfElement = BuiltInCategory.OST_Rebar;
-            _hookAngle = hookAngle;
             _style = style;
-            _straightLineMultiplier = straightLineMultiplier;
-        }
-
-        /// <summary>The hook's bend angle (radians).</summary>
-        public double HookAngle
-        {
-            get => _hookAngle;
-            set
-            {
-                Document?.EnsureModifiable();
-                _hookAngle = value;
-            }
         }
 
         /// <summary>The bars this hook is meant for.</summary>
@@ -96,17 +65,6 @@ namespace Autodesk.Revit.DB.Structure
             {
                 Document?.EnsureModifiable();
                 _style = value;
-            }
-        }
-
-        /// <summary>The hook's straight extension, as a multiple of the bar diameter.</summary>
-        public double StraightLineMultiplier
-        {
-            get => _straightLineMultiplier;
-            set
-            {
-                Document?.EnsureModifiable();
-                _straightLineMultiplier = value;
             }
         }
     }
@@ -157,22 +115,5 @@ namespace Autodesk.Revit.DB.Structure
 
     public partial class EndTreatmentType : ElementType
     {
-        private string _endTreatment;
-
-        internal EndTreatmentType(string name, string endTreatment)
-        {
-            Name = name;
-            _endTreatment = endTreatment;
-        }
-
-        public string EndTreatment
-        {
-            get => _endTreatment;
-            set
-            {
-                Document?.EnsureModifiable();
-                _endTreatment = value;
-            }
-        }
     }
 }

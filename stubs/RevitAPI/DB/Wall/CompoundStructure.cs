@@ -54,12 +54,6 @@ namespace Autodesk.Revit.DB
             SetLayers(layers.ToList());
         }
 
-        public static CompoundStructure CreateSimpleCompoundStructure(IList<CompoundStructureLayer> layers)
-        {
-            if (layers == null) throw new ArgumentNullException(nameof(layers));
-            return new CompoundStructure(layers);
-        }
-
         public int LayerCount => _layers.Count;
 
         public IList<CompoundStructureLayer> GetLayers() => _layers.Select((l, i) => l.Copy(i)).ToList();

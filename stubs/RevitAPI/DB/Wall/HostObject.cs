@@ -34,13 +34,6 @@ namespace Autodesk.Revit.DB
 
     public partial class WallType : HostObjAttributes
     {
-        internal WallType(string name, CompoundStructure structure)
-        {
-            Name = name;
-            BuiltInCategoryOfElement = BuiltInCategory.OST_Walls;
-            SetCompoundStructure(structure);
-        }
-
         /// <summary>The sum of the layer widths (0 for a type without layers).</summary>
         public double Width => GetCompoundStructure()?.GetWidth() ?? 0.0;
     }

@@ -14,8 +14,6 @@ namespace Autodesk.Revit.DB
 
         public ElementId HostElementId { get; }
 
-        public ElementId LinkInstanceId => ElementId.InvalidElementId;
-
         public ElementId LinkedElementId => ElementId.InvalidElementId;
     }
 

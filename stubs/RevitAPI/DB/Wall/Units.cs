@@ -60,8 +60,6 @@ namespace Autodesk.Revit.DB
     {
         public static double ConvertToInternalUnits(double value, ForgeTypeId unitTypeId) => value / FeetPer(unitTypeId);
 
-        public static double ConvertFromInternalUnits(double value, ForgeTypeId unitTypeId) => value * FeetPer(unitTypeId);
-
         /// <summary>How many of the unit make one foot.</summary>
         private static double FeetPer(ForgeTypeId unitTypeId)
         {

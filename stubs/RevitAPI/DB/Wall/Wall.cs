@@ -10,9 +10,8 @@ namespace Autodesk.Revit.DB
         private double _height;
         private double _baseOffset;
         private bool _flipped;
-        private bool _structural;
 
-        internal Wall(ElementId wallTypeId, Line line, ElementId levelId, double height, double baseOffset, bool flipped, bool structural)
+        internal Wall(ElementId wallTypeId, Line line, ElementId levelId, double height, double baseOffset, bool flipped)
         {
             SetTypeIdInternal(wallTypeId);
             BuiltInCategoryOfElement = BuiltInCategory.OST_Walls;
@@ -21,7 +20,6 @@ namespace Autodesk.Revit.DB
             _height = height;
             _baseOffset = baseOffset;
             _flipped = flipped;
-            _structural = structural;
             DefineParameter(BuiltInParameter.CLEAR_COVER_EXTERIOR, StorageType.ElementId, ElementId.InvalidElementId);
             DefineParameter(BuiltInParameter.CLEAR_COVER_INTERIOR, StorageType.ElementId, ElementId.InvalidElementId);
             DefineParameter(BuiltInParameter.CLEAR_COVER_OTHER, StorageType.ElementId, ElementId.InvalidElementId);
@@ -40,7 +38,7 @@ namespace Autodesk.Revit.DB
             if (!(document.GetElement(wallTypeId) is WallType))
                 throw new ArgumentException("The id is not the id of a wall type.", nameof(wallTypeId));
             if (height <= 0) throw new ArgumentOutOfRangeException(nameof(height));
-            return document.AddElement(new Wall(wallTypeId, line, levelId, height, offset, flip, structural));
+            return document.AddElement(new Wall(wallTypeId, line, levelId, height, offset, flip));
         }
 
         public WallType WallType => Document?.GetElement(GetTypeId()) as WallType;
@@ -48,8 +46,6 @@ namespace Autodesk.Revit.DB
         public double Width => WallType?.Width ?? 0.0;
 
         public bool Flipped => _flipped;
-
-        public bool StructuralUsage => _structural;
 
         /// <summary>The direction the exterior face looks to: left of the location line, or right when flipped.</summary>
         public XYZ Orientation
@@ -119,15 +115,5 @@ namespace Autodesk.Revit.DB
         }
 
         public IList<ElementId> GetHostIds() => new List<ElementId>(_hostIds);
-    }
-
-    /// <summary>
-    /// Not Revit's API: the stand-in's own way to put wall types in a document without a transaction (Revit's
-    /// projects come with them).
-    /// </summary>
-    public static class StandInWalls
-    {
-        public static WallType AddWallType(Document document, string name, IList<CompoundStructureLayer> layers) =>
-            document.Setup(() => document.AddElement(new WallType(name, CompoundStructure.CreateSimpleCompoundStructure(layers))));
     }
 }

@@ -89,17 +89,11 @@ namespace Autodesk.Revit.UI.Selection
             QueuePick(elements.Select(e => new Reference(e)).ToArray());
         }
 
-        /// <summary>Stand-in: queues the user's answer to the next pick prompt (references to elements or to their faces).</summary>
+        /// <summary>Stand-in: queues the user's answer to the next pick prompt (references to elements).</summary>
         public void QueuePick(params Reference[] references)
         {
             State.QueuedPicks.Enqueue(references.ToList());
         }
-
-        /// <summary>Stand-in: the number of queued answers not yet taken by a prompt.</summary>
-        public int QueuedPickCount => State.QueuedPicks.Count;
-
-        /// <summary>Stand-in: forgets the queued answers.</summary>
-        public void ClearQueuedPicks() => State.QueuedPicks.Clear();
 
         private IList<Reference> Next(ObjectType objectType, ISelectionFilter selectionFilter)
         {

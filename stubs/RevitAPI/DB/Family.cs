@@ -1,8 +1,7 @@
 // Stand-in for Revit's API: families, their types (symbols) and their placed instances.
 // The stand-in's family symbol keeps its section as a profile (a closed CurveLoop in the symbol's own XY plane);
 // an instance's geometry is that profile extruded over the instance's length and placed by the instance transform:
-// a column stands on its base point and rises along Z to its top; a beam runs along its location line (the profile's
-// X goes across the beam, horizontally to its left, and its Y goes up; the profile's origin is on the location line).
+// it stands on its base point and rises along Z to its top.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -140,7 +139,7 @@ namespace Autodesk.Revit.DB
         public bool FacingFlipped => false;
         public bool Mirrored => false;
 
-        /// <summary>Where the instance stands: the base point of a column, the start of a beam.</summary>
+        /// <summary>Where the instance stands: its base point.</summary>
         internal XYZ Origin => _origin;
 
         /// <summary>The instance's own axes: X along the hand orientation, Y along the facing, from its origin.</summary>
@@ -154,24 +153,10 @@ namespace Autodesk.Revit.DB
             return transform;
         }
 
-        /// <summary>The length of the extrusion: the column's height, or the beam's length.</summary>
-        internal double ExtrusionLength =>
-            _location is LocationCurve locationCurve ? locationCurve.Curve.Length : ColumnHeight();
-
-        private double ColumnHeight()
-        {
-            var length = get_Parameter(BuiltInParameter.INSTANCE_LENGTH_PARAM);
-            return length?.AsDouble() ?? 0.0;
-        }
+        /// <summary>The length of the extrusion: the instance's height.</summary>
+        internal double ExtrusionLength => get_Parameter(BuiltInParameter.INSTANCE_LENGTH_PARAM)?.AsDouble() ?? 0.0;
 
         internal override Location GetLocation() => _location;
-
-        internal override bool SetLocationCurve(Curve curve)
-        {
-            if (!(curve is Line line) || !(_location is LocationCurve)) return false;
-            SetLine(line);
-            return true;
-        }
 
         internal override IEnumerable<ElementId> GetOwnerIds()
         {
@@ -182,7 +167,6 @@ namespace Autodesk.Revit.DB
         /// <summary>Keeps the column's length and base point in step with its level and offset parameters.</summary>
         internal override void OnParameterChanged(string key)
         {
-            if (!(_location is LocationPoint)) return;
             var baseLevel = Document?.GetElement(get_Parameter(BuiltInParameter.FAMILY_BASE_LEVEL_PARAM)?.AsElementId() ?? ElementId.InvalidElementId) as Level;
             var topLevel = Document?.GetElement(get_Parameter(BuiltInParameter.FAMILY_TOP_LEVEL_PARAM)?.AsElementId() ?? ElementId.InvalidElementId) as Level;
             if (baseLevel == null || topLevel == null) return;
@@ -194,14 +178,6 @@ namespace Autodesk.Revit.DB
 
         internal void MoveTo(XYZ origin) => _origin = origin;
 
-        internal void SetLine(Line line)
-        {
-            _location = new LocationCurve(this, line);
-            _origin = line.GetEndPoint(0);
-            SetFrameFromLine(line);
-            SetParameterValueInternal(BuiltInParameter.INSTANCE_LENGTH_PARAM, line.Length);
-        }
-
         internal void Rotate(Transform rotation)
         {
             _origin = rotation.OfPoint(_origin);
@@ -209,45 +185,19 @@ namespace Autodesk.Revit.DB
             _facingOrientation = rotation.OfVector(_facingOrientation);
         }
 
-        private void SetFrameFromLine(Line line)
-        {
-            var direction = line.Direction.Normalize();
-            var across = XYZ.BasisZ.CrossProduct(direction);
-            if (across.IsZeroLength()) across = XYZ.BasisY;
-            _handOrientation = direction;
-            _facingOrientation = across.Normalize();
-        }
-
         /// <summary>
         /// A GeometryInstance of the symbol's profile extruded over the instance's length: in the family's own
-        /// coordinates (columns rise along Z, beams run along X), placed by the instance transform.
+        /// coordinates (rising along Z), placed by the instance transform.
         /// </summary>
         internal override GeometryElement BuildGeometry(Options options)
         {
             var symbol = Symbol;
             var length = ExtrusionLength;
             if (symbol?.Profile == null || length <= 0) return new GeometryElement(new List<GeometryObject>());
-            var symbolSolid = CreateSymbolSolid(symbol.Profile, length, _location is LocationCurve);
+            var symbolSolid = GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { symbol.Profile }, XYZ.BasisZ, length);
             var symbolGeometry = new GeometryElement(new List<GeometryObject> { symbolSolid });
             var instance = new GeometryInstance(symbolGeometry, GetTransform(), Document, symbol.Id);
             return new GeometryElement(new List<GeometryObject> { instance });
-        }
-
-        private static Solid CreateSymbolSolid(CurveLoop profile, double length, bool alongX)
-        {
-            var loop = profile;
-            var direction = XYZ.BasisZ;
-            if (alongX)
-            {
-                // Profile X -> family Y (across), profile Y -> family Z (up); the extrusion runs along family X.
-                var toSection = Transform.Identity;
-                toSection.BasisX = XYZ.BasisY;
-                toSection.BasisY = XYZ.BasisZ;
-                toSection.BasisZ = XYZ.BasisX;
-                loop = CurveLoop.CreateViaTransform(profile, toSection);
-                direction = XYZ.BasisX;
-            }
-            return GeometryCreationUtilities.CreateExtrusionGeometry(new List<CurveLoop> { loop }, direction, length);
         }
     }
 

@@ -10,6 +10,7 @@ namespace Autodesk.Revit.DB
     {
         private const double Tol = Curve.PointTolerance;
 
+        /// <summary>The points where the curves meet (an end of one lying on the other included), in order along a.</summary>
         public static SetComparisonResult Intersect(Curve a, Curve b, out IntersectionResultArray results)
         {
             results = new IntersectionResultArray();
@@ -20,13 +21,15 @@ namespace Autodesk.Revit.DB
                 foreach (var p in touching) AddResult(results, a, b, p);
                 return results.Size > 0 ? SetComparisonResult.Overlap : SetComparisonResult.Disjoint;
             }
-            foreach (var p in Candidates(a, b))
+            foreach (var p in Candidates(a, b).Concat(Ends(a)).Concat(Ends(b)).OrderBy(a.ClosestParameter))
             {
                 if (a.Distance(p) > Tol || b.Distance(p) > Tol) continue;
                 AddResult(results, a, b, p);
             }
             return results.Size > 0 ? SetComparisonResult.Overlap : SetComparisonResult.Disjoint;
         }
+
+        private static IEnumerable<XYZ> Ends(Curve c) => c.IsBound ? new[] { c.GetEndPoint(0), c.GetEndPoint(1) } : new XYZ[0];
 
         private static void AddResult(IntersectionResultArray results, Curve a, Curve b, XYZ p)
         {

@@ -83,7 +83,7 @@ namespace SolleRen.Geometry
         public static double GetDistanceBetweenParallelLines(this Curve curve1, Curve curve2)
         {
             var point = curve2.GetEndPoint(0);
-            return point.DistanceTo(GetFootOnLine(curve1, point));
+            return point.DistanceTo(ProjectionUtils.GetPointProjected(Line.CreateUnbound(curve1.GetEndPoint(0), curve1.GetEndPoint(1) - curve1.GetEndPoint(0)), point));
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace SolleRen.Geometry
         public static XYZ GetTranslateVectorBetweenParallelLines(Curve curve1, Curve curve2)
         {
             var point = curve2.GetEndPoint(0);
-            return (point - GetFootOnLine(curve1, point)).Normalize();
+            return (point - ProjectionUtils.GetPointProjected(Line.CreateUnbound(curve1.GetEndPoint(0), curve1.GetEndPoint(1) - curve1.GetEndPoint(0)), point)).Normalize();
         }
 
         public static XYZ GetMiddlePointOfCurve(this Curve curve)
@@ -243,13 +243,6 @@ namespace SolleRen.Geometry
         public static XYZ GetIntersectPointFirst(this Curve curve1, Curve curve2)
         {
             return IntersectionUtils.GetCurvesIntersectionPoint(curve1, curve2);
-        }
-
-        private static XYZ GetFootOnLine(Curve line, XYZ point)
-        {
-            var origin = line.GetEndPoint(0);
-            var direction = (line.GetEndPoint(1) - origin).Normalize();
-            return origin + direction * (point - origin).DotProduct(direction);
         }
     }
 }

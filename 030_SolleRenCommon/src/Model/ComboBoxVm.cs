@@ -1,7 +1,5 @@
-using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using System.ComponentModel;
-using System.Runtime.CompilerServices;
+using SolleRen.Wpf.Extensions.Base;
 
 namespace SolleRen.Common.Model
 {
@@ -9,7 +7,7 @@ namespace SolleRen.Common.Model
     /// State of a combo box: the items offered, each carrying its value, and the value chosen.
     /// Derived classes may keep the chosen value elsewhere by overriding CurrentItem.
     /// </summary>
-    public class ComboBoxVm<T> : INotifyPropertyChanged
+    public class ComboBoxVm<T> : BindableBase
     {
         private ObservableCollection<DisplayModel<T>> _availableItems = new ObservableCollection<DisplayModel<T>>();
         private T _currentItem;
@@ -24,28 +22,6 @@ namespace SolleRen.Common.Model
         {
             get => _currentItem;
             set => SetProperty(ref _currentItem, value);
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        /// <summary>
-        /// Stores the value and raises PropertyChanged, only when the value differs.
-        /// </summary>
-        protected bool SetProperty<TValue>(ref TValue storage, TValue value, [CallerMemberName] string propertyName = null)
-        {
-            if (EqualityComparer<TValue>.Default.Equals(storage, value))
-            {
-                return false;
-            }
-
-            storage = value;
-            OnPropertyChanged(propertyName);
-            return true;
-        }
-
-        protected void OnPropertyChanged([CallerMemberName] string propertyName = null)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(propertyName));
         }
     }
 }

@@ -175,39 +175,35 @@ namespace SolleRen.CommonControls.UI.TreeConfiguration
 
         private string AskName(string question, string name)
         {
-            var view = new GetValue(false)
+            while (true)
             {
-                Owner = Form,
-                Title = Form.Title,
-                labelValue = { Content = question },
-                tbValue = { Text = name }
-            };
-            while (view.ShowDialog() == true)
-            {
-                var newName = view.tbValue.Text?.Trim();
-                if (string.IsNullOrEmpty(newName) || newName.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
+                // A closed window cannot be shown again: each try asks in a new one, with the name last typed.
+                var view = new GetValue(false)
+                {
+                    Owner = Form,
+                    Title = Form.Title,
+                    labelValue = { Content = question },
+                    tbValue = { Text = name }
+                };
+                if (view.ShowDialog() != true)
+                {
+                    return null;
+                }
+
+                name = view.tbValue.Text?.Trim();
+                if (string.IsNullOrEmpty(name) || name.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0)
                 {
                     MessageUtils.ShowWarning(Form, Localization.GetString("messageInvalidConfigurationName", "The name is not valid."), Form.Title);
                 }
-                else if (ConfigManager.ContainsName(newName))
+                else if (ConfigManager.ContainsName(name))
                 {
                     MessageUtils.ShowWarning(Form, Localization.GetString("messageConfigurationNameExists", "A configuration with this name exists."), Form.Title);
                 }
                 else
                 {
-                    return newName;
+                    return name;
                 }
-
-                view = new GetValue(false)
-                {
-                    Owner = Form,
-                    Title = Form.Title,
-                    labelValue = { Content = question },
-                    tbValue = { Text = newName }
-                };
             }
-
-            return null;
         }
 
         private void NewConfiguration()

@@ -1,5 +1,5 @@
-using System.ComponentModel;
 using SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Model;
+using SolleRen.Wpf.Extensions.Base;
 
 namespace SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.ViewModel
 {
@@ -7,7 +7,7 @@ namespace SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
     /// Definition of one item of a custom join: how many of it and where it sits. Serialized with
     /// XmlSerializer as part of the configurations.
     /// </summary>
-    public class ItemInJoinVm : INotifyPropertyChanged
+    public class ItemInJoinVm : BindableBase
     {
         private int _count = 1;
         private JoinItemRotatedPositionType _rotatedPosition = JoinItemRotatedPositionType.None;
@@ -30,13 +30,6 @@ namespace SolleRen.Revit.FramingExtensions4D.Classes.Joins.CustomFramingJoins.Vi
                 _rotatedPosition = value;
                 OnPropertyChanged(nameof(RotatedPosition));
             }
-        }
-
-        public event PropertyChangedEventHandler PropertyChanged;
-
-        protected void OnPropertyChanged(string name)
-        {
-            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(name));
         }
     }
 }

@@ -159,15 +159,8 @@ public static class MessageGenerator
     /// </summary>
     public static void ShowRebarTypeWarning(string configPart)
     {
-        if (AcceptAllWarnings)
-        {
-            return;
-        }
-        var text = string.Format(Localization.GetString("messageRebarType",
-            "The rebar type of {0} is not in this project. The reinforcement of this element is not created."), configPart);
-        var taskDialog = CreateDialog(text, TaskDialogCommonButtons.Ok, true);
-        taskDialog.Show();
-        AcceptAllWarnings = taskDialog.WasVerificationChecked();
+        ShowUnlessAccepted(string.Format(Localization.GetString("messageRebarType",
+            "The rebar type of {0} is not in this project. The reinforcement of this element is not created."), configPart), TaskDialogCommonButtons.Ok);
     }
 
     /// <summary>
@@ -175,16 +168,8 @@ public static class MessageGenerator
     /// </summary>
     public static TaskDialogResult ShowRebarTypeWarningCancel(string configPart)
     {
-        if (AcceptAllWarnings)
-        {
-            return TaskDialogResult.Ok;
-        }
-        var text = string.Format(Localization.GetString("messageRebarTypeCancel",
-            "The rebar type of {0} is not in this project. Go on without these bars?"), configPart);
-        var taskDialog = CreateDialog(text, TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel, true);
-        var result = taskDialog.Show();
-        AcceptAllWarnings = taskDialog.WasVerificationChecked();
-        return result;
+        return ShowUnlessAccepted(string.Format(Localization.GetString("messageRebarTypeCancel",
+            "The rebar type of {0} is not in this project. Go on without these bars?"), configPart), TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel);
     }
 
     /// <summary>
@@ -192,13 +177,21 @@ public static class MessageGenerator
     /// </summary>
     public static TaskDialogResult ShowFabricSheetWarningCancel(string configPart)
     {
+        return ShowUnlessAccepted(string.Format(Localization.GetString("messageFabricSheetTypeCancel",
+            "The fabric sheet type of {0} is not in this project. Go on without these sheets?"), configPart), TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel);
+    }
+
+    /// <summary>
+    /// Ok without a dialog once all warnings are accepted; else the warning's answer, and whether
+    /// all warnings are accepted from now on.
+    /// </summary>
+    private static TaskDialogResult ShowUnlessAccepted(string text, TaskDialogCommonButtons buttons)
+    {
         if (AcceptAllWarnings)
         {
             return TaskDialogResult.Ok;
         }
-        var text = string.Format(Localization.GetString("messageFabricSheetTypeCancel",
-            "The fabric sheet type of {0} is not in this project. Go on without these sheets?"), configPart);
-        var taskDialog = CreateDialog(text, TaskDialogCommonButtons.Ok | TaskDialogCommonButtons.Cancel, true);
+        var taskDialog = CreateDialog(text, buttons, true);
         var result = taskDialog.Show();
         AcceptAllWarnings = taskDialog.WasVerificationChecked();
         return result;

@@ -26,12 +26,14 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
     {
         private const double Mm = StandInProject.Mm;
 
+        /// <summary>The user's application data folder in the tests: beside them, emptied for each run.</summary>
+        public static readonly string AppData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AppData");
+
         static ColumnJobs()
         {
-            // Beside the tests, emptied for each run. Mono's application data folder (%AppData%) is $XDG_CONFIG_HOME.
-            var appData = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "AppData");
-            if (Directory.Exists(appData)) Directory.Delete(appData, true);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", appData);
+            // Mono's application data folder (%AppData%) is $XDG_CONFIG_HOME.
+            if (Directory.Exists(AppData)) Directory.Delete(AppData, true);
+            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", AppData);
             // The names Core gives the application domain, so that configurations persist where the commands look.
             ConfigAppDomain.InitAppDomain("en", Properties.Resources.ApplicationData_ProductF24,
                 Properties.Resources.ApplicationData_SubProductF24, null, "tests");

@@ -85,14 +85,17 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             Assert.Equal(Result.Failed, no.Result);
             Assert.Equal("", no.Action);
 
+            // The family library is looked for in the tests' application data folder, which holds no family.
+            var library = Path.Combine(ColumnJobs.AppData, Properties.Resources.ApplicationData_ProductF24, "Reinforcement & Structural Families");
             var uiApp = StandInProject.Open(concreteColumns: false);
             var yes = Core(uiApp, nameof(cCreateColumnReinforcement));
             TaskDialog.QueueAnswer(TaskDialogResult.Yes);
             var shownOnYes = StandInProject.Shown(() => yes.StartProtected());
 
             Assert.Equal("cLoadFamilies", yes.Action);
-            // The library folder of this machine holds no family: the service says so and nothing is loaded.
+            // The service says the library holds no family, and nothing is loaded.
             Assert.Contains("No families were found in the family library", shownOnYes);
+            Assert.Contains(library, shownOnYes);
             Assert.Equal(Result.Cancelled, yes.Result);
             Assert.False(uiApp.ActiveUIDocument.Document.IsModifiable);
         }

@@ -30,7 +30,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
 
             StandIn.AddRebarBarType(document, "10M", 10 * Mm, 60 * Mm, 40 * Mm);
             StandIn.AddRebarBarType(document, "16M", 16 * Mm, 96 * Mm, 64 * Mm);
-            StandIn.AddRebarHookType(document, "Stirrup/Tie - 135 deg.", 135, RebarStyle.StirrupTie);
+            StandIn.AddRebarHookType(document, "Stirrup/Tie - 135 deg.", RebarStyle.StirrupTie);
             StandIn.AddRebarCoverType(document, "Cover 30 mm", 30 * Mm);
             var material = concreteColumns ? StructuralMaterialType.PrecastConcrete : StructuralMaterialType.Steel;
             var family = StandIn.AddFamily(document, "Precast-Rectangular Column", BuiltInCategory.OST_StructuralColumns, material);

@@ -131,8 +131,8 @@ namespace Autodesk.Revit.DB
             double stirrupTieBendDiameter) =>
             document.Setup(() => document.AddElement(new RebarBarType(name, diameter, standardBendDiameter, stirrupTieBendDiameter)));
 
-        /// <summary>A hook type for the bars of the style (its bend angle in degrees is not kept: nothing reads it).</summary>
-        public static RebarHookType AddRebarHookType(Document document, string name, double hookAngleDegrees, RebarStyle style) =>
+        /// <summary>A hook type for the bars of the style.</summary>
+        public static RebarHookType AddRebarHookType(Document document, string name, RebarStyle style) =>
             document.Setup(() => document.AddElement(new RebarHookType(name, style)));
 
         /// <summary>A loaded rebar shape (its form unknown to the stand-in: bars made from curves get shapes of their own form).</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.InteropServices;
 using System.Xml.Serialization;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
@@ -127,6 +128,9 @@ public class FrameConfigurationBaseSmartWalls : FrameConfigurationBase
 /// </summary>
 public class HostObjAttributesInfoExtended : HostObjAttributesInfoBase
 {
+    [DllImport("gdi32.dll")]
+    private static extern bool DeleteObject(IntPtr hObject);
+
     [XmlIgnore]
     public System.Windows.Media.Imaging.BitmapSource PreviewImage { get; set; }
 
@@ -171,11 +175,22 @@ public class HostObjAttributesInfoExtended : HostObjAttributesInfoBase
         var image = frameHostType.GetPreviewImage(new System.Drawing.Size(256,256));
         if (image != null)
         {
-            PreviewImage = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
-                image.GetHbitmap(),
-                IntPtr.Zero,
-                System.Windows.Int32Rect.Empty,
-                System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(32, 32));
+            using (image)
+            {
+                var hBitmap = image.GetHbitmap();
+                try
+                {
+                    PreviewImage = System.Windows.Interop.Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap,
+                        IntPtr.Zero,
+                        System.Windows.Int32Rect.Empty,
+                        System.Windows.Media.Imaging.BitmapSizeOptions.FromWidthAndHeight(32, 32));
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                }
+            }
         }
     }
 }

@@ -853,8 +853,8 @@ namespace SolleRen.Revit.FramingExtensions4D.Forms.PartConfiguration.VM
                         // AmbiguousMatchException, which the catch below absorbs.
                         var methodInfo = tab.GetType().GetMethod("RefreshTabImages");
                         if (methodInfo != null)
-                            if (methodInfo.GetType() == typeof(PartConfigurationVM) ||
-                                methodInfo.GetType() == typeof(SheathingConfigurationVM))
+                            if (EffectiveConfigurationVm is PartConfigurationVM ||
+                                EffectiveConfigurationVm is SheathingConfigurationVM)
                                 methodInfo.Invoke(tab, new object[] { EffectiveConfigurationVm });
                     }
                     catch

@@ -32,7 +32,7 @@ namespace SolleRen.Revit.FramingExtensions4D.Forms
         public TreeNodeInfoVM WallFraming { get { return _wallFraming; } set { _wallFraming = value; } }
 
 
-        TreeNodeInfoVM _windowFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionWindowFraming", ""), GLOBAL_CONSTS.RESOURCE_PATH_TREE + @"Window_Framing.png", TREE_NODE_TAGS.WindowFraming, GLOBAL_CONSTS.RESOURCE_PATH_TREE + @"Window_Framing.png");
+        TreeNodeInfoVM _windowFraming = new TreeNodeInfoVM(FramingLocalizationUtils.GetString("globalCaptionWindowFraming", ""), GLOBAL_CONSTS.RESOURCE_PATH_TREE + @"Window_Framing.png", TREE_NODE_TAGS.WindowFraming, TREE_NODE_TAGS.WindowFraming);
         public TreeNodeInfoVM WindowFraming { get { return _windowFraming; } set { _windowFraming = value; } }
 
 

@@ -117,15 +117,15 @@ namespace SolleRen.Revit.ReinforcementTools.BuisnessLogic.Rebars
                 else
                 {
                     RebarHostSelectionFilter filter = new RebarHostSelectionFilter();
-                    List<ElementId> rebarHosts = SelectionUtils.GetElementsFromSelectionOrPrompt(doc, filter).Select(s => s.Id).ToList();
+                    List<ElementId> rebarHosts = SelectionUtils.GetElementsFromSelectionOrPrompt(doc, filter)?.Select(s => s.Id).ToList();
                     if (rebarHosts != null)
                     {
                         uiApp.ActiveUIDocument.Selection.SetElementIds(rebarHosts);
+                        // Passing an empty type list keeps every dependant of the selected hosts, not
+                        // just bars, so the later filters by style, layout, area, path or fabric still
+                        // find their target elements.
+                        rebarElements = GetRebarsInViewByHost(uiApp, new List<System.Type>(), rebarHosts);
                     }
-                    // Passing an empty type list keeps every dependant of the selected hosts, not
-                    // just bars, so the later filters by style, layout, area, path or fabric still
-                    // find their target elements.
-                    rebarElements = GetRebarsInViewByHost(uiApp, new List<System.Type>(), rebarHosts);
                 }
             }
             else if (selectHideIsolateModel.SelectRebars == SelectRebars.SelectedRebars)

@@ -657,6 +657,7 @@ public static class ConfigurationUtilities
             WallEdge = side,
 
             AnchorageLength = oldItem.AnchorageLength,
+            LShapeLegLength = oldItem.LShapeLegLength,
             LayerSide = oldItem.LayerSide,
 
             EdgeCover = oldItem.EdgeCover,

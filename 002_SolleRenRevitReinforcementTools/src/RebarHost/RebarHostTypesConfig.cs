@@ -19,10 +19,14 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost
     {
         /// <summary>
         /// Static and shared by all instances. It is set only by GetAllLinkInfo(Document,
-        /// StructuralType). Init and Persist read it when they run, so other entry points use
-        /// whatever value was last left.
+        /// StructuralType). Persist reads it only for a config that Init has not set up.
         /// </summary>
         private static bool _isColumn;
+
+        /// <summary>
+        /// Set by Init from the category, so each config keeps its own host kind.
+        /// </summary>
+        private bool? _isColumnHost;
 
         public List<RebarHostAndConfigInfoVM> RebartHostTypes { get; set; }
 
@@ -48,6 +52,7 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost
         {
             
 
+            _isColumnHost = category == BuiltInCategory.OST_StructuralColumns;
             var elementTypesInAssemblyCategory = doc.GetElementTypesOfCategory(category);
             foreach (var elementType in elementTypesInAssemblyCategory)
             {
@@ -56,7 +61,7 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost
                 if (elementType is FamilySymbol && IsFamilyAllowed(elementType as FamilySymbol))
                 {
                     RebarHostAndConfigInfo storedRebarHostAndConfig = null;
-                    if (_isColumn) 
+                    if (_isColumnHost.Value) 
                     {
                         storedRebarHostAndConfig = _columnReinfLinkSchemaProvider.Provide().GetInfo(elementType);
                     }
@@ -125,7 +130,7 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost
         /// </summary>
         public virtual void Persist()
         {
-            if (_isColumn)
+            if (_isColumnHost ?? _isColumn)
             {
                 try
                 {
@@ -161,8 +166,8 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost
             }
             else
             {
-                // Beams and walls both save through the beam schema, because _isColumn is false
-                // for them.
+                // Beams and walls both save through the beam schema, because they are not
+                // columns.
                 try
                 {
                     foreach (var bht in RebartHostTypes)

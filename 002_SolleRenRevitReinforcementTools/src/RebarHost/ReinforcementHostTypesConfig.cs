@@ -189,8 +189,8 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost
             {
                 if (reinforcementHostType != null)
                 {
-                    reinforcementHostTypeInConfig = this.ReinforcementHostTypes.Find(x => x.ReinforcementHostTypeInfo?.Guid == reinforcementHostType.UniqueId ||
-                    x.ReinforcementHostTypeInfo?.TypeName == reinforcementHostType.Name);
+                    reinforcementHostTypeInConfig = this.ReinforcementHostTypes.Find(x => x.ReinforcementHostTypeInfo?.Guid == reinforcementHostType.UniqueId) ??
+                    this.ReinforcementHostTypes.Find(x => x.ReinforcementHostTypeInfo?.TypeName == reinforcementHostType.Name);
                 }
             }
             catch

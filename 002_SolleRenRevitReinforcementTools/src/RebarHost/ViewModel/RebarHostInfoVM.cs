@@ -19,6 +19,9 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost.ViewModel
 
         private List<SectionShape> _sections;
 
+        [System.Runtime.InteropServices.DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(System.IntPtr hObject);
+
         /// <summary>
         /// rebarHost must not be null, because the chained constructor reads its id and names
         /// before this body runs.
@@ -32,12 +35,21 @@ namespace SolleRen.Revit.ReinforcementTools.RebarHost.ViewModel
             Bitmap bitmap = RebarHostType.GetPreviewImage(new System.Drawing.Size(256, 256));
             if (bitmap != null)
             {
-                PreviewImage = Imaging.CreateBitmapSourceFromHBitmap(
-                    bitmap.GetHbitmap(),
-                    System.IntPtr.Zero,
-                    System.Windows.Int32Rect.Empty,
-                    BitmapSizeOptions.FromWidthAndHeight(32, 32)
-                );
+                System.IntPtr hBitmap = bitmap.GetHbitmap();
+                try
+                {
+                    PreviewImage = Imaging.CreateBitmapSourceFromHBitmap(
+                        hBitmap,
+                        System.IntPtr.Zero,
+                        System.Windows.Int32Rect.Empty,
+                        BitmapSizeOptions.FromWidthAndHeight(32, 32)
+                    );
+                }
+                finally
+                {
+                    DeleteObject(hBitmap);
+                    bitmap.Dispose();
+                }
             }
         }
 

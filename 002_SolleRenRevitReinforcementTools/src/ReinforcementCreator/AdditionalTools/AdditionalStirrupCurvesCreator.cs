@@ -212,7 +212,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.AdditionalTools
                     break;
                
             }
-            if (shapes.Exists(x => x == null))
+            if (shapes.Exists(x => x == null || x.Contains(null)))
                 return (new List<List<List<Curve>>>(), new List<bool>());
             var offsetList = new List<double>();
             var countList = new List<int>();

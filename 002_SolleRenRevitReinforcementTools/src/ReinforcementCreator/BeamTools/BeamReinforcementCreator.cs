@@ -355,7 +355,10 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools
             }
 
             var form = PartialUpdateView.GetInstance(PartialUpdateVM);
-            form.ShowDialog();
+            if (form.ShowDialog() != true)
+            {
+                return Autodesk.Revit.UI.Result.Cancelled;
+            }
             return UpdateByBeamLinkReinforcement(true);
         }
 
@@ -569,7 +572,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools
                 {
                     // Matches the record by configuration GUID, so the type's link configuration
                     // must be the one that originally created the bars.
-                    var beamReinforcementInfo = _beamReinforcementObject.BeamReinforcementData.Find(x => x.BeamRebarConfiguration.GUID == _beamReinforcementData.GUID);
+                    var beamReinforcementInfo = _beamReinforcementObject.BeamReinforcementData.Find(x => x.BeamRebarConfiguration?.GUID == _beamReinforcementData.GUID);
                     if (beamReinforcementInfo is not null)
                     {
                         var deleteRebarIds = new List<long>();

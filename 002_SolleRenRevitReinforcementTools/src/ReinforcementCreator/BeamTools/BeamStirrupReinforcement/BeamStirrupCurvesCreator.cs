@@ -705,13 +705,13 @@ public class BeamStirrupCurvesCreator
             case BarShape.IShape:
                 if (_refBars != RowPosition.Perimetro)
                 {
-                    stirrupCenterLines = new List<List<Curve>>() { new List<Curve> { GetIShapeCurveAtStartByBarPos() } };
+                    stirrupCenterLines = new List<List<Curve>>() { GetIShapeCurveAtStartByBarPos() is { } iCurve ? new List<Curve> { iCurve } : null! };
                 }
                 break;
             case BarShape.IShape90:
                 if (_refBars != RowPosition.Perimetro)
                 {
-                    stirrupCenterLines = new List<List<Curve>>() { new List<Curve> { GetIShape90Curve() } };
+                    stirrupCenterLines = new List<List<Curve>>() { GetIShape90Curve() is { } i90Curve ? new List<Curve> { i90Curve } : null! };
                 }
                 break;
             case BarShape.Welded:
@@ -1050,7 +1050,7 @@ public class BeamStirrupCurvesCreator
                     var distByCenter = firstStepByLength;
                     var distToNearLine = stirrupCenterLines.Count == 1
                         ? _beamLengthShort - endStepByLength
-                        : _beamLengthShort - _endOffset - stirrupCenterLines.Count * _barDiam;
+                        : _beamLengthShort - endStepByLength - stirrupCenterLines.Count * _barDiam;
                     countFromCenter.Add(roundedBars);
                     countFromCenter.Add(count2);
                     distFromCenter.Add(distByCenter);
@@ -1227,13 +1227,13 @@ public class BeamStirrupCurvesCreator
                             case BarShape.IShape:
                                 if (_refBars != RowPosition.Perimetro)
                                 {
-                                    splittedCurves = new List<Curve> { GetIShapeCurveAtStartByBarPos(distToStirrup) };
+                                    splittedCurves = GetIShapeCurveAtStartByBarPos(distToStirrup) is { } iCurveAt ? new List<Curve> { iCurveAt } : null!;
                                 }
                                 break;
                             case BarShape.IShape90:
                                 if (_refBars != RowPosition.Perimetro)
                                 {
-                                    splittedCurves = new List<Curve> { GetIShape90Curve(distToStirrup) };
+                                    splittedCurves = GetIShape90Curve(distToStirrup) is { } i90CurveAt ? new List<Curve> { i90CurveAt } : null!;
                                 }
                                 break;
                             case BarShape.Welded:

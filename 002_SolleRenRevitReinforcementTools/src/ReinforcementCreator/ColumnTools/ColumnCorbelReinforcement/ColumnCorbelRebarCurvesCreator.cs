@@ -580,16 +580,16 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
                 if (_barType == RowPosition.Bar4 && _sectionType == SectionShape.RectCutBot && _parallel)
                 {
                     // Uses segments 0,1 and 3,4, which are the two cut-bracket halves, and skips
-                    // the crossing segment 2. This needs all five segments to have been built.
-                    var originCurves1 = new List<Curve>
-                    {
-                        originCurve[0], originCurve[1]
-                    };
+                    // the crossing segment 2. When only three segments were built, the halves are
+                    // segments 0 and 2 and the crossing segment 1 is skipped.
+                    var fullShape = originCurve.Count >= 5;
+                    var originCurves1 = fullShape
+                        ? new List<Curve> { originCurve[0], originCurve[1] }
+                        : new List<Curve> { originCurve[0] };
 
-                    var originCurves2 = new List<Curve>
-                    {
-                        originCurve[3], originCurve[4]
-                    };
+                    var originCurves2 = fullShape
+                        ? new List<Curve> { originCurve[3], originCurve[4] }
+                        : new List<Curve> { originCurve[2] };
 
                     var offsetOrigin1 = GetOffsetCurves(originCurves1);
                     var offsetOrigin2 = GetOffsetCurves(originCurves2);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Autodesk.Revit.DB;
+using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using SolleRen.Revit.ColumnReinforcement.Commands;
 using SolleRen.Revit.ReinforcementTools.Enums;
@@ -21,6 +22,10 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             var uiApp = StandInProject.Open();
             var corbel = ColumnJobs.AddCorbel(uiApp.Column());
             ColumnJobs.Link(uiApp.Column().Symbol, ColumnJobs.Config().WithCorbelBars(corbel.Symbol));
+            // A generic model on the column whose family has no component code is no corbel, and takes none from the corbel.
+            var anchor = StandIn.AddFamily(uiApp.Column().Document, "Anchor", BuiltInCategory.OST_GenericModel, StructuralMaterialType.Concrete);
+            StandIn.AddFamilyInstance(StandIn.AddFamilySymbol(anchor, "Anchor", StandIn.RectangleProfile(50 * Mm, 50 * Mm)),
+                new XYZ(0, 0, 1000 * Mm), XYZ.BasisX, 50 * Mm, uiApp.Column());
 
             var shown = ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out var result, uiApp.Column());
 

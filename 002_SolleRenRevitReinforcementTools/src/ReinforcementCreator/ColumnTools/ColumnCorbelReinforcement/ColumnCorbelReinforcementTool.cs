@@ -224,9 +224,8 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
                 
                 List<Element> groupGenericModel =
                     GetHostedElements(element).Where(x => IsElementOfCategory(x, OST_GenericModel)).ToList();
-                // A family without COMPONENT_CODE throws here, and the catch then drops every
-                // corbel, not only that one.
-                List<Element> groupGenericModel2 = groupGenericModel.Where(x => x is FamilyInstance && (x as FamilyInstance).Symbol.Family.get_Parameter(COMPONENT_CODE).AsInteger() == 1).ToList();
+                // A family without COMPONENT_CODE is not taken as a corbel.
+                List<Element> groupGenericModel2 = groupGenericModel.Where(x => x is FamilyInstance && (x as FamilyInstance).Symbol.Family.get_Parameter(COMPONENT_CODE)?.AsInteger() == 1).ToList();
 
                 List<Element> result = new List<Element>();
                 result.AddRange(massing);
@@ -265,7 +264,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
             for (int i = 0; i < count; i++)
             {
                 parallelEqualCorbs.Add(false);
-                for (int j = 1; j < count; j++)
+                for (int j = i + 1; j < count; j++)
                 {
 
                     XYZ firstVec = (parentCor[j] - parentCor[i]).Normalize();

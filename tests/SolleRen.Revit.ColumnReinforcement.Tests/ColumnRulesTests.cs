@@ -9,6 +9,8 @@ using SolleRen.Revit.ColumnReinforcement.Commands;
 using SolleRen.Revit.ReinforcementTools.ConfigUtilities;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
+using SolleRen.Revit.ReinforcementTools.ReinforcementParameters.Model.Column;
+using SolleRen.Revit.FramingExtensions4D.Forms.SmartDetails.WorkShop;
 using Xunit;
 
 namespace SolleRen.Revit.ColumnReinforcement.Tests
@@ -65,6 +67,30 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
                 Assert.Equal(200.0, heights[1] - heights[0], 3);
                 Assert.InRange(heights.Last(), 2930 - 1e-6, 2950 + 1e-6);
             }
+        }
+
+        /// <summary>
+        /// A centre row of three 16M bars with only the end leg (L2 200 mm): its outer bars are bent at the top, the
+        /// middle one stays straight, each a set of its own, all three across the middle of the section.
+        /// </summary>
+        [Fact]
+        public void ACentreRowWithOnlyAnEndLegBendsItsOuterBarsApartFromTheStraightMiddleBar()
+        {
+            var config = ColumnJobs.Config();
+            config.MainBarConfig.Items.Clear();
+            config.MainBarConfig.Items.Add(new ColumnMainItemInConfig
+            {
+                RowPos = RowPosition.Center, HorPos = HorizontalPosition.FromLeft, VerPos = VerticalPosition.Center,
+                Count = 3, L2 = 200 * Mm, LayoutDirection = LayoutDirection.FromTop, RebarBarType = ColumnJobs.Bar("16M"),
+            });
+            var uiApp = ColumnJobs.Linked(config);
+
+            ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out _, uiApp.Column());
+
+            // Each bar: where it starts, and how many curves it has (two with the leg).
+            Assert.Equal(new[] { "-162 0 2", "0 0 1", "162 0 2" }, uiApp.Group(OwnerProperty.ColumnMainBar).Select(r =>
+                    $"{r.BarPoints()[0].X:0} {r.BarPoints()[0].Y:0} {r.GetCenterlineCurves(false, true, true, MultiplanarOption.IncludeOnlyPlanarCurves, 0).Count}")
+                .OrderBy(b => b, StringComparer.Ordinal));
         }
 
         [Fact]

@@ -680,9 +680,8 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
             }
             if (!_crankTopHorDist.IsZero() || !_crankBotHorDist.IsZero())
             {
-                // These points are declared outside the loop, so a bar that does not qualify for a
-                // crank reuses the points from the previous bar. Keep this in mind before moving
-                // the declarations.
+                // These points are declared outside the loop and cleared at the start of each bar,
+                // so a bar that does not qualify for a crank keeps its straight curve.
                 XYZ topHorCurvePt = null;
                 XYZ topVerCurvePt = null;
                 XYZ painMidTopCurvePt = null;
@@ -693,6 +692,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
 
                 for (int j = 0; j < rebarCurvesClassList.Count; j++)
                 {
+                    topHorCurvePt = topVerCurvePt = painMidTopCurvePt = null;
+                    botHorCurvePt = botVerCurvePt = beforeMidPointBotCurve = null;
+
                     // End offsets are applied before the crank here, so the crank is measured from
                     // the shortened bar end. GetGroupedCurvesBySectionShape then skips these
                     // offsets in that mode.
@@ -1060,6 +1062,12 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
                             else
                                 count = 0;
                         }
+                        else if (_rowPos == RowPosition.Center || _rowPos == RowPosition.Center2
+                              || _rowPos == RowPosition.Center3 || _rowPos == RowPosition.Center4)
+                        {
+                            count = _count;
+                            GlobalToolHelper.CheckPts.Add(checkPt);
+                        }
                     }
                     else if (_sectionType != SectionShape.Rect)
                     {
@@ -1237,7 +1245,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
 
             // Extra offsets, bends and cranks make bars in a group differ, so they are grouped
             // again into sets of identical bars.
-            if (!_addOffset.IsZero() || !_L1.IsZero() || !_crankTopHorDist.IsZero()
+            if (!_addOffset.IsZero() || !_L1.IsZero() || !_L2.IsZero() || !_crankTopHorDist.IsZero()
              || !_crankBotHorDist.IsZero())
                 return GetGroupedCurves(rebarCurvesList);
             return rebarCurvesList;
@@ -1475,6 +1483,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
             var checkZ = 0D;
             foreach (var keyVal in curvesWithLength)
             {
+                if (curvesWithSameLength.Exists(g => g.Contains(keyVal.Key)))
+                    continue;
+
                 if (checkLenth.IsDoublesEqual(keyVal.Value)
                  && checkZ.IsDoublesEqual(keyVal.Key.First().Curve.GetEndPoint(0).Z))
                     continue;
@@ -1639,11 +1650,11 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
             var colLength = locCurve.Length;
             var colZ = locCurve.GetEndPoint(0).Z;
 
-            // The factors 1.01 and 0.99 move the sample points slightly inside the segment, away
-            // from the shape change at its ends. This works as intended only for positive Z.
-            var botRelativeZ = Math.Abs((startZ * 1.01 - colZ) / colLength);
+            // The end sample points are moved 1% of the segment length inside the segment, away
+            // from the shape change at its ends.
+            var botRelativeZ = Math.Abs((startZ + (endZ - startZ) * 0.01 - colZ) / colLength);
             var midRelativeZ = Math.Abs((midZ - colZ) / colLength);
-            var topRelativeZ = Math.Abs((endZ * 0.99 - colZ) / colLength);
+            var topRelativeZ = Math.Abs((endZ - (endZ - startZ) * 0.01 - colZ) / colLength);
 
             var botElDat = new ColumnDataCollector(_element, botRelativeZ, false);
             var midElDat = new ColumnDataCollector(_element, midRelativeZ, false);

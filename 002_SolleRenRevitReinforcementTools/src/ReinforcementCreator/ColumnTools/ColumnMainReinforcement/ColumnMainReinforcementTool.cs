@@ -88,8 +88,8 @@ public class ColumnMainReinforcementTool
                     if (item.RowPos != Enums.RowPosition.Undefined && item.Count > 0)
                     {
                         // The "-1" text is kept when a coupler cannot be read, so the GetElement
-                        // lookups below give null and no coupler is created. If only the end
-                        // coupler fails, the start coupler id is still kept.
+                        // lookups below give null and no coupler is created. If only one
+                        // coupler fails, the other coupler id is still kept.
                         string startCouplerGuid = "-1";
                         string endCouplerGuid = "-1";
                         try
@@ -108,6 +108,12 @@ public class ColumnMainReinforcementTool
                         try
                         {
                             startCouplerGuid = item.StartCoupler.Id;
+                        }
+                        catch (Exception)
+                        { 
+                        }
+                        try
+                        {
                             endCouplerGuid = item.EndCoupler.Id;
                         }
                         catch (Exception)

@@ -162,11 +162,16 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             config.StirrupBarConfig.Items[0].StepL2 = 150 * Mm;
             config.Persist();
 
+            var cancelled = ColumnJobs.RunWithWindows(uiApp, c => c.PartialUpdateColumnReinforcement(), partialUpdateWindow: _ => false, picks: column);
+            Assert.Equal(Result.Cancelled, cancelled);
+            Assert.Equal(before, column.Recorded());
+
             var result = ColumnJobs.RunWithWindows(uiApp, c => c.PartialUpdateColumnReinforcement(), partialUpdateWindow: vm =>
             {
                 vm.UpdateMainRebar = false;
                 vm.UpdateStirrups = true;
                 vm.UpdateCorbelRebar = false;
+                return true;
             }, picks: column);
 
             Assert.Equal(Result.Succeeded, result);

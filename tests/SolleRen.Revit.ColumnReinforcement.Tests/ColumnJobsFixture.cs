@@ -139,7 +139,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
         /// as Core runs it; commits on success.
         /// </summary>
         public static Result RunWithWindows(UIApplication uiApp, Func<ColumnReinforcementCreator, Result> job,
-            Func<ColumnReinforcementConfig, bool?> modifyWindow = null, Action<PartialUpdateVM> partialUpdateWindow = null,
+            Func<ColumnReinforcementConfig, bool?> modifyWindow = null, Func<PartialUpdateVM, bool?> partialUpdateWindow = null,
             params Element[] picks)
         {
             GlobalToolHelper.DocContainer = new DocumentContainer(uiApp);
@@ -159,10 +159,10 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
         private class AnsweredWindows : ColumnReinforcementCreator
         {
             private readonly Func<ColumnReinforcementConfig, bool?> _modifyWindow;
-            private readonly Action<PartialUpdateVM> _partialUpdateWindow;
+            private readonly Func<PartialUpdateVM, bool?> _partialUpdateWindow;
 
             public AnsweredWindows(UIApplication uiApp, Func<ColumnReinforcementConfig, bool?> modifyWindow,
-                Action<PartialUpdateVM> partialUpdateWindow) : base(uiApp)
+                Func<PartialUpdateVM, bool?> partialUpdateWindow) : base(uiApp)
             {
                 _modifyWindow = modifyWindow;
                 _partialUpdateWindow = partialUpdateWindow;
@@ -171,7 +171,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             protected override bool? ShowModifyForm(ColumnReinforcementRepositoryModifyInstance repositoryConfig, OwnerProperty owner) =>
                 _modifyWindow(repositoryConfig.Configuration);
 
-            protected override void ShowPartialUpdateForm() => _partialUpdateWindow(PartialUpdateVM);
+            protected override bool? ShowPartialUpdateForm() => _partialUpdateWindow(PartialUpdateVM);
         }
     }
 }

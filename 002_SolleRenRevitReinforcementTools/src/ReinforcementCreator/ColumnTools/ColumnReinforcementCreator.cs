@@ -369,7 +369,10 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
             {
                 PartialUpdateVM = new PartialUpdateVM(_partialUpdateModel);
             }
-            ShowPartialUpdateForm();
+            if (ShowPartialUpdateForm() != true)
+            {
+                return Result.Cancelled;
+            }
 
             return UpdateByColumnLinkReinforcement(partialUpdate: true);
         }
@@ -378,9 +381,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
         /// The partial update window (WPF), in a method of its own for the same reason as
         /// ShowModifyForm. The choices are left in PartialUpdateVM.
         /// </summary>
-        protected virtual void ShowPartialUpdateForm()
+        protected virtual bool? ShowPartialUpdateForm()
         {
-            PartialUpdateView.GetInstance(PartialUpdateVM).ShowDialog();
+            return PartialUpdateView.GetInstance(PartialUpdateVM).ShowDialog();
         }
         #endregion
 
@@ -647,7 +650,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools
                         {
                             // The stored entry is matched to the linked configuration by GUID.
                             ColumnReinforcementInfo reinforcementInfo =
-                            _columnReinforcementObject.ColumnReinforcementData.Find(x => x.ColumnRebarConfiguration.GUID == _columnReinforcementData.GUID);
+                            _columnReinforcementObject.ColumnReinforcementData.Find(x => x.ColumnRebarConfiguration?.GUID == _columnReinforcementData.GUID);
 
                             // No entry was made with this configuration, so the method returns
                             // before Commit and records nothing.

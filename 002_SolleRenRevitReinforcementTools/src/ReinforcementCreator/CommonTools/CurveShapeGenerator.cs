@@ -908,7 +908,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
             }
             // When the loop ends, i is the first value past max, so i - step is the last value
             // yielded and max - (i - step) is the uncovered remainder at the far edge.
-            if (i != max && max - (i - step) >= minDistance)
+            if (i - step != max && max - (i - step) >= minDistance)
             {
                 yield return max;
             }
@@ -916,7 +916,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
         /// <summary>
         /// Spreads count values evenly from 0 to |max| inclusive. Example: max 6, count 4 gives
         /// step 2 and values 0, 2, 4, 6. A count of 2 uses step = max and gives 0 and max. A count
-        /// of 1 yields only 0.
+        /// of 1, or a max of 0, yields only 0.
         /// </summary>
         public static IEnumerable<double> RangeByCount(double max, double count)
         {
@@ -927,7 +927,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
             double step = count > 2? max / (count - 1) : max;
 
 
-            if (count == 1)
+            if (count == 1 || max == 0)
             {
                 yield return 0;
             }

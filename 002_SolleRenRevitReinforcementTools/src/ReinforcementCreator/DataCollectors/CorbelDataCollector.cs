@@ -282,13 +282,13 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors
         {
             PositionName position = PositionName.Undefined;
 
-            // Facing is matched in one direction only, while the side and bottom tests accept
-            // either sign; anything matched by none of them becomes Left.
+            // Facing and the right side are matched in one direction only, while the bottom test
+            // accepts either sign; anything matched by none of them becomes Left.
             if (Normal.IsVectorsEqual(columnFacing))
             {
                 position = PositionName.Top;
             }
-            else if (Normal.IsVectorsEqualAnySide(columnFacing.CrossProduct(columnNormal)))
+            else if (Normal.IsVectorsEqual(columnFacing.CrossProduct(columnNormal)))
             {
                 position = PositionName.Right;
             }

@@ -688,8 +688,8 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors
                 facesPointDict.Add(facePts[i], faces[i]);
             }
 
-            facesPointDict.OrderByDescending(x => x.Key.DistanceTo(midPt));
-            return facesPointDict.First().Value;
+            var orderedFaces = facesPointDict.OrderByDescending(x => x.Key.DistanceTo(midPt));
+            return orderedFaces.First().Value;
         }
 
         /// <summary>

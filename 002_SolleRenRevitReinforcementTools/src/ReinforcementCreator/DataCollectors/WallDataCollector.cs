@@ -1184,6 +1184,8 @@ public class WallDataCollector
             foreach (var curve in curveList)
             {
                 var profileList = openingsCurves.Find(x => x.Any(y => PointUtils.IsTwoPointsEqual(y.GetMiddlePointOfCurve(), curve.OriginMidPoint)));
+                if (profileList == null)
+                    continue;
                 doorsWindowsCurves.Add(profileList);
                 openingsCurves.Remove(profileList);
             }

@@ -164,6 +164,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallD
                             // overwrite them.
                             WallDataCollector extData = new(wall, _layerInfo, LayerSideName.External,
                                 commonSettings.RemoveInserts);
+                            itemInConfig.LayerSide = LayerSideName.External;
                             OpeningDiagonalRebarCurvesCreator openDiagonalExt = new(extData, itemInConfig,
                                 _rebarBarType, commonSettings, OwnerProperty.OpeningDiagonal);
 
@@ -263,6 +264,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallD
                         {
                             WallDataCollector extData = new(wall, _layerInfo, LayerSideName.External,
                                 commonSettings.RemoveInserts);
+                            itemInConfig.LayerSide = LayerSideName.External;
                             OpeningDiagonalRebarCurvesCreator openDiagonalExt = new(extData, itemInConfig,
                                 _rebarBarType, commonSettings, OwnerProperty.DoorDiagonal);
 
@@ -355,6 +357,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallD
                         {
                             WallDataCollector extData = new(wall, _layerInfo, LayerSideName.External,
                                 commonSettings.RemoveInserts);
+                            itemInConfig.LayerSide = LayerSideName.External;
                             OpeningDiagonalRebarCurvesCreator openDiagonalExt = new(extData, itemInConfig,
                                 _rebarBarType, commonSettings, OwnerProperty.WindowDiagonal);
 
@@ -447,6 +450,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallD
                         {
                             WallDataCollector extData = new(wall, _layerInfo, LayerSideName.External,
                                 commonSettings.RemoveInserts);
+                            itemInConfig.LayerSide = LayerSideName.External;
                             PerimeterDiagonalRebarCurvesCreator perimDiagonalExt = new(extData, itemInConfig,
                                 _rebarBarType, commonSettings);
 

@@ -476,12 +476,12 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallE
                                     }
                                     if (_bendBarsAtEdge)
                                     {
-                                        tempList = GetBentCutCurves(cutSolid, crv, tempList[i], true, false);
+                                        var bentList = GetBentCutCurves(cutSolid, crv, tempList[i], true, false);
                                         var bentBarLength = 0.0;
-                                        tempList.ForEach(x => bentBarLength += x.Length);
-                                        if (bentBarLength >= _minBarLength) cutCurves.Add(tempList);
+                                        bentList.ForEach(x => bentBarLength += x.Length);
+                                        if (bentBarLength >= _minBarLength) cutCurves.Add(bentList);
                                     }
-                                    else if (tempList[i].Length >= _minBarLength) cutCurves.Add(tempList);
+                                    else if (tempList[i].Length >= _minBarLength) cutCurves.Add(new List<Curve> { tempList[i] });
                                 }
                                 else
                                 {
@@ -513,12 +513,12 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallE
 
                                     if (_bendBarsAtEdge)
                                     {
-                                        tempList = GetBentCutCurves(cutSolid, crv, tempList[i], false, true);
+                                        var bentList = GetBentCutCurves(cutSolid, crv, tempList[i], false, true);
                                         var bentBarLength = 0.0;
-                                        tempList.ForEach(x => bentBarLength += x.Length);
-                                        if (bentBarLength >= _minBarLength) cutCurves.Add(tempList);
+                                        bentList.ForEach(x => bentBarLength += x.Length);
+                                        if (bentBarLength >= _minBarLength) cutCurves.Add(bentList);
                                     }
-                                    else if (tempList[i].Length >= _minBarLength) cutCurves.Add(tempList);
+                                    else if (tempList[i].Length >= _minBarLength) cutCurves.Add(new List<Curve> { tempList[i] });
                                 }
                                 else
                                 {
@@ -532,13 +532,14 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallE
                                     if (tempList[i].Length >= System.Math.Abs(2 * cutCover))
                                     {
                                         tempList[i] = CurveUtils.LenthenCurve(tempList[i], -cutCover, -cutCover);
-                                        if (tempList[i].Length >= _minBarLength) cutCurves.Add(tempList);
+                                        if (tempList[i].Length >= _minBarLength) cutCurves.Add(new List<Curve> { tempList[i] });
                                     }
                                     else
                                     {
                                         tempList.RemoveAt(i);
                                     }
                                 }
+                                else if (tempList[i].Length >= _minBarLength) cutCurves.Add(new List<Curve> { tempList[i] });
                             }
                         }
                     }

@@ -931,7 +931,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools {
                 for(int i1 = existingReinforcementInfo.Count - 1; i1 >= 0; i1--) {
                     if(existingLayers != null) {
                         foreach(HostObjectLayerConfigVM layer in existingLayers) {
-                            if(layer.Number == existingReinforcementInfo[i1].LayerInfo.Number && layer.UseOnThisLayer
+                            if(layer.Number == existingReinforcementInfo[i1].LayerInfo.Number && UpdateApplyConfigurationCheckBoxOnApply(existingLayers, layer)
                                 && existingReinforcementInfo[i1].WallReinforcementConfiguration != null) {
                                 List<RebarKeyAndValue<long, OwnerProperty>> rebarTypeAndIds = existingReinforcementInfo[i1].RebarTypeAndIds;
                                 List<long> oldRebarIds = new List<long>();
@@ -960,6 +960,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools {
                         //DELETE OUT DATED INFO
                         _reinforcementPersistanceSchemaProvider.Provide().DeleteAllFrom(_selectedElement);
                     }
+                }
+                if(existingLayers != null) {
+                    _reinforcementPersistanceSchemaProvider.Provide().SaveInfo(_selectedElement, _wallReinforcementObject);
                 }
                 // Clears the cached host bars so the next read takes fresh data.
                 RebarCreator.RebarsToUpdateInHost = null;
@@ -1170,6 +1173,12 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools {
             List<OwnerProperty> fabricAreaOwners = WallFabricSheetReinforcementTool.FabricOwners;
             #endregion Create rebar
 
+            if(mainRebars == null || edgeRebars == null || diagonalRebars == null || stirrupRebars == null
+                || connectionRebars == null || additionalRebar == null || fabricArea == null) {
+                MessageGenerator.WarningCount++;
+                return;
+            }
+
             #region Save Rebar Info
             List<RebarKeyAndValue<long, OwnerProperty>> rebarTypeAndIds = GetAllCreatedRebarTypeAndIds(mainRebars, edgeRebars, diagonalRebars,
                 stirrupRebars, connectionRebars, additionalRebar, fabricArea, mainOwners, edgeOwners, diagonalOwners, stirrupOwners,
@@ -1252,7 +1261,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools {
         /// <returns></returns>
         private Result CreateAdditionalRebarAndInfo(List<Face> barShapeFaces, List<Face> layoutFaces, double layoutLength = 0) {
             // Uses the default additional configuration by name, falling back to the first one;
-            // with no configurations, rebarConfigObject is null and .Item throws.
+            // with no configurations, nothing is created.
             using(SubTransaction t = new SubTransaction(_doc)) {
                 t.Start();
 
@@ -1261,6 +1270,10 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools {
                 DefaultConfigurationNameProvider activeConfigName = repo.DefaultConfigInfo;
                 DeserializedObjectFromFile<AdditionalReinforcementConfig> rebarConfigObject = repo.Configurations.FirstOrDefault(x => x.Item.ConfigurationName == activeConfigName.ConfigurationName)
                     ?? repo.Configurations.FirstOrDefault();
+                if(rebarConfigObject == null) {
+                    t.RollBack();
+                    return Result.Cancelled;
+                }
 
                 #region Create Rebar
                 // The created bars are recorded in a separate additional reinforcement schema, not

@@ -180,14 +180,15 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallU
             var verDir = _wallNormal.Negate();
             double startValue = 0;
 
-            // The cut solids below are already inset by _verEdgeCover, so the bars are trimmed
+            // The cut solids below are already inset by the first edge cover (_verEdgeCover for
+            // the vertical bars, _horEdgeCover for the horizontal ones), so the bars are trimmed
             // only by what remains. Example: an edge cover of 0.12 and a second edge cover of 0.15
             // give 0 at the start and 0.03 at the end.
             double valToEnd = _verEdge2Cover - _verEdgeCover;
 
-            double valToHorEnd = _horEdgeCover - _verEdgeCover;
+            double valToHorEnd = 0;
 
-            double valToHorSecEnd = _horEdge2Cover - _verEdgeCover;
+            double valToHorSecEnd = _horEdge2Cover - _horEdgeCover;
             var verMidOffsetCurves = _excludePerimeterDoorCurves ?   _elementData.GetPerimeterProfileOnPlaneWithoutDoorsOrWindows(verMidLineCoverDist, true, true).ToList() : _elementData.GetPerimeterProfileOnPlane(_verUOExternalCover, false).ToList();
             var verMidOffsetOpeningCurves = _excludeOpeningDoorCurves ? _elementData.GetOpeningsCurvesOnPlaneWithoutDoorsOrWindows(verMidLineCoverDist,true, true) : _elementData.GetOpeningsCurvesOnPlane(_verUOExternalCover);
             verMidOffsetCurves = CommonTools.CurveShapeGenerator.GetCurvesOffsetByDirection(verMidOffsetCurves, verMidLineCoverDist, _wallNormal);

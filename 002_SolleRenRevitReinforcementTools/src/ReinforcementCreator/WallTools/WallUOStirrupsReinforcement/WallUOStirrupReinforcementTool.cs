@@ -613,6 +613,10 @@ public class WallUOStirrupReinforcementTool
             var rebarData = new RebarCreatorData(_wall, uOCurvesList[i].FirstOrDefault()!, RebarStyle.StirrupTie, rebarType!,
                 hookType!, hookType!, _rebarHookOrient, _rebarHookOrient, 0, 0);
             var rebar = RebarCreator.CreateSingleRebar(_doc, rebarData, layoutDirect);
+            if (rebar is null)
+            {
+                continue;
+            }
 
             if (groupCounts[i] > 1)
             {

@@ -325,13 +325,13 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Co
             if (CanMoveItemUp())
             {
                 var index = GetSelectedItemIndex();
-                // Both lists move by the same step. Order matters for the row-position rule, yet
-                // it is not rechecked here, so the driver of a position can change without its
-                // lock being updated.
+                // Both lists move by the same step. Order matters for the row-position rule, so
+                // every position is rechecked after the move.
                 Items.Move(index, index - 1);
                 var tmpItem = Model.Items[index];
                 Model.Items.RemoveAt(index);
                 Model.Items.Insert(index - 1, tmpItem);
+                CheckRowPosAllItems();
             }
             OnPropertyChanged(nameof(Items));
         }
@@ -344,6 +344,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementParameters.ViewModel.Co
                 var tmpItem = Model.Items[index];
                 Model.Items.RemoveAt(index);
                 Model.Items.Insert(index + 1, tmpItem);
+                CheckRowPosAllItems();
             }
             OnPropertyChanged(nameof(Items));
         }

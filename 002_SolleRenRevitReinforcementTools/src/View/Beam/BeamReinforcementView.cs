@@ -128,7 +128,10 @@ namespace SolleRen.Revit.ReinforcementTools.View.Beam
                         {
                             ((LinkElementData)_shower.Form.SecondRowGridPlaceholder.Children[0]).ConfigVM.Persist();
                         }
-                        catch { }
+                        catch (Exception ex)
+                        {
+                            MessageBox.Show(ex.Message);
+                        }
                         Revit.Extentions.InsertElements.GlobalTransaction.CommitTransaction();
                     }));
                 }

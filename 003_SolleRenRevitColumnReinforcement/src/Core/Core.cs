@@ -147,6 +147,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Core
                 // Rolls back only the inner transaction. The group is closed in PostCommandActions
                 // according to Result.
                 if (_transaction.GetStatus() == TransactionStatus.Started) _transaction.RollBack();
+                Result = Result.Failed;
 
                 MessageBox.Show(ex.ToString(), ConfigAppDomain.GetComponentName(), MessageBoxButtons.OK, MessageBoxIcon.Error);
             }

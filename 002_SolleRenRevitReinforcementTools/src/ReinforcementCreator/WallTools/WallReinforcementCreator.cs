@@ -1086,7 +1086,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools {
                         if(partialUpdate) {
                             // The record for the same configuration GUID is updated in place; when
                             // none exists, the new bars are created but not recorded.
-                            WallReinforcementInfo wallReinforcementInfo = _wallReinforcementObject.WallReinforcementData.Find(x => x.WallReinforcementConfiguration.GUID == _wallReinforcementData.GUID);
+                            WallReinforcementInfo wallReinforcementInfo = _wallReinforcementObject.WallReinforcementData.Find(x => x.WallReinforcementConfiguration?.GUID == _wallReinforcementData.GUID);
                             if(wallReinforcementInfo != null) {
                                 List<long> rebarIdsToDelete = new List<long>();
                                 // Only ids of the selected owner groups that still exist in the

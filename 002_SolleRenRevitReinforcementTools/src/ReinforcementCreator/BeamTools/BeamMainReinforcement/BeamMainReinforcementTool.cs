@@ -119,6 +119,12 @@ public class BeamMainReinforcementTool
             try
             {
                 startCouplerId = element.StartCoupler.Id;
+            }
+            catch (Exception e)
+            {
+            }
+            try
+            {
                 endCouplerId = element.EndCoupler.Id;
             }
             catch (Exception e)

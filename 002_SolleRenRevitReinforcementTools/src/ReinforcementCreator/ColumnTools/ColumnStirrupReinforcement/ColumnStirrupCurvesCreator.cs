@@ -771,7 +771,7 @@ public class ColumnStirrupCurvesCreator
                 if (_refBars != RowPosition.None)
                 {
                     var curve = GetIShapeCurveAtStartByBarPos();
-                    var iCurveList = new List<Curve> { curve };
+                    var iCurveList = curve is null ? null : new List<Curve> { curve };
                     stirrupList = new List<List<Curve>> { iCurveList };
                 }
                 break;
@@ -779,7 +779,7 @@ public class ColumnStirrupCurvesCreator
                 if (_refBars != RowPosition.None)
                 {
                     var curve = GetIShape90Curve();
-                    var iShapeList = new List<Curve> { curve };
+                    var iShapeList = curve is null ? null : new List<Curve> { curve };
                     stirrupList = new List<List<Curve>> { iShapeList };
                 }
                 break;
@@ -1164,7 +1164,7 @@ public class ColumnStirrupCurvesCreator
                         var dist1 = startOffset;
                         var dist2 = stirrupList.Count == 1
                             ? _columnLengthLong - endOffset
-                            : _columnLengthLong - _endOffset - stirrupList.Count * _barDiam;
+                            : _columnLengthLong - endOffset - stirrupList.Count * _barDiam;
                         stirrupCountList.Add(stirrupCount1);
                         stirrupCountList.Add(stirrupCount2);
                         distanceList.Add(dist1);
@@ -1346,11 +1346,11 @@ public class ColumnStirrupCurvesCreator
                                 break;
                             case BarShape.IShape:
                                 if (_refBars != RowPosition.None)
-                                    newSolidCurveList = new List<Curve> { GetIShapeCurveAtStartByBarPos(newParam) };
+                                    newSolidCurveList = GetIShapeCurveAtStartByBarPos(newParam) is { } iCurve ? new List<Curve> { iCurve } : null;
                                 break;
                             case BarShape.IShape90:
                                 if (_refBars != RowPosition.None)
-                                    newSolidCurveList = new List<Curve> { GetIShape90Curve(newParam) };
+                                    newSolidCurveList = GetIShape90Curve(newParam) is { } i90Curve ? new List<Curve> { i90Curve } : null;
                                 break;
                             case BarShape.Welded:
                                 if (_refBars == RowPosition.None)

@@ -11,7 +11,7 @@ using Xunit;
 
 namespace SolleRen.Revit.ColumnReinforcement.Tests
 {
-    /// <summary>The column commands behind the licence check, on stand-in projects (issue 8).</summary>
+    /// <summary>The column commands behind the licence check, on stand-in projects.</summary>
     public class ColumnCommandsTests
     {
         private const double Mm = StandInProject.Mm;

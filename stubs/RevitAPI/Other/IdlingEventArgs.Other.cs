@@ -1,5 +1,5 @@
 // Stand-in for Revit's API: the arguments of UIApplication's Idling event. Declared so that the
-// namespace Autodesk.Revit.UI.Events, which 012 and 002 import, exists; no member is called yet.
+// namespace Autodesk.Revit.UI.Events, which SolleRen.Revit.Extentions.VB and SolleRen.Revit.ReinforcementTools import, exists; no member is called yet.
 using System;
 
 namespace Autodesk.Revit.UI.Events

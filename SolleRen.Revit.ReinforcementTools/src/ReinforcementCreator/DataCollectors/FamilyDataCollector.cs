@@ -688,8 +688,7 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors
                 facesPointDict.Add(facePts[i], faces[i]);
             }
 
-            var orderedFaces = facesPointDict.OrderByDescending(x => x.Key.DistanceTo(midPt));
-            return orderedFaces.First().Value;
+            return facesPointDict.OrderByDescending(x => x.Key.DistanceTo(midPt)).First().Value;
         }
 
         /// <summary>

@@ -680,20 +680,17 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
             }
             if (!_crankTopHorDist.IsZero() || !_crankBotHorDist.IsZero())
             {
-                // These points are declared outside the loop and cleared at the start of each bar,
-                // so a bar that does not qualify for a crank keeps its straight curve.
-                XYZ topHorCurvePt = null;
-                XYZ topVerCurvePt = null;
-                XYZ painMidTopCurvePt = null;
-
-                XYZ botHorCurvePt = null;
-                XYZ botVerCurvePt = null;
-                XYZ beforeMidPointBotCurve = null;
-
                 for (int j = 0; j < rebarCurvesClassList.Count; j++)
                 {
-                    topHorCurvePt = topVerCurvePt = painMidTopCurvePt = null;
-                    botHorCurvePt = botVerCurvePt = beforeMidPointBotCurve = null;
+                    // These points are declared for each bar, so a bar that does not qualify for a
+                    // crank keeps its straight curve.
+                    XYZ topHorCurvePt = null;
+                    XYZ topVerCurvePt = null;
+                    XYZ painMidTopCurvePt = null;
+
+                    XYZ botHorCurvePt = null;
+                    XYZ botVerCurvePt = null;
+                    XYZ beforeMidPointBotCurve = null;
 
                     // End offsets are applied before the crank here, so the crank is measured from
                     // the shortened bar end. GetGroupedCurvesBySectionShape then skips these
@@ -1483,11 +1480,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.ColumnTools.Col
             var checkZ = 0D;
             foreach (var keyVal in curvesWithLength)
             {
+                // A bar already taken into a group, by an earlier bar of the same length and
+                // start height, is skipped.
                 if (curvesWithSameLength.Exists(g => g.Contains(keyVal.Key)))
-                    continue;
-
-                if (checkLenth.IsDoublesEqual(keyVal.Value)
-                 && checkZ.IsDoublesEqual(keyVal.Key.First().Curve.GetEndPoint(0).Z))
                     continue;
 
                 checkLenth = keyVal.Value;

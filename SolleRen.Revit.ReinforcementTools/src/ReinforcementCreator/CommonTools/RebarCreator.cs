@@ -682,8 +682,8 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools
                                     // ends the i6 loop and makes the i5, i4 and i3 loops finish
                                     // after this pass. A bar is therefore moved at most once per
                                     // call, and processing goes on with the next i2.
-                                    i5 = rebarCurves[i4].Count - 1;
                                     i4 = rebarCurves.Count - 1;
+                                    i5 = rebarCurves[i4].Count - 1;
                                     i3 = rebarCurves[i1][i2].Count - 1;
                                     break;
                                 }

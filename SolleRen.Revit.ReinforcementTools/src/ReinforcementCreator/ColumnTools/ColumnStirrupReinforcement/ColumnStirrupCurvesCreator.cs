@@ -1445,7 +1445,7 @@ public class ColumnStirrupCurvesCreator
                 _mainBarSection != SectionShape.LRight || _mainBarSection != SectionShape.LRight180)
             {
                 distByFirstBar -= outCenterDist;
-                distBySecondBar += outCenterDist;
+                distBySecondBar -= outCenterDist;
             }
             if ((distByFirstBar < 0 && Math.Abs(Math.Round(distByFirstBar, 4)) > innerLenthWithout) ||
                 (distBySecondBar < 0 && Math.Abs(Math.Round(distBySecondBar, 4)) > innerLenthWithout) ||

@@ -492,9 +492,9 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.BeamTools.BeamM
             }
             catch (Exception)
             {
-                // If the intersection fails, the covered line is returned untrimmed, so the bar
-                // keeps the doubled axis length.
-                return originalCurve;
+                // If the intersection fails, the covered line, made twice the axis length about
+                // the mid-length point, is shortened by a quarter at each end to the axis length.
+                return originalCurve.LenthenCurve(-originalCurve.Length / 4, -originalCurve.Length / 4);
             }
 
             // The covered line can cross more of the solid than the axis, for example through an

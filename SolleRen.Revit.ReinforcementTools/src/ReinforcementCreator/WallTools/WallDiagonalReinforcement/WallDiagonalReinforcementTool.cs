@@ -1,8 +1,10 @@
 using System.Collections.Generic;
+using System.Linq;
 using Autodesk.Revit.DB;
 using Autodesk.Revit.DB.Structure;
 using Autodesk.Revit.UI;
 using Ac.Mui;
+using SolleRen.Geometry;
 using SolleRen.Revit.ReinforcementTools.Enums;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.CommonTools;
 using SolleRen.Revit.ReinforcementTools.ReinforcementCreator.DataCollectors;
@@ -527,15 +529,17 @@ namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallD
                 RebarOwners.Add(RebarCreator.SetRebarOwner(rebars, owner));
             }
 
-            // arrayLengths is indexed by the same index as the created bars, so one length is
-            // expected per bar. For example, count 4 over an array length L spreads the four bars
-            // across L.
+            // arrayLengths runs parallel to rebarCurves, and a curve list whose bar failed has no
+            // bar, so each bar takes the length of the curve list whose first curve it holds.
+            // For example, count 4 over an array length L spreads the four bars across L.
             for (int i = 0; i < rebars.Count; i++)
             {
                 rebarIds.Add(rebars[i].Id);
+                var barCurves = rebars[i].GetCenterlineCurves(false, true, true, MultiplanarOption.IncludeOnlyPlanarCurves, 0).ToList();
                 // The layout is set after creation and after ownership is recorded. Each bar then
                 // becomes a set of count bars spaced over its own array length.
-                RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count, arrayLengths[i], false);
+                RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count,
+                    arrayLengths[rebarCurves.FindIndex(x => x[0].IsCurvesEqualAnyDirection(barCurves))], false);
             }
 
             return rebars;

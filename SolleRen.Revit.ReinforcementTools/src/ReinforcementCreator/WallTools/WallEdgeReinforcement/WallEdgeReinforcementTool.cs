@@ -11,6 +11,7 @@ using Autodesk.Revit.UI;
 using System.Collections.Generic;
 using System.Linq;
 using Ac.Mui;
+using SolleRen.Geometry;
 
 namespace SolleRen.Revit.ReinforcementTools.ReinforcementCreator.WallTools.WallEdgeReinforcement;
 
@@ -969,8 +970,8 @@ public class WallEdgeReinforcementTool
     
     /// <summary>
     /// Creates one rebar for each curve list and turns each into a set of count bars. arrayLengths
-    /// must hold an entry for each created rebar, in the same order. For example, count 3 spreads
-    /// three bars over that rebar's arrayLengths entry.
+    /// must hold an entry for each curve list, in the same order. For example, count 3 spreads
+    /// three bars over its curve list's arrayLengths entry.
     /// </summary>
     private static List<Rebar> GetRebarGroup(List<List<Curve>> rebarCurves, List<double> arrayLengths,
         ISet<ElementId> rebarIds, int count, OwnerProperty owner)
@@ -995,9 +996,13 @@ public class WallEdgeReinforcementTool
         for (int i = 0; i < rebars.Count; i++)
         {
             rebarIds.Add(rebars[i].Id);
+            // A curve list whose bar failed has no bar, so each bar takes the length of the curve
+            // list whose first curve it holds.
+            var barCurves = rebars[i].GetCenterlineCurves(false, true, true, MultiplanarOption.IncludeOnlyPlanarCurves, 0).ToList();
             // The spacing is taken from the array length, so the count bars span that length.
             // Layout is always non-diagonal here.
-            RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count, arrayLengths[i], false);
+            RebarCreator.SetLayoutNumberWithSpacing(rebars[i], count,
+                arrayLengths[rebarCurves.FindIndex(x => x[0].IsCurvesEqualAnyDirection(barCurves))], false);
         }
         return rebars;
     }

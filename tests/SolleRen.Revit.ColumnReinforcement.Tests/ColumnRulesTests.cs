@@ -70,6 +70,32 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
         }
 
         /// <summary>
+        /// An end zone (L3, a tenth of the 3000 mm column) longer than the end offset: in both loops of the L section
+        /// the closing stirrup stands below that zone, 300 mm and a bar a loop under the top, not at the end offset.
+        /// </summary>
+        [Fact]
+        public void TheClosingStirrupOfEveryLoopStandsBelowAnEndZoneLongerThanTheEndOffset()
+        {
+            var uiApp = StandInProject.Open();
+            var column = uiApp.Column();
+            StandIn.SetProfile(column.Symbol, StandIn.PolygonProfile(P(-300, -250), P(300, -250), P(300, 250), P(0, 250),
+                P(0, 0), P(-300, 0)));
+            var config = ColumnJobs.Config();
+            config.BType = SectionShape.LLeft;
+            config.StirrupBarConfig.Items[0].L3 = 0.1;
+            ColumnJobs.Link(column.Symbol, config);
+
+            ColumnJobs.Run(uiApp, nameof(cCreateColumnReinforcement), out _, column);
+
+            var loops = uiApp.Group(OwnerProperty.ColumnStirrup).GroupBy(r => Math.Round(r.BarLength / Mm)).ToList();
+            Assert.Equal(2, loops.Count);
+            foreach (var loop in loops)
+            {
+                Assert.InRange(loop.SelectMany(r => r.BarPoints()).Max(p => p.Z), 2680 - 1e-6, 2700 + 1e-6);
+            }
+        }
+
+        /// <summary>
         /// A centre row of three 16M bars with only the end leg (L2 200 mm): its outer bars are bent at the top, the
         /// middle one stays straight, each a set of its own, all three across the middle of the section.
         /// </summary>

@@ -44,8 +44,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
             }
             else if (section.StartsWith("L"))
             {
-                StandIn.SetProfile(column.Symbol, StandIn.PolygonProfile(P(-300, -250), P(300, -250), P(300, 250), P(0, 250),
-                    P(0, 0), P(-300, 0)));
+                StandIn.SetProfile(column.Symbol, LSection());
             }
             var data = new ColumnDataCollector(column);
             Assert.Equal(collected, $"{data.SectionType} {data.Width / Mm:0} {data.Height / Mm:0}");
@@ -78,8 +77,7 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
         {
             var uiApp = StandInProject.Open();
             var column = uiApp.Column();
-            StandIn.SetProfile(column.Symbol, StandIn.PolygonProfile(P(-300, -250), P(300, -250), P(300, 250), P(0, 250),
-                P(0, 0), P(-300, 0)));
+            StandIn.SetProfile(column.Symbol, LSection());
             var config = ColumnJobs.Config();
             config.BType = SectionShape.LLeft;
             config.StirrupBarConfig.Items[0].L3 = 0.1;
@@ -168,5 +166,9 @@ namespace SolleRen.Revit.ColumnReinforcement.Tests
         }
 
         private static XYZ P(double x, double y) => new XYZ(x * Mm, y * Mm, 0);
+
+        /// <summary>The L 600 x 500 (LLeft) of MainBarsAndStirrupsSitInsideTheSectionWithTheCover.</summary>
+        private static CurveLoop LSection() =>
+            StandIn.PolygonProfile(P(-300, -250), P(300, -250), P(300, 250), P(0, 250), P(0, 0), P(-300, 0));
     }
 }
